@@ -1,0 +1,8 @@
+using Atom.Mvp.Lib.ServerConnectionView;
+
+namespace Atom.Mvp.Form.Lib.ServerConnectionForm
+{
+  public class ServerConnectionFormDesign: ViewWin<IPresenterServerConnection>
+  {
+  }
+}

@@ -1,0 +1,12 @@
+namespace LapMonitor.IViews;
+
+public enum SurveillanceStatus
+{
+    /// <summary>
+    /// Unknown is 0, so it is the default status.
+    /// </summary>
+    Unknown,
+    Ok,
+    Warning,
+    Alert
+}

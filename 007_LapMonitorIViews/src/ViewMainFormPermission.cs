@@ -1,0 +1,14 @@
+namespace LapMonitor.IViews;
+
+public enum ViewMainFormPermission
+{
+    /// <summary>
+    /// Values run 0 to 5, and they match the other permission enums only by chance.
+    /// </summary>
+    CanAccessAlarms,
+    CanAccessFilters,
+    CanAccessMonitoring,
+    CanShareProjects,
+    CanAccessTags,
+    CanAccessReports
+}

@@ -1,0 +1,13 @@
+using LapMonitor.IServices;
+
+namespace LapMonitor.ModelMetier.DataManager
+{
+    public class ManagerSecondarySession : ManagerSession
+    {
+        public ManagerSecondarySession()
+        {
+            // Secondary sessions are always read-only.
+            IsReadOnly = true;
+        }
+    }
+}

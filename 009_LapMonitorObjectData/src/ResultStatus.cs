@@ -1,0 +1,13 @@
+namespace LapMonitor.ObjectData
+{
+    public enum ResultStatus
+    {
+        /// <summary>
+        /// Zero is the default, so an unset status reads as Unknown.
+        /// </summary>
+        Unknown = 0,
+        Ok = 1,
+        Warning = 2,
+        Alert = 3
+    }
+}

@@ -1,0 +1,18 @@
+using Atom.Mvp.Form;
+using LapMonitor.IViews;
+
+namespace LapMonitor.Views
+{
+    /// <summary>
+    /// Closes the generic base so the Windows Forms designer can load it.
+    /// </summary>
+    public class ViewLapSelectionDesigner : ViewBase<IPresenterLapSelection>
+    {
+        /// <summary>
+        /// The designer requires a public parameterless constructor.
+        /// </summary>
+        public ViewLapSelectionDesigner()
+        {
+        }
+    }
+}
