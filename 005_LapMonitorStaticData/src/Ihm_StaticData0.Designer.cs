@@ -5,6 +5,10 @@ namespace LapMonitor.StaticData
         None = 0,
         Laps = 1,
         TimeOfTheDay = 2,
+        Time = 5, Date = 6, Timestamp = 7, LapNumber = 8, AllLaps = 9, Run = 10, XY = 11, XYTimeOfTheDay = 12,
+        CrossLap = 13, CrossTime = 14, CrossTimeOfTheDay = 15, XMilliSecondFromFileBorn = 16,
+        Lap = Laps, LAP = Laps, TIME = Time, SortLaps = SortByLap, SESSION = SortByLap, Loop = SortByLap,
+        SortLapsByRuns = SortByRun, SESSION_DIVIDE = SortByRun, LoopLap = SortByRun,
         SortByLap = 3,
         SortByRun = 4
     }
@@ -15,12 +19,14 @@ namespace LapMonitor.StaticData
         Circle = 1,
         Square = 2,
         Diamond = 3,
+        Dot = 5, XCross = 6,
         Triangle = 4
     }
 
     public enum LanguageApp
     {
         fr = 0,
+        English = 2,
         en = 1
     }
 
@@ -33,6 +39,10 @@ namespace LapMonitor.StaticData
         CanAccessTags,
         CanAccessReports,
         CanAccessWebApi,
+        ANALYSIS, Alarm, AlarmConfiguration, AlarmTool, Base, CustomAnalyse, Database, ExportLapGraph, FeatureLapFilter, Filters,
+        InMapPlotEnabled, ManageDesigns, ManageMultiSessions, ModifyAppConfig, ModifyProjectConfig, Monitoring, MultiMonitor,
+        NewAlarmAndGraph, NewSurveillance, Print, PrintView, ProjectBrowser, QuickMenu, ShowAlarmViewer, SomeOptionsEnabled,
+        Surveillance, Tag, TagFilter, WriteProjectAccess,
         CanAccessFullLapSelection
     }
 
@@ -41,6 +51,8 @@ namespace LapMonitor.StaticData
         None = 0,
         Session = 1,
         Channel = 2,
+        Automatic = 4, Lap = 5, ChannelAlarm = 6, Compass = 7, Zone = 8, ChannelMode = 9, AlarmMode = 10, AllChannels = 11,
+        AllSessions = 12, Channels = 13, Datasources = 14, LapValidation = 15, AlarmValidation = 16, OnlyOneAlarm = 17,
         Alarm = 3
     }
 
@@ -55,6 +67,7 @@ namespace LapMonitor.StaticData
     {
         LapChanged = 0,
         RunChanged = 1,
+        LapUsedByUser = 3, RunUsedByUser = 4, SessionUsedByUser = 5, ProjectChanged = 6, ReDecodeFiles = 7,
         SessionChanged = 2
     }
 
@@ -62,6 +75,7 @@ namespace LapMonitor.StaticData
     {
         None = 0,
         Linear = 1,
+        LINEAR = Linear, POLYNOMIAL = Polynomial,
         Polynomial = 2
     }
 
@@ -72,6 +86,7 @@ namespace LapMonitor.StaticData
         PiToolbox = 2,
         [System.ComponentModel.Browsable(false)]
         SessionResume = 3,
+        Csv = 5, Dmg = 6, Gps = 7, Icci = 8, WithDotFacilities = 9, Wollier = 10, SpaceCowboy = 11, MoTeC = Motec, SummarySession = SessionResume,
         Wintax = 4
     }
 }

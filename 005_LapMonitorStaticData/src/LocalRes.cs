@@ -1086,5 +1086,137 @@ namespace LapMonitor.StaticData
                 return ResourceManager.GetString("Config_WarningPopupEnabledName", resourceCulture);
             }
         }
+
+        /// <summary>
+        /// Gets the AlarmsFileName
+        /// </summary>
+        public static string AlarmsFileName
+        {
+            get
+            {
+                return ResourceManager.GetString("AlarmsFileName", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the ErrorCreateProject
+        /// </summary>
+        public static string ErrorCreateProject
+        {
+            get
+            {
+                return ResourceManager.GetString("ErrorCreateProject", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the ErrorCreateProjectReason
+        /// </summary>
+        public static string ErrorCreateProjectReason
+        {
+            get
+            {
+                return ResourceManager.GetString("ErrorCreateProjectReason", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the ErrorOpenMvopByInfo
+        /// </summary>
+        public static string ErrorOpenMvopByInfo
+        {
+            get
+            {
+                return ResourceManager.GetString("ErrorOpenMvopByInfo", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the ErrorOpenMvopByInfoReadOnly
+        /// </summary>
+        public static string ErrorOpenMvopByInfoReadOnly
+        {
+            get
+            {
+                return ResourceManager.GetString("ErrorOpenMvopByInfoReadOnly", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the ExtensionProject
+        /// </summary>
+        public static string ExtensionProject
+        {
+            get
+            {
+                return ResourceManager.GetString("ExtensionProject", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the FeedBackLoaded
+        /// </summary>
+        public static string FeedBackLoaded
+        {
+            get
+            {
+                return ResourceManager.GetString("FeedBackLoaded", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the FileZonesCfg
+        /// </summary>
+        public static string FileZonesCfg
+        {
+            get
+            {
+                return ResourceManager.GetString("FileZonesCfg", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the FilterFileName
+        /// </summary>
+        public static string FilterFileName
+        {
+            get
+            {
+                return ResourceManager.GetString("FilterFileName", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the MainSessionFileName
+        /// </summary>
+        public static string MainSessionFileName
+        {
+            get
+            {
+                return ResourceManager.GetString("MainSessionFileName", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the PrintPresetsFileName
+        /// </summary>
+        public static string PrintPresetsFileName
+        {
+            get
+            {
+                return ResourceManager.GetString("PrintPresetsFileName", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Gets the ShareFileName
+        /// </summary>
+        public static string ShareFileName
+        {
+            get
+            {
+                return ResourceManager.GetString("ShareFileName", resourceCulture);
+            }
+        }
     }
 }
