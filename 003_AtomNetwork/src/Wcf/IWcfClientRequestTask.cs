@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace Atom.Network.Wcf
 {
-    public delegate void TaskFinishedEventHandler(IWcfMessage msg, List<IWcfClientRequestTask> subTasks);
 
     /// <summary>
     /// Interface de tâche
@@ -45,13 +44,13 @@ namespace Atom.Network.Wcf
         /// Execute la tâche de manière asynchrone.
         /// </summary>
         /// <param name="threadContext">Contexte du thread utilisé.</param>
-        void ExecuteAsync(Object threadContext);
+        void ExecuteAsync(Object threadContext = null);
 
         /// <summary>
         /// Execute la tâche de manière synchrone.
         /// </summary>
         /// <param name="threadContext">Contexte du thread utilisé.</param>
-        IWcfMessage Execute(Object threadContext);
+        IWcfMessage Execute(Object threadContext = null);
 
         /// <summary>
         /// Logger le message de la tâche.

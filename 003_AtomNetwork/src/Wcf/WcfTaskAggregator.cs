@@ -5,6 +5,7 @@ using System.Timers;
 using Atom.Core;
 using Atom.Network;
 using NLog;
+using Timer = System.Timers.Timer;
 
 namespace Atom.Network.Wcf
 {

@@ -104,7 +104,7 @@ namespace Atom.Mvp.Lib.WcfView
             {
                 // Only the two HTTP modes are offered; ConnectToServer accepts any WcfBindingMode
                 // name that Enum.TryParse recognises.
-                return new string[] { WcfBindingMode.BasicHttp.ToString(), WcfBindingMode.BasicHttps.ToString() };
+                return new string[] { WcfBindingMode.http.ToString(), WcfBindingMode.Https.ToString() };
             }
         }
 
@@ -216,7 +216,7 @@ namespace Atom.Mvp.Lib.WcfView
                         var wcfBindingMode))
                     {
                         // An unknown or empty mode name falls back to plain HTTP.
-                        wcfBindingMode = WcfBindingMode.BasicHttp;
+                        wcfBindingMode = WcfBindingMode.http;
                     }
 
                     // Worked out before the fields are overwritten; afterwards they would always
@@ -229,7 +229,7 @@ namespace Atom.Mvp.Lib.WcfView
 
                     // A proxy is applied only for HTTPS with a valid setting; otherwise any proxy
                     // already set on the client stays as it was.
-                    if (proxySetting != null && proxySetting.ProxyIsValid && wcfBindingMode == WcfBindingMode.BasicHttps)
+                    if (proxySetting != null && proxySetting.ProxyIsValid && wcfBindingMode == WcfBindingMode.Https)
                     {
                         fieldClient.ProxySetting = proxySetting;
                     }

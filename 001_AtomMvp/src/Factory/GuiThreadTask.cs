@@ -1,0 +1,7 @@
+namespace Atom.Mvp.Factory
+{
+    /// <summary>
+    /// Work the view factory runs on the user-interface thread.
+    /// </summary>
+    public delegate void GuiThreadTask();
+}
