@@ -1,6 +1,8 @@
 using Atom.Core;
 using DevExpress.XtraEditors;
 using DevExpress.XtraLayout;
+using System.Drawing;
+using System.Windows.Forms;
 
 namespace Atom.Mvp.Form;
 

@@ -458,7 +458,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
                     {
                         // Focus is given back to this panel on the UI thread after the checkbox
                         // takes focus, so keys keep arriving here.
-                        Task.Run(() => Invoke<bool>(new Func<bool>(Focus)));
+                        Task.Run(() => Invoke(new Func<bool>(Focus)));
                     }
                 }
             }

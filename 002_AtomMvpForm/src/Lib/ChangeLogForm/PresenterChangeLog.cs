@@ -1,7 +1,6 @@
 using System.IO;
 using Atom.Core;
 using Atom.Mvp.Form.Base;
-using Atom.Mvp.Model;
 
 namespace Atom.Mvp.Form.Lib.ChangeLogForm
 {

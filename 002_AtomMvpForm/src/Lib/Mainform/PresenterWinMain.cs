@@ -3,8 +3,6 @@ using Atom.Core;
 using Atom.Core.Persistence;
 using Atom.Mvp.Form.Base;
 using Atom.Mvp.Form.Lib.ChangeLogForm;
-using Atom.Mvp.Model;
-using Atom.Mvp.Model.Base;
 
 namespace Atom.Mvp.Form.Lib.Mainform
 {

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
+using Atom.Core;
 using Atom.Core.EventArguments;
 using Atom.Core.Persistence;
 using Atom.Mvp.Form.Controls;

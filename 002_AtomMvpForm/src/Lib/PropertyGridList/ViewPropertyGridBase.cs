@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Drawing;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Atom.Mvp.Form.Lib.PropertyGridList.AttributeHandlers;

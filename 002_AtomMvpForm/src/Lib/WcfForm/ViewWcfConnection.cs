@@ -246,7 +246,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             }
         }
 
-        public override void SetThemeVS2015Light()
+        protected override void SetThemeVS2015Light()
         {
             base.SetThemeVS2015Light();
             this.memoEditMessage.BackColor = ColorVS2015Light.Light;
