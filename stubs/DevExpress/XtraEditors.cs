@@ -586,6 +586,18 @@ namespace DevExpress.XtraEditors
 
         public IStyleController StyleController { get; set; }
 
+        /// <summary>As in DevExpress, text written to the edit is parsed into Value at once.</summary>
+        public override string Text
+        {
+            get => base.Text;
+            set
+            {
+                base.Text = value;
+                if (decimal.TryParse(value, out decimal parsed))
+                    EditValue = parsed;
+            }
+        }
+
         public bool DoValidate()
         {
             ValidateEditText();

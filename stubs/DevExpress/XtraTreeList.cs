@@ -789,6 +789,11 @@ namespace DevExpress.XtraTreeList.Nodes
             get => IsSelected;
             set
             {
+                if (value && !TreeList.OptionsSelection.MultiSelect)
+                {
+                    // Without multi-selection, as in DevExpress, the selected node is the focused one.
+                    TreeList.FocusedNode = this;
+                }
                 if (value && !IsSelected)
                 {
                     TreeList.Selection.Add(this);

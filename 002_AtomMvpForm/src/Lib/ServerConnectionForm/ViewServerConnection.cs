@@ -802,6 +802,9 @@ namespace Atom.Mvp.Form.Lib.ServerConnectionForm
             this.comboBoxAuth.Properties.Appearance.Options.UseFont = true;
             this.comboBoxAuth.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
+            this.comboBoxAuth.Properties.Items.AddRange(new object[] {
+            PresUI.Lib.ServerConnectionForm.ServerDataBaseRes.WindowsAuth,
+            PresUI.Lib.ServerConnectionForm.ServerDataBaseRes.SqlAuth});
             this.comboBoxAuth.Properties.Sorted = true;
             this.comboBoxAuth.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor;
             this.comboBoxAuth.Size = new System.Drawing.Size(72, 20);
