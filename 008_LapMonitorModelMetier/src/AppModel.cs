@@ -42,11 +42,26 @@ namespace LapMonitor.ModelMetier
                 private IServiceSession srvSession;
                 private IServiceAlarm srvAlarm;
                 private IServiceExport srvExportCsv;
+                private IServiceGraph srvGraph;
                 private IServiceLapReportAnomalyDetection srvLapReportErrorDetection;
 
                 private IFileLapReport fileLapReport;
 
                 private WebApiHost webApiHost;
+                #endregion
+
+                #region ---> messages
+                public const string MSG_MNGR_ALARMS_CHANGED = LabelMvpMsg.AlarmChanged;
+                public const string MSG_MNGR_ALARM_ADD_ALARM_INSTANCE = "AlarmItemAdded";
+                public const string MSG_MNGR_ALARM_ID_CHANGED = "AlarmItemChanged";
+                public const string MSG_MNGR_ALARM_MOVE_ALARM = "AlarmItemMoved";
+                public const string MSG_MNGR_PROJECT_CURRENT_PROJECT_CHANGED = LabelMvpMsg.ProjectLoad;
+                public const string MSG_SRVC_ALARM_COMPUTED = LabelMvpMsg.AlarmsComputed;
+                public const string MSG_SRVC_ALARM_ID_CHANGED = LabelMvpMsg.SelectedAlarmChanged;
+                public const string MSG_SRVC_LAP_SELEC_DIS_MOD_CHANGED = LabelMvpMsg.LapSelectionModeChanged;
+                public const string MSG_SRVC_LAYOUT_VIEWER_OPENED = "LayoutViewerOpened";
+                public const string MSG_SRVC_ROUTE_GROUPE_ALARM_MODIF_OCCUR = "RouteGroupAlarmModifOccur";
+                public const string MSG_SRVC_SEL_DISP_MODE_COMPASSE = "SelDispModeCompass";
                 #endregion
 
                 #region ---> constructors
@@ -87,6 +102,11 @@ namespace LapMonitor.ModelMetier
                 public IServiceProject SrvProjectData { get { return srvProjectData; } }
                 public IServiceSession SrvSession { get { return srvSession; } }
                 public IServiceAlarm SrvAlarm { get { return srvAlarm; } }
+                public IServiceGraph SrvGraph { get { return srvGraph; } }
+                /// <summary>
+                /// The main window, registered by the program with its views; resolved on each use.
+                /// </summary>
+                public IServiceWindow SrvWindow { get { return Kernel.Resolve<IServiceWindow>(); } }
 
                 /// <summary>
                 /// Returns the reader held in fileLapReport for the given format, so a later call
@@ -138,6 +158,7 @@ namespace LapMonitor.ModelMetier
                         this.srvSession = Kernel.Resolve<IServiceSession>();
                         this.srvAlarm = Kernel.Resolve<IServiceAlarm>();
                         this.srvExportCsv = Kernel.Resolve<IServiceExport>();
+                        this.srvGraph = Kernel.Resolve<IServiceGraph>();
                         this.srvLapReportErrorDetection = Kernel.Resolve<IServiceLapReportAnomalyDetection>();
                         // The language comes from the config just read, and the views are
                         // refreshed so they show it.

@@ -13,4 +13,8 @@ internal sealed partial record TimeRange
                 this.dateTime = dateTime;
                 this.refulingDateTime = refulingDateTime;
         }
+
+        public DateTime UtcDateTime => dateTime;
+
+        public DateTime UtcRefultinglDateTime => refulingDateTime;
 }

@@ -825,6 +825,12 @@ namespace LapMonitor.ObjectData
 			}
 		}
 
+		[Browsable( false )]
+		public String WebApiHostUrls => "http://" + _webApiHostAddress + ":" + _webApiHostPort;
+
+		[Browsable( false )]
+		public int WebApiMiniutePeriodBeforeDelete { get; set; } = 60;
+
 		[Browsable(false)]
 		public String LastDisplayedChangeLogVersion
 		{
@@ -900,6 +906,7 @@ namespace LapMonitor.ObjectData
 			cloned._webApiEnabled				= _webApiEnabled;
 			cloned._webApiHostAddress			= _webApiHostAddress;
 			cloned._webApiHostPort				= _webApiHostPort;
+			cloned.WebApiMiniutePeriodBeforeDelete = WebApiMiniutePeriodBeforeDelete;
 
 			cloned._lastDisplayedChangeLogVersion = _lastDisplayedChangeLogVersion;
 

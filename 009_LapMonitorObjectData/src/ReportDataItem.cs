@@ -50,6 +50,8 @@ namespace LapMonitor.ObjectData
       set { _absoluteLap = value; }
     }
 
+    public int Lap => _absoluteLap;
+
     public int AbsoluteRun
     {
       get { return _run; }

@@ -8,6 +8,7 @@ namespace LapMonitor.ObjectData
         Unknown = 0,
         Ok = 1,
         Warning = 2,
+        None = Unknown, No = Unknown, Undefined = Unknown, Correct = Ok, OK = Ok, Good = Ok, Abn = Warning, Error = Alert, Bad = Alert,
         Alert = 3
     }
 }

@@ -1356,10 +1356,11 @@ namespace DevExpress.XtraEditors.Repository
             m_owner = owner;
         }
 
-        public new void Add(object item)
+        public new int Add(object item)
         {
             base.Add(item);
             m_owner.ItemsChanged();
+            return Count - 1;
         }
 
         public new void AddRange(IEnumerable<object> items)

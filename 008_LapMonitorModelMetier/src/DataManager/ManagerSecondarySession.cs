@@ -9,5 +9,13 @@ namespace LapMonitor.ModelMetier.DataManager
             // Secondary sessions are always read-only.
             IsReadOnly = true;
         }
+
+        /// <summary>
+        /// Reads the session file again.
+        /// </summary>
+        public void Reload()
+        {
+            Read();
+        }
     }
 }

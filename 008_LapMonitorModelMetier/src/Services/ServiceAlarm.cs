@@ -2,7 +2,6 @@ using Atom.Core;
 using LapMonitor.IServices;
 using LapMonitor.ObjectData;
 using LapMonitor.ObjectData.Helpers;
-using LapMonitor.ObjectData.Report;
 using LapMonitor.StaticData;
 using System;
 using System.Collections.Generic;

@@ -12,6 +12,8 @@ public sealed class ServiceExporCsv : Service<AppModel>, IServiceExport {
 	public ServiceExporCsv() {
 	}
 
+	public Result ExportData(string filePath) => ExportSessionData(Mdl.SrvSession.MainSessionData, filePath);
+
 	public Result ExportSessionData(SessionData data, string filePath) {
 		try {
 			// Checked first so an unwritable path returns a failure result without creating the

@@ -3,7 +3,6 @@ using Atom.Core.Validation;
 using Atom.Mvp;
 using LapMonitor.IServices;
 using LapMonitor.ModelMetier.DataManager;
-using LapMonitor.ModelMetier.Enums;
 using LapMonitor.ModelMetier.SpecificationPatern;
 using LapMonitor.ObjectData;
 using LapMonitor.ObjectData.Results;
@@ -23,9 +22,9 @@ namespace LapMonitor.ModelMetier.Services {
         }
 
         /// <summary>
-        /// ImportProject
+        /// ImportProjectData
         /// </summary>
-        public Result ImportProject(string projPath, bool importChannels, bool importFilters, bool importTags) {
+        public Result ImportProjectData(string projPath, bool importChannels, bool importFilters, bool importTags) {
             // Rejects a blank path or a call with nothing selected before anything is backed up or
             // any file watcher is stopped.
             if (string.IsNullOrWhiteSpace(projPath) || (!importChannels && !importFilters && !importTags)) {
@@ -137,8 +136,9 @@ namespace LapMonitor.ModelMetier.Services {
                             LapFilters laps = Mdl.MngLapFilters.GetValue();
                             // Filters are merged into the in-memory instance through CopyFrom and
                             // then set back on the manager, instead of replacing the file on disk.
+                            // They are written at once: the filters file is read again below.
                             laps.CopyFrom(newLf);
-                            Mdl.MngLapFilters.SetValue(laps);
+                            Mdl.MngLapFilters.SetValue(laps, true);
                         }
                     }
                     catch (Exception e) {
@@ -150,8 +150,9 @@ namespace LapMonitor.ModelMetier.Services {
 
                 // tags
                 if (importTags) {
-                    // Tags are read from the project file path itself, not from its folder.
-                    bool res = Mdl.SrvProjectData.ImportTagsFromProject(projPath, false);
+                    // Tags are read from the project file path itself, not from its folder. They are
+                    // written at once: the main session file is read again below.
+                    bool res = Mdl.SrvProjectData.ImportTagsFromProject(projPath, true);
                     if (!res) {
                         hasError = true;
                         result = Result.Fail("error while importing Tags!");

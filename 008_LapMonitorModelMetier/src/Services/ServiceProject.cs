@@ -979,7 +979,7 @@ public sealed class ServiceProject :
                     newProject.IgnoreLapsChannels.Clear();
                     // Ignore rules are copied into new objects so the new project does not share
                     // instances with the model.
-                    newProject.IgnoreLapsChannels.AddRange(modelProject.IgnoreLapsChannels.Select(x => new IgnoreChannelConfig {ChannelName = x.ChannelName, IgnoreLessThan = x.IgnoreLessThan, IgnoreMoreThan = x.IgnoreMoreThan}));
+                    newProject.IgnoreLapsChannels.AddRange(modelProject.IgnoreLapsChannels.Select(x => (IgnoreChannelConfig)x.Clone()));
 
                     FileInfo alarmsProjectModelFileFullName = new FileInfo(fileProjectModel.DirectoryName + @"\" + modelProject.AlarmFilePath);
                     if (alarmsProjectModelFileFullName.Exists)
