@@ -96,7 +96,7 @@ public class Alarm : AlarmBase, IComparable, ICloneable
     }
 
     [Category("Channel description")]
-    [Editor(typeof(ChannelEditor), typeof(UITypeEditor))]
+    [Editor("LapMonitor.ObjectData.ChannelEditor, LapMonitor.ObjectData", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Description("Datasource name associated with the channel")]
     [DisplayName("Datasource")]
     [PropertyOrder(1)]
@@ -117,7 +117,7 @@ public class Alarm : AlarmBase, IComparable, ICloneable
     }
 
     [Category("Channel description")]
-    [Editor(typeof(ChannelEditor), typeof(UITypeEditor))]
+    [Editor("LapMonitor.ObjectData.ChannelEditor, LapMonitor.ObjectData", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Description("Datasource name on the abscissa")]
     [DisplayName("Datasource X")]
     [PropertyOrder(2)]
@@ -510,7 +510,7 @@ public class Alarm : AlarmBase, IComparable, ICloneable
     }
 
     [Category("Zone alarm")]
-    [Editor(typeof(ZoneEditor), typeof(UITypeEditor))]
+    [Editor("LapMonitor.ObjectData.ZoneEditor, LapMonitor.ObjectData", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Description("Zone name to be used")]
     [DisplayName("Zone name")]
     [PropertyOrder(29)]

@@ -510,7 +510,7 @@ namespace LapMonitor.ObjectData
 
 		// **********************************************************************
 
-		[Editor( typeof( HmrFileEditor ), typeof( UITypeEditor ) )]
+		[Editor( "LapMonitor.StaticData.HmrFileEditor, LapMonitor.StaticData", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		[CategoryLocalized( typeof( LocalRes ), "Config_CategoryMisc" )]
 		[DescriptionLocalized( typeof( LocalRes ), "Config_CurrentProjectDescription" )]
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_CurrentProjectName" )]
@@ -530,7 +530,7 @@ namespace LapMonitor.ObjectData
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_LanguageName" )]
 		[PropertyOrder( 203 )]
 		[Browsable( false )]
-		[Editor( typeof( LanguagetEditor ), typeof( UITypeEditor ) )]
+		[Editor( "Atom.Core.Editors.LanguagetEditor, Atom.Core", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		public LanguageApp Language
 		{
 			// Get-only, so XmlSerializer does not persist it, and it always returns English.
@@ -639,7 +639,7 @@ namespace LapMonitor.ObjectData
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_ChannelAbsoluteLapDefName" )]
 		[Editor( "System.Windows.Forms.Design.StringCollectionEditor, " +
 				 " System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a",
-		   typeof( UITypeEditor ) )]
+		   "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		[Browsable( false )]
 		public List<String> NameChannelAbsoluteLapDef
         {
@@ -655,7 +655,7 @@ namespace LapMonitor.ObjectData
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_ChannelRunDefName" )]
 		[Editor( "System.Windows.Forms.Design.StringCollectionEditor, " +
 				 " System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a",
-		   typeof( UITypeEditor ) )]
+		   "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		[Browsable( false )]
 		public List<String> NameChannelRunDef
 		{
@@ -669,7 +669,7 @@ namespace LapMonitor.ObjectData
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_ChannelLapInRunDefName" )]
 		[Editor( "System.Windows.Forms.Design.StringCollectionEditor, " +
 				 " System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a",
-		   typeof( UITypeEditor ) )]
+		   "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		[Browsable( false )]
 		public List<String> NameChannelLapInRunDef
         {
@@ -683,7 +683,7 @@ namespace LapMonitor.ObjectData
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_ChannelCommentDefName" )]
 		[Editor( "System.Windows.Forms.Design.StringCollectionEditor, " +
 				 " System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a",
-		   typeof( UITypeEditor ) )]
+		   "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		[Browsable( false )]
 		public List<String> NameChannelCommentDef
         {
@@ -697,7 +697,7 @@ namespace LapMonitor.ObjectData
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_ChannelTimeDefName" )]
 		[Editor( "System.Windows.Forms.Design.StringCollectionEditor, " +
 				 " System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a",
-		   typeof( UITypeEditor ) )]
+		   "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		[Browsable( false )]
 		public List<String> NameChannelTimeDef
 		{
@@ -711,7 +711,7 @@ namespace LapMonitor.ObjectData
 		[DisplayNameLocalized( typeof( LocalRes ), "Config_ChannelTagDefName" )]
 		[Editor( "System.Windows.Forms.Design.StringCollectionEditor, " +
 				 " System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a",
-		   typeof( UITypeEditor ) )]
+		   "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		[Browsable( false )]
 		public List<String> NameChannelTagDef
 		{

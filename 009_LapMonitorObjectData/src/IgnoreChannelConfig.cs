@@ -29,7 +29,7 @@ namespace LapMonitor.ObjectData;
         [Browsable(true)]
         [Editor("System.Windows.Forms.Design.StringCollectionEditor, " +
             " System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a",
-            typeof(UITypeEditor))]
+            "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         public List<string> IgnoreValues { get; set; }
 
         /// <summary>

@@ -276,7 +276,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategorySpecialChannels")]
     [DescriptionLocalized(typeof(LocalRes), "Config_ChannelAbsoluteLapDefDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_ChannelAbsoluteLapDefName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(101)]
     public List<string> NameChannelAbsoluteLapDef => _nameChannelAbsoluteLapDef;
@@ -284,7 +284,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategorySpecialChannels")]
     [DescriptionLocalized(typeof(LocalRes), "Config_ChannelLapInRunDefDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_ChannelLapInRunDefName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(102)]
     public List<string> NameChannelLapInRunDef => _nameChannelLapInRunDef;
@@ -292,7 +292,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategorySpecialChannels")]
     [DescriptionLocalized(typeof(LocalRes), "Config_ChannelRunDefDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_ChannelRunDefName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(103)]
     public List<string> NameChannelRunDef => _nameChannelRunDef;
@@ -300,7 +300,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategorySpecialChannels")]
     [DescriptionLocalized(typeof(LocalRes), "Config_ChannelTimeDefDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_ChannelTimeDefName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(104)]
     public List<string> NameChannelTimeDef => _nameChannelTimeDef;
@@ -308,7 +308,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategorySpecialChannels")]
     [DescriptionLocalized(typeof(LocalRes), "Config_ChannelCommentDefDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_ChannelCommentDefName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(105)]
     public List<string> NameChannelCommentDef => _nameChannelCommentDef;
@@ -317,7 +317,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategorySpecialChannels")]
     [DescriptionLocalized(typeof(LocalRes), "Config_ChannelDateTimeDefDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_ChannelDateTimeDefName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(106)]
     public List<string> NameChannelDateTimeDef => _nameChannelDateTimeDef;
@@ -326,7 +326,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategorySpecialChannels")]
     [DescriptionLocalized(typeof(LocalRes), "Config_ChannelTagDefDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_ChannelTagDefName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(107)]
     public List<string> NameChannelTagDef => _nameChannelTagDef;
@@ -334,7 +334,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategoryFilterSpecialValue")]
     [DescriptionLocalized(typeof(LocalRes), "Config_CommentInDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_CommentInName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(201)]
     public List<string> CommentIn => _commentIn;
@@ -342,7 +342,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategoryFilterSpecialValue")]
     [DescriptionLocalized(typeof(LocalRes), "Config_CommentOutDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_CommentOutName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(202)]
     public List<string> CommentOut => _commentOut;
@@ -350,7 +350,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategoryFilterSpecialValue")]
     [DescriptionLocalized(typeof(LocalRes), "Config_CommentBoxDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_CommentBoxName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(203)]
     public List<string> CommentBox => _commentBox;
@@ -358,7 +358,7 @@ public class LapMonitorProject : ICloneable
     [CategoryLocalized(typeof(LocalRes), "Config_CategoryFilterSpecialValue")]
     [DescriptionLocalized(typeof(LocalRes), "Config_CommentTestDescription")]
     [DisplayNameLocalized(typeof(LocalRes), "Config_CommentTestName")]
-    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
+    [Editor("System.Windows.Forms.Design.StringCollectionEditor,  System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Browsable(true)]
     [PropertyOrder(204)]
     public List<string> CommentTest => _commentTest;

@@ -218,7 +218,7 @@ namespace LapMonitor.ObjectData
         /// Gets or sets the watching report file path.
         /// </summary>
         /// <value>The watching report file.</value>
-        [Editor(typeof(CsvFileEditor), typeof(UITypeEditor))]
+        [Editor("Atom.Core.Editors.CsvFileEditor, Atom.Core", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         [Category("Report")]
         [Description("Full path of the report file.")]
         [DisplayName("File")]
@@ -241,7 +241,7 @@ namespace LapMonitor.ObjectData
         /// <value>
         /// The export CSV file path.
         /// </value>
-        [Editor(typeof(CsvFileEditor), typeof(UITypeEditor))]
+        [Editor("Atom.Core.Editors.CsvFileEditor, Atom.Core", "System.Drawing.Design.UITypeEditor, System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         [Category("Report")]
         [Description("Path of the CSV file generated automatically. (.csv)")]
         [DisplayName("CSV export")]
