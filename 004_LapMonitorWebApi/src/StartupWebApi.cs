@@ -1,5 +1,6 @@
 namespace LapMonitor.WebApi
 {
+    extern alias ApiExplorer;
     using System;
     using System.IO;
     using System.Reflection;
@@ -16,7 +17,7 @@ namespace LapMonitor.WebApi
     using Swashbuckle.AspNetCore.SwaggerGen;
     using Swashbuckle.AspNetCore.SwaggerUI;
 
-    using IApiVersioningBuilderExtensions = Microsoft.Extensions.DependencyInjection.IApiVersioningBuilderExtensions;
+    using IApiVersioningBuilderExtensions = ApiExplorer::Microsoft.Extensions.DependencyInjection.IApiVersioningBuilderExtensions;
     using SwaggerGenOptionsExtension = Microsoft.Extensions.DependencyInjection.SwaggerGenOptionsExtensions;
     using SwaggerGenServiceCollectionExtensions = Microsoft.Extensions.DependencyInjection.SwaggerGenServiceCollectionExtensions;
     

@@ -89,7 +89,7 @@ public class ProjectController : Atom.Mvp.WebApi.ApiControllerBase<AppModel>
             throw CreateHttpResponseException(HttpStatusCode.BadRequest, "The project file path is empty.");
         }
         
-        if (!File.Exists(projectFilePath))
+        if (!System.IO.File.Exists(projectFilePath))
         {
             throw CreateHttpResponseException(HttpStatusCode.BadRequest, $"The project file {projectFilePath} doesn't exist.");
         }
@@ -113,7 +113,7 @@ public class ProjectController : Atom.Mvp.WebApi.ApiControllerBase<AppModel>
             throw CreateHttpResponseException(HttpStatusCode.BadRequest, "The project file path is empty.");
         }
         
-        if (!File.Exists(projectPath))
+        if (!System.IO.File.Exists(projectPath))
         {
             throw CreateHttpResponseException(HttpStatusCode.BadRequest, $"The project file {projectPath} doesn't exist.");
         }

@@ -224,7 +224,7 @@ namespace LapMonitor.WebApi.Controllers
             // Filtered data comes from the service and unfiltered data from the main-session
             // manager. The two sources can differ in which laps they contain.
             if (filtered == true)
-                lData = this.Mdl.SrvSession.GetDataFiltered(channel);
+                lData = this.Mdl.SrvSession.GetDataFiltered(channel, false);
             else
                 lData = this.Mdl.MngMainSession.GetChannelData(channel);
 
