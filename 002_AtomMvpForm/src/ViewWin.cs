@@ -883,7 +883,7 @@ namespace Atom.Mvp.Form
         {
             // The SVG is scaled from the 96 DPI baseline of a hidden helper control, not this
             // form.
-            var resized = _control.DeviceDpi / 96f;
+            var resized = _control.GetDeviceDpi() / 96f;
             return SvgFactory.GetImage(resourceName, size, GetType(), resized);
         }
 

@@ -17,8 +17,8 @@ namespace LapMonitor.StaticData
             // Off, so the picker also accepts a name that doesn't exist yet, letting the grid
             // point at a project file still to be created.
             openFileDialog.CheckFileExists = false;
-            // Pairs are "label|pattern"; the .hmr entry comes first, so it is the default filter.
-            openFileDialog.Filter          = "LapMonitor files (*.hmr)|*.hmr|All files (*.*)|*.*";
+            // Pairs are "label|pattern"; the project (.01K) entry comes first, so it is the default filter.
+            openFileDialog.Filter          = "LapMonitor files (*.01K)|*.01K|All files (*.*)|*.*";
         }
     }
 }

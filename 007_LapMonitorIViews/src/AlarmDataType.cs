@@ -6,5 +6,9 @@ namespace LapMonitor.IViews;
 public enum AlarmDataType
 {
     AlarmGroup,
-    Alarm
+    Alarm,
+    // The names the views (Folder) and PresenterAlarm (Group, Tag) use.
+    Folder = AlarmGroup,
+    Group = AlarmGroup,
+    Tag = Alarm
 }

@@ -9,4 +9,8 @@ public enum ExcludedLapType
     Out,
     Test,
     Time,
+    // The names PresenterLapFilter uses.
+    InRange = In,
+    OutOfRange = Out,
+    TimeOutOfBound = Time,
 }

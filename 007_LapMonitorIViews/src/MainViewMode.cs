@@ -6,5 +6,10 @@ public enum MainViewMode
     /// NoProject is 0, so it is the default mode.
     /// </summary>
     NoProject,
-    ProjectOpen
+    ProjectOpen,
+    // The names ViewMainForm (Empty, Normal) and PresenterMainForm (Standard, Lapmonitor) use.
+    Empty = NoProject,
+    Normal = ProjectOpen,
+    Standard = NoProject,
+    Lapmonitor = ProjectOpen
 }

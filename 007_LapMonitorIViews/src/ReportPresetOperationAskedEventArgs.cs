@@ -16,7 +16,9 @@ public class ReportPresetOperationAskedEventArgs(string presetName, PrintPreset 
         Load,
         Save,
         Rename,
-        Delete
+        Delete,
+        // PresenterPrintPreview's name for loading a named preset.
+        Default = Load
     }
 
     public string PresetName { get; } = presetName;

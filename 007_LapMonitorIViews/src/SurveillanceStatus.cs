@@ -8,5 +8,9 @@ public enum SurveillanceStatus
     Unknown,
     Ok,
     Warning,
-    Alert
+    Alert,
+    // The names PresenterSurveillance maps the model's ResultStatus to.
+    Good = Ok,
+    Abnormal = Warning,
+    Bad = Alert
 }

@@ -10,5 +10,12 @@ public enum ViewMainFormPermission
     CanAccessMonitoring,
     CanShareProjects,
     CanAccessTags,
-    CanAccessReports
+    CanAccessReports,
+    // Asked by PresenterMainForm.
+    ModifyProjectConfig,
+    QuickMenu,
+    Print,
+    NewAlarmAndGraph,
+    NewSurveillance,
+    ModifyAppConfig
 }

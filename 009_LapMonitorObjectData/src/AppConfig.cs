@@ -48,6 +48,24 @@ namespace LapMonitor.ObjectData
 			ScaleMode                            = 0x0800,
 			LapReportDataUpdateAnomalyDetection  = 0x1000,
 			HighligthSecondarySession            = 0x2000,
+			// The names the presenters (010) use: the groups above under their names, and the
+			// graph options that no setter of this version raises (only All carries them).
+			_ALL                                 = All,
+			Nothing                              = Other,
+			none                                 = Other,
+			ProjectConfigPreferences             = GlobalHScale,
+			TelemetryChanged                     = GlobalHScale,
+			AlwaysShowLastLap                    = LapSelection,
+			Bars                                 = TopBar,
+			LegendOption                         = ShowGraphLegend,
+			AllSessionForDefaultScale            = ScaleMode,
+			LapReportAnomalyDetection            = LapReportDataUpdateAnomalyDetection,
+			ProjectBrowserSelectedHighlighted    = HighligthSecondarySession,
+			ShowCalibratedValues                 = 0x4000,
+			ApplyScale                           = 0x8000,
+			SelectedTrendlineRegression          = 0x10000,
+			SelectedTrendlineOrder               = 0x20000,
+			ReuseAlarmLapSelection               = 0x40000,
             /// <summary>
             /// -1 sets every bit, including bits with no named group, so a mask test against any
             /// group is true.

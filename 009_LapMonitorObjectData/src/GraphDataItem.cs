@@ -80,6 +80,11 @@ namespace LapMonitor.ObjectData;
         #region Properties
 
         public string GraphId { get; set; }
+
+        /// <summary>
+        /// The graph id, under the name the print preview filters a graph's items by.
+        /// </summary>
+        public string SerieName => GraphId;
         public string GraphName { get; set; }
         public string CurveId { get; set; }
         public string CurveName { get; set; }

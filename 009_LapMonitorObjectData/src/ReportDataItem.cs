@@ -52,6 +52,11 @@ namespace LapMonitor.ObjectData
 
     public int Lap => _absoluteLap;
 
+    /// <summary>
+    /// The absolute lap, under the name PresenterMainForm reads.
+    /// </summary>
+    public int LapNumber => _absoluteLap;
+
     public int AbsoluteRun
     {
       get { return _run; }

@@ -140,7 +140,7 @@ namespace LapMonitor.Presenters
                     {
                         // Nothing refreshes here; the tree is expected to update through a later
                         // message such as RefreshView or DataChanged.
-                        SrvAlarm.RemoveAlaramSet(name,false);
+                        SrvAlarm.RemoveAlarmSet(name,false);
                     }
                 });
         }

@@ -1,5 +1,6 @@
 using Atom.Core;
 using LapMonitor.IServices;
+using LapMonitor.StaticData;
 
 // ReSharper disable once CheckNamespace
 namespace LapMonitor.Presenters

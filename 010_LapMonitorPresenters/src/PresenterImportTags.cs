@@ -1,3 +1,4 @@
+using Atom.Core;
 using Atom.Mvp;
 using LapMonitor.IServices;
 using System.IO;

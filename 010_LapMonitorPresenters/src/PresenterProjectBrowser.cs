@@ -150,7 +150,7 @@ namespace LapMonitor.Presenters
                     this.Refresh();
                     this.ViewAskSave();
                 },
-                MessageBoxIcon.Question, "Confirm preset remove");
+                (int)MessageBoxIcon.Question, "Confirm preset remove");
         }
 
         public void ViewAskReloadProjects()

@@ -65,7 +65,8 @@ namespace LapMonitor.Presenters
                                     FileName = Path.GetFileName(explore),
                                     FileDescription = fromFile.Description,
                                     FileDateTime = fi.LastWriteTime,
-                                    FileSize = (long)Math.Round(fi.Length / 1024.0, MidpointRounding.ToPositiveInfinity)
+                                    // net48 has no MidpointRounding.ToPositiveInfinity: Math.Round with it rounds up, as Ceiling does.
+                                    FileSize = (long)Math.Ceiling(fi.Length / 1024.0)
                                 });
                             }
                         }

@@ -1,3 +1,4 @@
+using Atom.Mvp;
 using System.Collections.Generic;
 using Atom.Core.EventArguments;
 using Atom.Core.Persistence;

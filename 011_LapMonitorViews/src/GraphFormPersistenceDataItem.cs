@@ -28,6 +28,7 @@ namespace LapMonitor.Views
 		private bool _isY2Axis = false;
 		private RegressionType _trendline;
 		private int _polynomialOrder = 2;
+		private bool _isSelected = true;
 
 
 		public GraphFormPersistenceDataItem()
@@ -82,6 +83,11 @@ namespace LapMonitor.Views
 			set => this._legendIndex = value;
 		}
 
+		/// <summary>
+		/// The order the print preview draws the curves in: the legend order.
+		/// </summary>
+		public int ZIndex => this._legendIndex;
+
 		public bool NotProcessedPointsMasked
 		{
 			get => this._notProcessedPointsMasked;
@@ -130,6 +136,16 @@ namespace LapMonitor.Views
 		}
 
 		/// <summary>
+		/// Whether the print preview draws this curve. Nothing in the graph view clears it, so a
+		/// graph prints all its curves.
+		/// </summary>
+		public bool IsSelected
+		{
+			get => this._isSelected;
+			set => this._isSelected = value;
+		}
+
+		/// <summary>
 		/// The colour is copied through ColorArgb, so a named colour such as Color.Red comes back
 		/// as an unnamed colour with the same ARGB, and Color's == reports the two as unequal.
 		/// </summary>
@@ -150,7 +166,8 @@ namespace LapMonitor.Views
 				_symbolSize               = this._symbolSize,
 				_isY2Axis                 = this._isY2Axis,
 				_trendline                = this._trendline,
-				_polynomialOrder          = this._polynomialOrder
+				_polynomialOrder          = this._polynomialOrder,
+				_isSelected               = this._isSelected
 			};
 
 			return item;

@@ -6,7 +6,7 @@ namespace LapMonitor.Views
     /// <summary>
     /// Empty view bound to the alarm presenter; it adds no members of its own.
     /// </summary>
-    public class ViewAlarmDesigner: Atom.Mvp.ViewBase<LapMonitor.IViews.IPresenterAlarm>
+    public class ViewAlarmDesigner: ViewBase<LapMonitor.IViews.IPresenterAlarm>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace LapMonitor.Views
     /// <summary>
     /// Empty base that fixes the presenter type for the alarm properties view.
     /// </summary>
-    public class ViewAlarmPropertiesDesigner: Atom.Mvp.ViewBase<LapMonitor.IViews.IPresenterAlarmProperties>
+    public class ViewAlarmPropertiesDesigner: ViewBase<LapMonitor.IViews.IPresenterAlarmProperties>
     {
     }
 }

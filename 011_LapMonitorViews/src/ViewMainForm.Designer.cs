@@ -77,6 +77,7 @@ namespace LapMonitor.Views
             this.menuTopBar = new DevExpress.XtraBars.BarCheckItem();
             this.menuStatusBar = new DevExpress.XtraBars.BarCheckItem();
             this.menuShowLegends = new DevExpress.XtraBars.BarCheckItem();
+            this.menuAlwaysShowSecondarySessionsInLegend = new DevExpress.XtraBars.BarCheckItem();
             this.allowDisplayCriticalAlarmsPopupToolStripMenuItem = new DevExpress.XtraBars.BarCheckItem();
             this.allowDisplayWarningPopupToolStripMenuItem = new DevExpress.XtraBars.BarCheckItem();
             this.menuOutils = new DevExpress.XtraBars.BarButtonItem();
@@ -170,6 +171,7 @@ namespace LapMonitor.Views
             this.menuUseAllSessionsForDefaultScales,
             this.menuTopBar,
             this.menuShowLegends,
+            this.menuAlwaysShowSecondarySessionsInLegend,
             this.allowDisplayCriticalAlarmsPopupToolStripMenuItem,
             this.allowDisplayWarningPopupToolStripMenuItem,
             this.menuVue,
@@ -200,7 +202,7 @@ namespace LapMonitor.Views
             this.menuLapReportAnomalyDetection,
             this.menuChangeLog});
             this.barManager1.MainMenu = this.barMain;
-            this.barManager1.MaxItemId = 68;
+            this.barManager1.MaxItemId = 69;
             this.barManager1.RepositoryItems.AddRange(new DevExpress.XtraEditors.Repository.RepositoryItem[] {
             this.repositoryItemTextEdit1});
             this.barManager1.StatusBar = this.barStatus;
@@ -786,6 +788,7 @@ namespace LapMonitor.Views
             new DevExpress.XtraBars.LinkPersistInfo(this.menuTopBar),
             new DevExpress.XtraBars.LinkPersistInfo(this.menuStatusBar),
             new DevExpress.XtraBars.LinkPersistInfo(this.menuShowLegends),
+            new DevExpress.XtraBars.LinkPersistInfo(this.menuAlwaysShowSecondarySessionsInLegend),
             new DevExpress.XtraBars.LinkPersistInfo(this.allowDisplayCriticalAlarmsPopupToolStripMenuItem),
             new DevExpress.XtraBars.LinkPersistInfo(this.allowDisplayWarningPopupToolStripMenuItem)});
             this.popupMenuDisplay.Manager = this.barManager1;
@@ -845,6 +848,13 @@ namespace LapMonitor.Views
             this.menuShowLegends.Name = "menuShowLegends";
             this.menuShowLegends.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
             this.menuShowLegends.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MenuShowLegends_Click);
+            // 
+            // menuAlwaysShowSecondarySessionsInLegend
+            // 
+            this.menuAlwaysShowSecondarySessionsInLegend.Caption = "Always show secondary sessions in legend";
+            this.menuAlwaysShowSecondarySessionsInLegend.Id = 68;
+            this.menuAlwaysShowSecondarySessionsInLegend.Name = "menuAlwaysShowSecondarySessionsInLegend";
+            this.menuAlwaysShowSecondarySessionsInLegend.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MenuAlwaysShowSecondarySessionsInLegend_Click);
             // 
             // allowDisplayCriticalAlarmsPopupToolStripMenuItem
             // 
@@ -1075,6 +1085,7 @@ namespace LapMonitor.Views
         private DevExpress.XtraBars.BarCheckItem menuUseAllSessionsForDefaultScales;
         private DevExpress.XtraBars.BarCheckItem menuTopBar;
         private DevExpress.XtraBars.BarCheckItem menuShowLegends;
+        private DevExpress.XtraBars.BarCheckItem menuAlwaysShowSecondarySessionsInLegend;
         private DevExpress.XtraBars.BarCheckItem allowDisplayCriticalAlarmsPopupToolStripMenuItem;
         private DevExpress.XtraBars.BarCheckItem allowDisplayWarningPopupToolStripMenuItem;
         private DevExpress.XtraBars.BarButtonItem menuOutils;

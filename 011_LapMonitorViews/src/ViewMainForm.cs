@@ -520,7 +520,7 @@ namespace LapMonitor.Views
             dlg.AddExtension = false;
             dlg.ShowReadOnly = true;
             dlg.Title = "Select a project file";
-            dlg.Filter = "Project file (*.hmr)|*.hmr|All Files (*.*)|*.*";
+            dlg.Filter = "Project file (*.01K)|*.01K|All Files (*.*)|*.*";
             if (dlg.ShowDialog() != DialogResult.OK) return;
 
             // The read-only box in the dialog decides whether the project opens read-only.

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
+using System.Drawing;
+using System.Windows.Forms;
 using Atom.Core;
 using Atom.Mvp;
 using Atom.Mvp.Form;

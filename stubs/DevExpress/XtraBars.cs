@@ -1421,7 +1421,7 @@ namespace DevExpress.XtraBars.ToolbarForm
     }
 
     /// <summary>The title bar of a ToolbarForm: a ToolStrip docked at the top with the title links.</summary>
-    public class ToolbarFormControl : CustomLinksControl
+    public class ToolbarFormControl : CustomLinksControl, ISupportInitialize
     {
         private BarManager m_manager;
 
@@ -1439,6 +1439,14 @@ namespace DevExpress.XtraBars.ToolbarForm
         {
             get => m_manager;
             set => m_manager = value;
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for DevExpress (not available here): DevExpress.XtraTreeList (TreeList, columns,
 // nodes, operations, events). It only covers the members LapMonitor calls. The TreeList is a
-// WinForms TreeView filled from its DataSource (child lists or key/parent fields); it shows the
-// first column's value, selects one node at a time and edits labels in place.
+// WinForms TreeView filled from its DataSource (child lists or key/parent fields), again when a
+// bound list changes; it shows the first column's value, selects one node at a time and edits
+// labels in place.
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -243,6 +244,7 @@ namespace DevExpress.XtraTreeList
         private bool m_raisingFocus;
         private TreeListNode m_lastFocused;
         private int m_nextId;
+        private readonly List<IBindingList> m_boundLists = new List<IBindingList>();
 
         public TreeList()
         {
@@ -346,7 +348,10 @@ namespace DevExpress.XtraTreeList
 
         private GetCustomNodeCellStyleEventHandler m_nodeCellStyle;
 
-        /// <summary>Builds the nodes again from the data source, keeping the focused record.</summary>
+        /// <summary>
+        /// Builds the nodes again from the data source, keeping the focused record. As a bound
+        /// TreeList does, it follows the changes of the data source's lists (and child lists).
+        /// </summary>
         public void RefreshDataSource()
         {
             object focused = FocusedNode?.DataRecord;
@@ -356,6 +361,12 @@ namespace DevExpress.XtraTreeList
                 base.Nodes.Clear();
                 Selection.Clear();
                 m_nextId = 0;
+                foreach (IBindingList list in m_boundLists)
+                {
+                    list.ListChanged -= OnBoundListChanged;
+                }
+                m_boundLists.Clear();
+                Follow(m_dataSource);
                 if (m_dataSource is System.Collections.IEnumerable records)
                 {
                     List<object> all = records.Cast<object>().ToList();
@@ -586,6 +597,27 @@ namespace DevExpress.XtraTreeList
             }
         }
 
+        private void Follow(object list)
+        {
+            if (list is IBindingList bindingList && !m_boundLists.Contains(bindingList))
+            {
+                bindingList.ListChanged += OnBoundListChanged;
+                m_boundLists.Add(bindingList);
+            }
+        }
+
+        private void OnBoundListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (IsHandleCreated && InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(RefreshDataSource));
+            }
+            else
+            {
+                RefreshDataSource();
+            }
+        }
+
         private void RaiseFocusChanged()
         {
             if (m_raisingFocus)
@@ -613,6 +645,7 @@ namespace DevExpress.XtraTreeList
                 TreeListNode node = parent.AddNode(record);
                 if (GetProperty(record, ChildListFieldName) is System.Collections.IEnumerable children && !(children is string))
                 {
+                    Follow(children);
                     AddChildren(node.Nodes, children.Cast<object>());
                 }
             }

@@ -29,6 +29,9 @@ public class AtomZedGraph : ZedGraphControl
 		InitGrid();
 	}
 
+	/// <summary>The chart itself, as ViewGraph reaches it (graph.ZedGraph.GraphPane...).</summary>
+	public ZedGraphControl ZedGraph => this;
+
 	public Color BackGroundColor
 	{
 		set

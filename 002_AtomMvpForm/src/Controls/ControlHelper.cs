@@ -319,8 +319,27 @@ namespace Atom.Mvp.Form.Controls
         public static float GetDpiCorrection(this Control control)
         {
             // 96 DPI is the 100 % baseline, so 144 DPI gives a factor of 1.5.
-            return control.DeviceDpi / 96f;
+            return control.GetDeviceDpi() / 96f;
         }
+
+        /// <summary>
+        /// Control.DeviceDpi (.NET Framework 4.7) is missing from Mono's WinForms, which does not
+        /// scale for DPI: there the 96 DPI baseline stands in.
+        /// </summary>
+        public static int GetDeviceDpi(this Control control)
+        {
+            try
+            {
+                return ReadDeviceDpi(control);
+            }
+            catch (MissingMethodException)
+            {
+                return 96;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static int ReadDeviceDpi(Control control) => control.DeviceDpi;
 
         public static float GetDpiCorrectionFromInitial(this Control control)
         {

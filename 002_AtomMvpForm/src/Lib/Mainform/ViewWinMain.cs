@@ -1050,7 +1050,7 @@ namespace Atom.Mvp.Form.Lib.Mainform
         /// </summary>
         protected Image GetImage(string resourceName, Size size)
         {
-            float scale = dpiReferenceControl.DeviceDpi / 96f;
+            float scale = dpiReferenceControl.GetDeviceDpi() / 96f;
             return SvgFactory.GetImage(resourceName, size, GetType(), scale);
         }
 

@@ -1,0 +1,123 @@
+using System.Reflection;
+using System.Windows.Forms;
+using Atom.Mvp.Form.Controls;
+using DevExpress.XtraTreeList;
+using LapMonitor.ObjectData;
+using LapMonitor.Presenters;
+using LapMonitor.Tests.ModelMetier;
+using LapMonitor.Views;
+using Xunit;
+using ZedGraph;
+
+namespace LapMonitor.Tests.Views
+{
+  /// <summary>
+  /// A graph (PresenterGraph on ViewGraph) drawing the channels of the loaded session.
+  /// </summary>
+  [Collection( "Model" )]
+  public class GraphTests
+  {
+    /// <summary>
+    /// The session's channels are put in the channels tree (its "add all channels" menu), the
+    /// Speed channel is dragged from the tree onto a new graph, and the graph draws a curve whose
+    /// points are the session's Speed values by lap.
+    /// </summary>
+    [Fact]
+    public void GraphDrawsTheChannelOfTheLoadedSession()
+    {
+      try
+      {
+        var (mdl, _, graph) = OpenGraphOfSpeed();
+        var want = mdl.SrvSession.GetDataFiltered( "Speed", false ).OrderBy( p => p.Key ).Select( p => ((double)p.Key, p.Value) ).ToList();
+        Assert.Equal( new[] { (1.0, 101.5), (2.0, 120.0), (3.0, 99.0) }, want );
+        bool drawn = ViewHost.PumpUntil( () => graph.ZedGraph.GraphPane.CurveList.Any( c => Drawn( c ).SequenceEqual( want ) ) );
+        Assert.True( drawn, "curves: " + string.Join( " | ", graph.ZedGraph.GraphPane.CurveList.Select( c => c.Label.Text + ": " + string.Join( ",", Drawn( c ) ) ) ) );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+      }
+    }
+
+    /// <summary>
+    /// Lap tags are drawn on a graph only with the Tag licence, which is never granted here: the
+    /// graph's redraw leaves them out. The drawing behind the check (the session's tags of the
+    /// graph's channels handed to the view) puts each tag at its lap.
+    /// </summary>
+    [Fact]
+    public void LapTagsAreDrawnFromBehindTheLicenceCheck()
+    {
+      try
+      {
+        var (mdl, presenter, graph) = OpenGraphOfSpeed();
+        var view = (ViewGraph)presenter.ViewInterface;
+        Assert.True( ViewHost.PumpUntil( () => graph.ZedGraph.GraphPane.CurveList.Any( c => c.Points.Count == 3 ) ), "the Speed curve is drawn" );
+        mdl.MngMainSession.SetLapTag( 2, "wet", true );
+
+        presenter.Refresh();
+        ViewHost.Pump( 200 );
+        Assert.DoesNotContain( graph.ZedGraph.GraphPane.GraphObjList.OfType<TextObj>(), t => t.Text == "wet" );
+
+        // What PresenterGraph.DrawLapTags does after its licence check: on an axis that is
+        // neither time nor XY, the tags of the graph's channels go to the view with no x mapping.
+        Assert.DoesNotContain( view.AxisType, new[] { LapMonitor.StaticData.AxisType.Time, LapMonitor.StaticData.AxisType.XY } );
+        var tags = mdl.MngMainSession.GetAllTags( new List<string> { "Speed" } );
+        view.DrawLapTags( tags, null );
+        ViewHost.Pump( 100 );
+
+        TextObj wet = Assert.Single( graph.ZedGraph.GraphPane.GraphObjList.OfType<TextObj>(), t => t.Text == "wet" );
+        Assert.Equal( 2, wet.Location.X );
+        Assert.Contains( graph.ZedGraph.GraphPane.GraphObjList.OfType<TextObj>(), t => t.Text == "2" && t.Location.X == 2 );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+      }
+    }
+
+    /// <summary>
+    /// A project over three laps, its channels added to the channels tree, a new graph, and the
+    /// Speed channel dragged from the tree onto the graph.
+    /// </summary>
+    private static (LapMonitor.ModelMetier.AppModel, PresenterGraph, AtomZedGraph) OpenGraphOfSpeed()
+    {
+      var mdl = ViewHost.Model;
+      ModelHost.CreateProject( out _, (1, 1, "", 101.5), (1, 2, "", 120), (2, 1, "", 99) );
+
+      var alarms = ViewHost.Open<ViewAlarm>( ViewEntryNames.Alarm );
+      TreeList tree = ViewHost.Find<TreeList>( alarms );
+      tree.FocusedNode = null;
+      ClickItem( alarms, "btnAddAllChannels" );
+      Alarm speed = mdl.SrvAlarm.AlarmsTree.Items.Single( a => a.ChannelName == "Speed" );
+      Assert.True( ViewHost.PumpUntil( () => tree.FindNodeByFieldValue( "Id", speed.Id ) != null ), "the tree shows the Speed channel" );
+
+      ViewHost.ViewManager.ShowNewDockContent( ViewEntryNames.AlarmGraphItem );
+      var presenter = ViewHost.ViewManager.GetAllPresenter().OfType<PresenterGraph>().Single();
+      ViewHost.Pump( 200 );
+      var graph = ViewHost.Find<AtomZedGraph>( (ViewGraph)presenter.ViewInterface );
+
+      // The user drags the selected channel from the tree onto the graph.
+      var node = tree.FindNodeByFieldValue( "Id", speed.Id );
+      tree.FocusedNode = node;
+      typeof( Control ).GetMethod( "OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic )
+        .Invoke( graph, new object[] { new DragEventArgs( new DataObject( node ), 0, 10, 10, DragDropEffects.Copy, DragDropEffects.Copy ) } );
+      return (mdl, presenter, graph);
+    }
+
+    private static List<(double, double)> Drawn( CurveItem c )
+    {
+      return Enumerable.Range( 0, c.Points.Count ).Select( i => (c.Points[i].X, c.Points[i].Y) ).OrderBy( p => p.Item1 ).ToList();
+    }
+
+    private static void ClickItem( ViewAlarm view, string field )
+    {
+      view.GetType().GetMethod( "SetPopupMenu", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( view, null );
+      var item = (DevExpress.XtraBars.BarItem)view.GetType().GetField( field, BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( view );
+      var link = item.Links[0];
+      ( (ToolStripItem)link.GetType().GetProperty( "ToolStripItem", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( link ) ).PerformClick();
+      ViewHost.Pump( 100 );
+    }
+  }
+}

@@ -1,0 +1,46 @@
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using LapMonitor.Presenters;
+using LapMonitor.Tests.ModelMetier;
+using LapMonitor.Views;
+using Xunit;
+
+namespace LapMonitor.Tests.Views
+{
+  /// <summary>
+  /// The main form (PresenterMainForm on ViewMainForm) over an open project.
+  /// </summary>
+  [Collection( "Model" )]
+  public class MainFormTests
+  {
+    /// <summary>
+    /// The Display menu's "Always show secondary sessions in legend" item runs its handler, which
+    /// stores the legend setting of the menu in the configuration.
+    /// </summary>
+    [Fact]
+    public void SecondarySessionsLegendItemStoresTheLegendSetting()
+    {
+      var mdl = ViewHost.Model;
+      ModelHost.CreateProject( out _, (1, 1, "", 10), (1, 2, "", 20) );
+      var view = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      try
+      {
+        view.Show();
+        ViewHost.Pump( 200 );
+        bool shown = mdl.SrvConfig.Config.ShowGraphLegend;
+        view.IsGraphLegendVisible = !shown;
+
+        var item = (BarItem)typeof( ViewMainForm ).GetField( "menuAlwaysShowSecondarySessionsInLegend", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( view );
+        var link = item.Links[0];
+        ( (ToolStripItem)link.GetType().GetProperty( "ToolStripItem", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( link ) ).PerformClick();
+
+        Assert.Equal( !shown, mdl.SrvConfig.Config.ShowGraphLegend );
+      }
+      finally
+      {
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+  }
+}
