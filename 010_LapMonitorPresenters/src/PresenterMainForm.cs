@@ -18,7 +18,7 @@ using Atom.Mvp.Form.Lib.Mainform;
 
 namespace LapMonitor.Presenters
 {
-    public sealed class PresenterMainForm : PresenterWinMain<IViewMainForm>, IPresenterMainForm
+    public sealed class PresenterMainForm : PresenterWinMain<IViewMainForm>, IPresenterMainForm, IServiceWindow
     {
         readonly IServiceProject projectService;
         readonly IServiceAlarm alarmService;
@@ -70,9 +70,17 @@ namespace LapMonitor.Presenters
             SubscribeMvpMsg("UpdateConfig", MsgPriority.Normal);
             SubscribeMvpMsg("OnReloadFile", MsgPriority.Normal);
             SubscribeMvpMsg("OnPlaylistFileChanged", MsgPriority.Normal);
+            SubscribeMvpMsg("OpenPlaylistPopup", MsgPriority.Normal);
             // Lowest priority makes the web link refresh after the other handlers.
             SubscribeMvpMsg("OnGraphicReload", MsgPriority.Lowest);
         }
+        #endregion
+
+        #region IServiceWindow implementation
+        /// <summary>
+        /// The model's message for the user of the session, in the status bar; an empty text clears it.
+        /// </summary>
+        public void SetPlayerInfoMessage(string message) => View.SetLapReportOnError(DateTime.Now.TimeOfDay, message);
         #endregion
 
         #region IPresenterMainForm implementation 
@@ -267,6 +275,9 @@ namespace LapMonitor.Presenters
                         if (!isViewReady)
                             break;
                         ComputeAlarmPopups();
+                        break;
+                    case "OpenPlaylistPopup":
+                        ViewManager.ShowDialog(LabelView.AlarmPopup, args);
                         break;
 
                     case "OnGraphicReload":

@@ -18,15 +18,10 @@ namespace LapMonitor.Tests.Form
     [Fact]
     public void LogViewShowsQueuedAndLiveLines()
     {
+      // Registered by AppWinBase.InitIocBase, in the container the program's application class
+      // builds (once in the test run, through ModelHost).
+      _ = LapMonitor.Tests.ModelMetier.ModelHost.Model;
       var kernel = MvpKernel.GetInstance().Kernel;
-      if( !kernel.HasComponent( typeof( IServiceListening ) ) )
-      {
-        // Registered as AppWinBase.InitIocBase registers it.
-        kernel.Register( Component.For( typeof( IServiceListening ) )
-          .ImplementedBy( typeof( QueueTraceListener ) )
-          .Named( "Atom.Core.Listener.IServiceListening" )
-          .LifeStyle.Is( LifestyleType.Singleton ) );
-      }
       var listener = (QueueTraceListener)kernel.Resolve<IServiceListening>();
       listener.Flush();
       string queued = "Queued" + Guid.NewGuid().ToString( "N" );

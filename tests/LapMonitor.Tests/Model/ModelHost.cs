@@ -7,7 +7,8 @@ using LapMonitor.ModelMetier;
 namespace LapMonitor.Tests.ModelMetier
 {
   /// <summary>
-  /// The model as the program joins it: the kernel filled by ModelRegistrations, then
+  /// The model as the program joins it: the kernel filled by the program's application class
+  /// (LapMonitorApp.InitIoc: ModelRegistrations, the screens, the view factory), then
   /// AppModel.Init. The application data folder is moved to a temporary folder first, so the
   /// config the model reads and writes is the test's own, and the model's message boxes are
   /// closed as they show.
@@ -29,16 +30,22 @@ namespace LapMonitor.Tests.ModelMetier
           {
             Environment.SetEnvironmentVariable( "XDG_DATA_HOME", NewDir() );
             messageBoxCloser = new System.Threading.Timer( _ => CloseMessageBoxes(), null, 100, 100 );
-            var kernel = MvpKernel.GetInstance().Kernel;
-            ModelRegistrations.Register( kernel );
-            kernel.Register( Component.For<IViewFactory>().ImplementedBy<InlineViewFactory>() );
-            model = kernel.Resolve<AppModel>();
+            // The container as the program builds it, once in the test run (Windsor refuses a
+            // second component of the same name).
+            App = new LapMonitorApp();
+            App.InitIoc();
+            model = App.Kernel.Resolve<AppModel>();
             model.Init();
           }
           return model;
         }
       }
     }
+
+    /// <summary>
+    /// The program's application class that built the container.
+    /// </summary>
+    public static LapMonitorApp App { get; private set; }
 
     public static T Resolve<T>()
     {
@@ -117,14 +124,6 @@ namespace LapMonitor.Tests.ModelMetier
             form.BeginInvoke( new Action( form.Close ) );
           }
         }
-      }
-    }
-
-    private sealed class InlineViewFactory : ViewFactoryWin
-    {
-      protected override void DoInGuiThread( GuiThreadTask doWork )
-      {
-        doWork();
       }
     }
   }

@@ -10,10 +10,10 @@ using LapMonitor.Tests.ModelMetier;
 namespace LapMonitor.Tests.Views
 {
   /// <summary>
-  /// The screens as the program pairs them: the model of ModelHost, then the screens registered
-  /// by ViewRegistrations, opened by their keys through the program's view factory
-  /// (ViewFactoryWinForm with its layout manager, as AppWinBase.InitIocBase registers it; it
-  /// takes over from ModelHost's). As the main form hands its AtomMultiLayout to the factory, a
+  /// The screens as the program pairs them: the model of ModelHost, whose container the program's
+  /// application class built with the screens (ViewRegistrations), opened by their keys through
+  /// the program's view factory (ViewFactoryWinForm with its layout manager, as
+  /// AppWinBase.InitIocBase registers it). As the main form hands its AtomMultiLayout to the factory, a
   /// host form hands one here, so docked screens dock in it.
   /// </summary>
   public static class ViewHost
@@ -31,9 +31,6 @@ namespace LapMonitor.Tests.Views
           var model = ModelHost.Model;
           if( !registered )
           {
-            var kernel = MvpKernel.GetInstance().Kernel;
-            kernel.Register( Component.For<IViewFactory>().ImplementedBy<ViewFactoryWinForm>().Named( "Atom.Mvp.Factory.IViewFactory" ).IsDefault() );
-            ViewRegistrations.Register( kernel );
             var layout = new AtomMultiLayout { Dock = DockStyle.Fill };
             Atom.Mvp.Form.Themes.ThemeHelper.SetDockPanelTheme( layout, ThemeStyle.VS2026_Dark );
             host = new System.Windows.Forms.Form { Width = 1000, Height = 700 };
