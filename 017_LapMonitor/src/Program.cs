@@ -36,6 +36,7 @@ namespace LapMonitor
 			try
 			{
 				app.InitIoc();
+				app.SetTheme();
 				app.DisplaySplashScreen();
 				app.InitModel();
 				app.DisplayMainForm();
@@ -106,6 +107,15 @@ namespace LapMonitor
 			model.Init();
 			ViewManager.CloseView(SplashScreen);
 			return model;
+		}
+
+		/// <summary>
+		/// The screens are drawn dark (the views override the VS2015 dark theme): the factory gives
+		/// each new view that theme.
+		/// </summary>
+		public override void SetTheme()
+		{
+			((ViewFactoryWinForm)ViewManager).Theme = ThemeStyle.VS2015Dark;
 		}
 
 		public override void InitOpenSourceList()

@@ -703,6 +703,7 @@ namespace Atom.Mvp.Form.Themes
                 // Default keeps whatever tab theme and tool strip renderer are already in place.
                 case ThemeStyle.Default:
                     break;
+                case ThemeStyle.VS2015_Light:
                 case ThemeStyle.VS2026_Light:
                 case ThemeStyle.VS2026_LightMinColors:
                     {
@@ -717,6 +718,7 @@ namespace Atom.Mvp.Form.Themes
                         ToolStripManager.Renderer = new ToolStripVs2015LightRenderer(vs2026LTheme.ColorPalette);
                         break;
                     }
+                case ThemeStyle.VS2015_Dark:
                 case ThemeStyle.VS2026_Dark:
                 case ThemeStyle.VS2026_DarkNavy:
                     {

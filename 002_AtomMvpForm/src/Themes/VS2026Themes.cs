@@ -119,16 +119,28 @@ namespace Atom.Mvp.Form.Themes
         {
             UseGlassOnMenuStrip = false;
         }
+
+        /// <summary>
+        /// DockPanelSuite's check drawing fails under Mono (null reference): the check mark of a
+        /// checked menu item is drawn here.
+        /// </summary>
+        protected override void OnRenderItemCheck(System.Windows.Forms.ToolStripItemImageRenderEventArgs e)
+        {
+            var r = e.ImageRectangle;
+            using (var pen = new System.Drawing.Pen(e.Item.ForeColor, 2))
+            {
+                e.Graphics.DrawLines(pen, new[] { new System.Drawing.Point(r.Left + 3, r.Top + r.Height / 2), new System.Drawing.Point(r.Left + r.Width / 2 - 1, r.Bottom - 4), new System.Drawing.Point(r.Right - 3, r.Top + 3) });
+            }
+        }
     }
 
     /// <summary>
     /// Tool strip renderer of the dark docking theme.
     /// </summary>
-    public class ToolStripVs2015DarkRenderer : VisualStudioToolStripRenderer
+    public class ToolStripVs2015DarkRenderer : ToolStripVs2015LightRenderer
     {
         public ToolStripVs2015DarkRenderer(DockPanelColorPalette palette) : base(palette)
         {
-            UseGlassOnMenuStrip = false;
         }
     }
 }
