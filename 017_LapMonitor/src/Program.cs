@@ -83,6 +83,7 @@ namespace LapMonitor
 			Kernel.Register(
 				Component.For<IViewSplashScreen>().ImplementedBy<ViewSplashScreen>().LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterSplashScreen>().Named(SplashScreen).LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterSplashScreen>().Named(ViewEntryNames.Progress).LifestyleTransient(),
 				Component.For<IViewNLog>().ImplementedBy<ViewNLog>().LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterNLog>().Named(ViewEntryNames.Log).LifestyleTransient(),
 				Component.For<IViewChangeLog>().ImplementedBy<ViewChangeLog>().LifestyleTransient(),

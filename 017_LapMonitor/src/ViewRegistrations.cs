@@ -40,6 +40,42 @@ namespace LapMonitor
 				Component.For<IPresenter>().ImplementedBy<PresenterLapSelection>().Named(ViewEntryNames.LapSelection).LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterProjectBrowser>().Named(ViewEntryNames.ProjectBrowser).LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterPopupAlarm>().Named(LabelView.AlarmPopup).LifestyleTransient());
+
+			// New project, options, about, licence, import project and tags, recover file, lap filters.
+			kernel.Register(
+				Component.For<IViewProjectWizard>().ImplementedBy<ViewProjectWizard>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterProjectWizard>().Named(ViewEntryNames.ProjectWizard).LifestyleTransient(),
+				// Named apart, so another screen on the properties window may register the view too.
+				Component.For<Atom.Mvp.Form.Lib.PropertiesForm.IViewProperties>().ImplementedBy<Atom.Mvp.Form.Lib.PropertiesForm.ViewProperties>().Named("ViewProperties." + ViewEntryNames.Options).LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterOptions>().Named(ViewEntryNames.Options).LifestyleTransient(),
+				Component.For<Atom.Mvp.Form.Lib.AboutForm.IViewAbout>().ImplementedBy<ViewAbout>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<Atom.Mvp.Form.Lib.AboutForm.PresenterAbout>().Named(ViewEntryNames.About).LifestyleTransient(),
+				Component.For<IViewLicense>().ImplementedBy<ViewLicense>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterLicense>().Named(ViewEntryNames.License).LifestyleTransient(),
+				Component.For<IViewImportProject>().ImplementedBy<ViewImportProject>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterImportProject>().Named(ViewEntryNames.ImportProject).LifestyleTransient(),
+				Component.For<IViewImportTags>().ImplementedBy<ViewImportTags>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterImportTags>().Named(LabelView.ImportTags).LifestyleTransient(),
+				Component.For<IViewRecoverFile>().ImplementedBy<ViewRecoverFile>().LifestyleTransient(),
+				// ServiceProject opens it under this key when the main session must be rebuilt.
+				Component.For<IPresenter>().ImplementedBy<PresenterRecoverFile>().Named("ActionInProgress").LifestyleTransient(),
+				Component.For<IViewLapFilter>().ImplementedBy<ViewLapFilter>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterLapFilter>().Named(ViewEntryNames.LapFilter).LifestyleTransient(),
+				// The splash the wizard (and the project browser) and the tags import show while they
+				// work, on the program's splash view.
+				Component.For<IPresenter>().ImplementedBy<Atom.Mvp.Form.Lib.PresenterSplashScreen>().Named(Constants.SPLASH_ID_WAITING_LOADING_DATA).LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<Atom.Mvp.Form.Lib.PresenterSplashScreen>().Named("_M_SPLIMPORT").LifestyleTransient());
+
+			// Monitor window, channel properties, print preview, channels summary.
+			kernel.Register(
+				Component.For<IViewSurveillance>().ImplementedBy<ViewSurveillance>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterSurveillance>().Named(ViewEntryNames.SurveillanceItem).LifestyleTransient(),
+				Component.For<IViewAlarmProperties>().ImplementedBy<ViewAlarmProperties>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterAlarmProperties>().Named(ViewEntryNames.AlarmProperties).LifestyleTransient(),
+				Component.For<IViewPrintPreview>().ImplementedBy<ViewPrintPreview>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterPrintPreview>().Named(ViewEntryNames.Print).LifestyleTransient(),
+				Component.For<IViewAlarmSummary>().ImplementedBy<ViewAlarmSummary>().LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterAlarmSummary>().Named(ViewEntryNames.AlarmSummary).LifestyleTransient());
 		}
 	}
 }

@@ -290,6 +290,14 @@ namespace DevExpress.XtraTab
 {
     public class XtraTabControl : TabControl, ISupportInitialize
     {
+        public XtraTabControl()
+        {
+            TabPages = new XtraTabPageCollection(this);
+        }
+
+        /// <summary>The pages as XtraTabPage: a page added by its text is an XtraTabPage.</summary>
+        public new XtraTabPageCollection TabPages { get; }
+
         public void BeginInit()
         {
         }
@@ -301,6 +309,42 @@ namespace DevExpress.XtraTab
 
     public class XtraTabPage : TabPage
     {
+    }
+
+    public class XtraTabPageCollection : System.Collections.IEnumerable
+    {
+        private readonly TabControl m_owner;
+
+        internal XtraTabPageCollection(TabControl owner)
+        {
+            m_owner = owner;
+        }
+
+        public int Count => m_owner.TabPages.Count;
+
+        public XtraTabPage this[int index] => (XtraTabPage)m_owner.TabPages[index];
+
+        public XtraTabPage Add(string text)
+        {
+            var page = new XtraTabPage { Text = text };
+            m_owner.TabPages.Add(page);
+            return page;
+        }
+
+        public void Add(XtraTabPage page)
+        {
+            m_owner.TabPages.Add(page);
+        }
+
+        public void Clear()
+        {
+            m_owner.TabPages.Clear();
+        }
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return m_owner.TabPages.GetEnumerator();
+        }
     }
 }
 

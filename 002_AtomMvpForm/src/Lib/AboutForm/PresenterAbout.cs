@@ -62,14 +62,16 @@ namespace Atom.Mvp.Form.Lib.AboutForm
         {
             IntPtr currentProcHandle = Process.GetCurrentProcess().Handle;
             // Flag 0 asks GetGuiResources for the GDI object count. The call returns 0 on failure.
-            return GdiGuiResources(currentProcHandle, 0);
+            // Without user32 (Mono on Linux) the count is 0, as a failed call gives.
+            try { return GdiGuiResources(currentProcHandle, 0); } catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException) { return 0; }
         }
 
         private static int ProcessUserObjects()
         {
             IntPtr currentProcHandle = Process.GetCurrentProcess().Handle;
             // Flag 1 asks for the USER object count. The call returns 0 on failure.
-            return GdiGuiResources(currentProcHandle, 1);
+            // Without user32 (Mono on Linux) the count is 0, as a failed call gives.
+            try { return GdiGuiResources(currentProcHandle, 1); } catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException) { return 0; }
         }
         #endregion
     }

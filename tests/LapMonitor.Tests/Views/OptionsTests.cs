@@ -1,0 +1,65 @@
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Atom.Mvp.Form.Lib.PropertiesForm;
+using LapMonitor.ObjectData;
+using LapMonitor.Presenters;
+using LapMonitor.Tests.ModelMetier;
+using Xunit;
+
+namespace LapMonitor.Tests.Views
+{
+  /// <summary>
+  /// The options (PresenterOptions on the framework's ViewProperties) over the application's
+  /// configuration.
+  /// </summary>
+  [Collection( "Model" )]
+  public class OptionsTests
+  {
+    /// <summary>
+    /// A value changed in the options' grid and saved with Ok is the configuration's, and is
+    /// written to the configuration file.
+    /// </summary>
+    [Fact]
+    public void OptionsSaveAChangedValue()
+    {
+      var mdl = ViewHost.Model;
+      bool shown = mdl.SrvConfig.Config.ShowTags;
+      var view = (ViewProperties)ViewHost.ViewManager.GetView( ViewEntryNames.Options );
+      try
+      {
+        // The grid edits this object.
+        var edited = Assert.IsType<AppConfig>( Assert.Single( view.PropertiesValues ).Value );
+        edited.ShowTags = !shown;
+        Assert.Equal( shown, mdl.SrvConfig.Config.ShowTags );
+
+        var ok = (Button)typeof( ViewProperties ).GetField( "buttonOk", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( view );
+        typeof( Control ).GetMethod( "OnClick", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( ok, new object[] { EventArgs.Empty } );
+
+        Assert.Equal( !shown, mdl.SrvConfig.Config.ShowTags );
+        string file = mdl.MngConfig.FilePath;
+        AppConfig written = ModelHost.WaitFor( () => Read( file ), c => c != null && c.ShowTags == !shown );
+        if( written == null ) throw new Exception( "config: " + new FileInfo( file ).Length + " bytes; " + mdl.MngConfig.LastFailureReason );
+        Assert.Equal( !shown, written.ShowTags );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.Options );
+      }
+    }
+
+    private static AppConfig Read( string file )
+    {
+      try
+      {
+        // Shared for writing, so the reading never stops the model's writer.
+        using( var stream = new FileStream( file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete ) )
+          return (AppConfig)new XmlSerializer( typeof( AppConfig ) ).Deserialize( stream );
+      }
+      catch( Exception ex ) when( ex is IOException || ex is InvalidOperationException )
+      {
+        return null;
+      }
+    }
+  }
+}
