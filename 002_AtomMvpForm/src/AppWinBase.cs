@@ -128,6 +128,9 @@ namespace Atom.Mvp.Form
          if (ViewManager is ViewFactoryWinForm factory && form is IViewWinMain view)
          {
             factory.DockPanel = view.MainDockPanel;
+            // Views dock in that panel, not in an MDI client: under Mono the form's MdiClient
+            // window stacks above the panel and hides every docked view.
+            form.IsMdiContainer = false;
          }
 
 

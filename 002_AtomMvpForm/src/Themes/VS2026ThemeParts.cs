@@ -166,12 +166,15 @@ namespace Atom.Mvp.Form.Themes
         }
 
         /// <summary>
-        /// Auto-hidden contents are not offered as tabs: the strip takes no room.
+        /// Auto-hidden contents are not offered as tabs: the strip takes no room. The DockPanel
+        /// lays the strip over its whole area and clips it by Region, which Mono does not apply
+        /// to a child window: the strip stays hidden so it does not cover the docked contents.
         /// </summary>
         private sealed class FlatAutoHideStrip : AutoHideStripBase
         {
             public FlatAutoHideStrip(DockPanel panel) : base(panel)
             {
+                Visible = false;
             }
 
             protected override int MeasureHeight() => 0;
