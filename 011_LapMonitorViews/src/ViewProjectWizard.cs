@@ -246,7 +246,7 @@ namespace LapMonitor.Views
             // 
             // cbTelemetryFileFormat
             // 
-            this.cbTelemetryFileFormat.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbTelemetryFileFormat.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.cbTelemetryFileFormat.Location = new System.Drawing.Point(130, 102);
             this.cbTelemetryFileFormat.Name = "cbTelemetryFileFormat";
             this.cbTelemetryFileFormat.Size = new System.Drawing.Size(150, 20);

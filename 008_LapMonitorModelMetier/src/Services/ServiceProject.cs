@@ -164,6 +164,7 @@ public sealed class ServiceProject :
                 if (CreateProjectSes(projectFilePath + @"\" + projectName, projectName + LocalRes.ExtensionProject, mainSessionLapReportFilePath, true, false, true))
                 {
                     TraceLastProject(projectFilePath + @"\" + projectName + @"\" + projectName + LocalRes.ExtensionProject);
+                    SendMvpMsg("UpdateProject"); // the main window takes the opened project (title, view mode)
                 }
             }
         }
@@ -1118,6 +1119,7 @@ public sealed class ServiceProject :
             if (CreateProjectSes(projectFileInfo.DirectoryName, projectFileInfo.Name, String.Empty, false, forceReadOnly, false))
             {
                 TraceLastProject(projectFile);
+                SendMvpMsg("UpdateProject");
             }
         }
         catch (Exception exception)
