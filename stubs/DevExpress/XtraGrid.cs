@@ -399,52 +399,16 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
 
-    public class FilterPopupExcelDataEventArgs : EventArgs
+    public class FilterPopupExcelDataEventArgs : Utils.FilterPopupExcelDataEventArgs<GridColumn>
     {
-        private readonly List<object> m_values = new List<object>();
-
-        public GridColumn Column { get; set; }
-        public object[] Values => m_values.ToArray();
-
-        public void ClearData()
-        {
-            m_values.Clear();
-        }
-
-        public void AddData(object[] values, string[] displayTexts, bool replace)
-        {
-            m_values.AddRange(values);
-        }
-
-        public void AddData(object value, string displayText, bool replace)
-        {
-            m_values.Add(value);
-        }
     }
 
-    public class FilterPopupExcelParseFilterCriteriaEventArgs : EventArgs
+    public class FilterPopupExcelParseFilterCriteriaEventArgs : Utils.FilterPopupExcelParseFilterCriteriaEventArgs<GridColumn>
     {
-        public GridColumn Column { get; set; }
-        public Data.Filtering.CriteriaOperator FilterCriteria { get; set; }
-        internal object[] SelectedValues { get; private set; }
-
-        public void SetValue(object value)
-        {
-            SelectedValues = new[] { value };
-        }
-
-        public void SetValues(object[] values)
-        {
-            SelectedValues = values;
-        }
     }
 
-    public class FilterPopupExcelQueryFilterCriteriaEventArgs : EventArgs
+    public class FilterPopupExcelQueryFilterCriteriaEventArgs : Utils.FilterPopupExcelQueryFilterCriteriaEventArgs<GridColumn>
     {
-        public GridColumn Column { get; set; }
-        public object Value { get; set; }
-        public string Path { get; set; }
-        public Data.Filtering.CriteriaOperator FilterCriteria { get; set; }
     }
 
     /// <summary>Drives the DataGridView of its GridControl: columns, rows, focus and selection.</summary>

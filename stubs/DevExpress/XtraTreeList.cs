@@ -102,52 +102,16 @@ namespace DevExpress.XtraTreeList
     {
     }
 
-    public class FilterPopupExcelDataEventArgs : EventArgs
+    public class FilterPopupExcelDataEventArgs : Utils.FilterPopupExcelDataEventArgs<TreeListColumn>
     {
-        private readonly List<object> m_values = new List<object>();
-
-        public TreeListColumn Column { get; set; }
-        public object[] Values => m_values.ToArray();
-
-        public void ClearData()
-        {
-            m_values.Clear();
-        }
-
-        public void AddData(object[] values, string[] displayTexts, bool replace)
-        {
-            m_values.AddRange(values);
-        }
-
-        public void AddData(object value, string displayText, bool replace)
-        {
-            m_values.Add(value);
-        }
     }
 
-    public class FilterPopupExcelParseFilterCriteriaEventArgs : EventArgs
+    public class FilterPopupExcelParseFilterCriteriaEventArgs : Utils.FilterPopupExcelParseFilterCriteriaEventArgs<TreeListColumn>
     {
-        public TreeListColumn Column { get; set; }
-        public Data.Filtering.CriteriaOperator FilterCriteria { get; set; }
-        internal object[] SelectedValues { get; private set; }
-
-        public void SetValue(object value)
-        {
-            SelectedValues = new[] { value };
-        }
-
-        public void SetValues(object[] values)
-        {
-            SelectedValues = values;
-        }
     }
 
-    public class FilterPopupExcelQueryFilterCriteriaEventArgs : EventArgs
+    public class FilterPopupExcelQueryFilterCriteriaEventArgs : Utils.FilterPopupExcelQueryFilterCriteriaEventArgs<TreeListColumn>
     {
-        public TreeListColumn Column { get; set; }
-        public object Value { get; set; }
-        public string Path { get; set; }
-        public Data.Filtering.CriteriaOperator FilterCriteria { get; set; }
     }
 
     public class TreeListOptionsBehavior
