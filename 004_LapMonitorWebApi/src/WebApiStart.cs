@@ -4,17 +4,21 @@ namespace LapMonitor.WebApi
     using System.Collections.Generic;
     using System.IO;
     using System.Runtime.Loader;
+    using System.Threading;
     using Atom.Mvp;
     using Atom.Mvp.Factory;
     using Atom.Mvp.WebApi;
     using Castle.MicroKernel.Registration;
     using LapMonitor.ModelMetier;
+    using LapMonitor.ObjectData;
+    using LapMonitor.ObjectData.Helpers;
+    using LapMonitor.StaticData;
 
     /// <summary>
     /// The .NET 10 start of the web API: builds the model as LapMonitor does (container, AppModel,
-    /// Init), opens a project from its files and serves it. LapMonitor itself starts the web API
-    /// only with the Surveillance licence permission (AppModel.StartWebApiServer); this start runs
-    /// what stands behind that check.
+    /// Init) with the web API enabled in its config, and opens a project from its files. The web
+    /// API is served only through the program's own path, AppModel.StartWebApiServer (run by
+    /// Init), whose Surveillance licence check decides.
     /// </summary>
     public static class WebApiStart
     {
@@ -25,6 +29,7 @@ namespace LapMonitor.WebApi
         /// <summary>
         /// LapMonitor.WebApi &lt;project file&gt; [urls]: serves the project until stopped (Ctrl+C).
         /// Without urls, the program's setting (AppConfig.WebApiHostUrls, a loopback address).
+        /// Exits with 1 when the licence does not allow the web API.
         /// </summary>
         public static int Main(string[] args)
         {
@@ -39,12 +44,22 @@ namespace LapMonitor.WebApi
             var configFile = Path.Combine(Path.GetTempPath(), "LapMonitor.WebApi." + Environment.ProcessId + ".AppConfig.xml");
             try
             {
-                var model = OpenModel(args[0], configFile);
-                // What AppModel.StartWebApiServer runs once its licence check has passed.
-                var config = model.MngConfig.GetValue();
-                var urls = args.Length > 1 ? args[1] : config.WebApiHostUrls;
-                Console.WriteLine("LapMonitor web API: " + model.MngProject.GetValue().Name + " on " + urls + "/swagger/index.html (Ctrl+C stops)");
-                new WebApiHost().StartServer(urls, true, config.WebApiMiniutePeriodBeforeDelete);
+                var model = OpenModel(args[0], configFile, args.Length > 1 ? args[1] : new AppConfig().WebApiHostUrls);
+                if (!LicenseInformation.Instance.GetPermission(LapMonitorPermissions.Surveillance))
+                {
+                    Console.Error.WriteLine("The licence does not allow the web API (Surveillance permission): nothing is served.");
+                    return 1;
+                }
+
+                Console.WriteLine("LapMonitor web API: " + model.MngProject.GetValue().Name + " on " + model.MngConfig.GetValue().WebApiHostUrls + "/swagger/index.html (Ctrl+C stops)");
+                using var stop = new ManualResetEventSlim();
+                Console.CancelKeyPress += (sender, e) =>
+                {
+                    e.Cancel = true;
+                    stop.Set();
+                };
+                stop.Wait();
+                model.StopWebApiServer();
                 return 0;
             }
             finally
@@ -55,9 +70,11 @@ namespace LapMonitor.WebApi
 
         /// <summary>
         /// Registers the program's components in the MVP kernel, with LapMonitorWebApiHost as the
-        /// WebApiHost, runs AppModel.Init on the given config file and opens the project.
+        /// WebApiHost, runs AppModel.Init on the given config file and opens the project. With
+        /// webApiUrls, the config file is first written with the web API enabled on that address
+        /// ("http://host:port"), so Init's StartWebApiServer serves it where the licence allows.
         /// </summary>
-        public static AppModel OpenModel(string projectFile, string configFile)
+        public static AppModel OpenModel(string projectFile, string configFile, string webApiUrls = null)
         {
             ResolveWinFormsNames();
             var kernel = MvpKernel.GetInstance().Kernel;
@@ -68,8 +85,14 @@ namespace LapMonitor.WebApi
 
             var model = kernel.Resolve<AppModel>();
             model.MngConfig.FilePath = configFile;
-            // Init ends in AppModel.StartWebApiServer, whose Surveillance licence check the licence
-            // stand-in never grants: it starts nothing; Main runs what stands behind the check.
+            if (webApiUrls != null)
+            {
+                var uri = new Uri(webApiUrls.Split(';')[0].Trim());
+                model.MngConfig.SetValue(new AppConfig { WebApiEnabled = true, WebApiHostAddress = uri.Host, WebApiHostPort = uri.Port }, true);
+            }
+
+            // Init ends in AppModel.StartWebApiServer, whose Surveillance licence check decides
+            // whether the web API is served (the licence stand-in never grants it).
             model.Init();
             OpenProject(model, Path.GetFullPath(projectFile));
             return model;

@@ -148,7 +148,7 @@ namespace Atom.Core
 
     private static string BuildAppPath(Environment.SpecialFolder folder, string name, bool isFolder)
     {
-      string appFolder = Environment.GetFolderPath(folder);
+      string appFolder = Environment.GetFolderPath(folder, Environment.SpecialFolderOption.Create);
       if (!string.IsNullOrEmpty(_appManufacturer))
       {
         appFolder = Path.Combine(appFolder, _appManufacturer);

@@ -57,13 +57,13 @@ namespace LapMonitor.WebApi.Tests
     /// A project, its main session (channels Lap and Speed, laps 1 and 2) and its alarms, written
     /// by the program's own managers.
     /// </summary>
-    private static string WriteProject( string folder )
+    public static string WriteProject( string folder )
     {
       var projectFile = Path.Combine( folder, "Test.01K" );
       new ManagerProject { FilePath = projectFile }.SetValue(
         new LapMonitorProject
         {
-          Name = "Test project", TelemetryFileFormat = TelemetryFileFormat.Atlas, MainSessionFilePath = "Session.xml", AlarmFilePath = "Alarms.xml",
+          Name = "Test project", TelemetryFileFormat = TelemetryFileFormat.Gps, MainSessionFilePath = "Session.xml", AlarmFilePath = "Alarms.xml",
         }, true );
 
       var session = new SessionData
@@ -106,7 +106,7 @@ namespace LapMonitor.WebApi.Tests
       var project = JsonConvert.DeserializeObject<Model.Project>( await GetOk( "project" ) );
       Assert.Equal( "Test project", project.Name );
       Assert.False( project.IsLocked );
-      Assert.Equal( Model.TelemetryFileFormat.Atlas, project.TelemetryFileFormat );
+      Assert.Equal( Model.TelemetryFileFormat.Gps, project.TelemetryFileFormat );
 
       var session = JsonConvert.DeserializeObject<Model.Session>( await GetOk( "session" ) );
       Assert.Equal( "Test session", session.NameSession );
@@ -187,6 +187,30 @@ namespace LapMonitor.WebApi.Tests
       Assert.Contains( "/lapmonitor/v1.0/session/tag/{tag}/lap/{lapNumber}", document );
       Assert.Contains( "Project_GetCurrentProject", document );
       Assert.Contains( "Get current project", document );
+    }
+
+    /// <summary>
+    /// The start itself, as the README runs it: AppModel.StartWebApiServer's licence check, which
+    /// the licence stand-in never passes, decides, so it serves nothing and exits with 1.
+    /// </summary>
+    [Fact]
+    public void TheStartRefusesWithoutTheLicence()
+    {
+      var folder = Path.Combine( fixture.Folder, "Start" );
+      Directory.CreateDirectory( folder );
+      var start = new System.Diagnostics.ProcessStartInfo( "dotnet" )
+      {
+        RedirectStandardError = true, RedirectStandardOutput = true,
+      };
+      start.ArgumentList.Add( Path.Combine( AppContext.BaseDirectory, "LapMonitor.WebApi.dll" ) );
+      start.ArgumentList.Add( WebApiFixture.WriteProject( folder ) );
+      start.ArgumentList.Add( "http://127.0.0.1:9" );
+      using var process = System.Diagnostics.Process.Start( start );
+      var error = process.StandardError.ReadToEndAsync();
+      process.StandardOutput.ReadToEnd();
+      Assert.True( process.WaitForExit( 120000 ) );
+      Assert.Equal( 1, process.ExitCode );
+      Assert.Contains( "licence does not allow the web API", error.Result );
     }
 
     private async Task<string> GetOk( string uri )
