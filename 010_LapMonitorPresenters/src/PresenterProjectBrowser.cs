@@ -377,7 +377,7 @@ namespace LapMonitor.Presenters
             {
                 if (Directory.Exists(folder))
                 {
-                    projectPaths.AddRange(FileHelper.GetFilesRecursive(folder, "PROJECT_FILE_PATTERN"));
+                    projectPaths.AddRange(FileHelper.GetFilesRecursive(folder, "*" + Macros.LapMonitor1ProjectExtension));
                 }
             }
 

@@ -90,7 +90,9 @@ namespace Atom.Core
     }
 
     /// <summary>
-    /// Opens an address with the shell (default browser, mail program, file viewer).
+    /// Opens an address with the shell (default browser, mail program, file viewer). On Linux the
+    /// desktop's opener (xdg-open) is asked directly: Mono's shell execute finds it but does not
+    /// run it.
     /// </summary>
     public static void OpenUrl(string url)
     {
@@ -98,7 +100,10 @@ namespace Atom.Core
       {
         return;
       }
-      using (Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }))
+      var startInfo = Environment.OSVersion.Platform == PlatformID.Unix
+        ? new ProcessStartInfo("xdg-open", "\"" + url + "\"") { UseShellExecute = false }
+        : new ProcessStartInfo(url) { UseShellExecute = true };
+      using (Process.Start(startInfo))
       {
       }
     }

@@ -41,13 +41,16 @@ namespace LapMonitor
 				Component.For<IPresenter>().ImplementedBy<PresenterProjectBrowser>().Named(ViewEntryNames.ProjectBrowser).LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterPopupAlarm>().Named(LabelView.AlarmPopup).LifestyleTransient());
 
-			// New project, options, about, licence, import project and tags, recover file, lap filters.
+			// New project, options, project properties, about, licence, import project and tags, recover file, lap filters.
 			kernel.Register(
 				Component.For<IViewProjectWizard>().ImplementedBy<ViewProjectWizard>().LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterProjectWizard>().Named(ViewEntryNames.ProjectWizard).LifestyleTransient(),
 				// Named apart, so another screen on the properties window may register the view too.
 				Component.For<Atom.Mvp.Form.Lib.PropertiesForm.IViewProperties>().ImplementedBy<Atom.Mvp.Form.Lib.PropertiesForm.ViewProperties>().Named("ViewProperties." + ViewEntryNames.Options).LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterOptions>().Named(ViewEntryNames.Options).LifestyleTransient(),
+				// File > Properties: the project and its main session on the same properties window.
+				Component.For<Atom.Mvp.Form.Lib.PropertiesForm.IViewProperties>().ImplementedBy<Atom.Mvp.Form.Lib.PropertiesForm.ViewProperties>().Named("ViewProperties." + ViewEntryNames.AlarmSelection).LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterPropertiesProject>().Named(ViewEntryNames.AlarmSelection).LifestyleTransient(),
 				Component.For<Atom.Mvp.Form.Lib.AboutForm.IViewAbout>().ImplementedBy<ViewAbout>().LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<Atom.Mvp.Form.Lib.AboutForm.PresenterAbout>().Named(ViewEntryNames.About).LifestyleTransient(),
 				Component.For<IViewLicense>().ImplementedBy<ViewLicense>().LifestyleTransient(),

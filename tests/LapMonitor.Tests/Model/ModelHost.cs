@@ -36,6 +36,11 @@ namespace LapMonitor.Tests.ModelMetier
             App.InitIoc();
             model = App.Kernel.Resolve<AppModel>();
             model.Init();
+            // As a user who has seen this version's change log: the main form does not show it
+            // (modal) when it is ready.
+            var config = model.SrvConfig.Config;
+            config.LastDisplayedChangeLogVersion = Atom.Core.AtomAssemblyInfo.AssemblyVersion;
+            model.SrvConfig.Config = config;
           }
           return model;
         }

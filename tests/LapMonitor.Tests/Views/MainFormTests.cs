@@ -1,6 +1,8 @@
 using System.Reflection;
 using System.Windows.Forms;
+using Atom.Mvp.Form.Lib.PropertiesForm;
 using DevExpress.XtraBars;
+using LapMonitor.ObjectData;
 using LapMonitor.Presenters;
 using LapMonitor.Tests.ModelMetier;
 using LapMonitor.Views;
@@ -39,6 +41,39 @@ namespace LapMonitor.Tests.Views
       }
       finally
       {
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
+    /// File > Properties (the main presenter's command) opens the project's properties on the
+    /// properties window; a value changed there and saved with Ok reaches the project file.
+    /// </summary>
+    [Fact]
+    public void ProjectPropertiesSaveAChangedValueToTheProjectFile()
+    {
+      _ = ViewHost.Model;
+      string projectFile = ModelHost.CreateProject( out _, (1, 1, "", 10) );
+      var view = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      var timer = new System.Windows.Forms.Timer { Interval = 50 };
+      timer.Tick += ( sender, e ) =>
+      {
+        var dialog = Application.OpenForms.OfType<ViewProperties>().FirstOrDefault( f => f.Visible );
+        if( dialog == null )
+          return;
+        timer.Stop();
+        ( (LapMonitorProject)dialog.PropertiesValues["Project"] ).AskUserToOpenAsReadOnly = true;
+        BehindCheck.Click( (Control)typeof( ViewProperties ).GetField( "buttonOk", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( dialog ) );
+      };
+      try
+      {
+        timer.Start();
+        view.Presenter.OpenProperties();
+        Assert.Contains( "<AskUserToOpenAsReadOnly>true<", ModelHost.WaitFor( () => File.ReadAllText( projectFile ), text => text.Contains( "<AskUserToOpenAsReadOnly>true<" ) ) );
+      }
+      finally
+      {
+        timer.Dispose();
         ViewHost.Close( ViewRegistrations.Main );
       }
     }
