@@ -3,20 +3,24 @@ using LapMonitor.ObjectData;
 namespace LapMonitor.ModelMetier
 {
 	/// <summary>
-	/// Messages the session service sends. A message LabelMvpMsg already names keeps its text, so
-	/// senders and listeners of either name pair up. It stands in the services' enclosing
+	/// Messages the session service sends, under the names their listeners wait on (the main
+	/// form's status bar, LabelMvpMsg's listeners). It stands in the services' enclosing
 	/// namespace, so it wins over System.Windows.Forms.Message in files importing both.
 	/// </summary>
 	public static class Message
 	{
-		public const string ErrorWatchReportFile = LabelMvpMsg.LapReportOnError;
+		public const string ErrorWatchReportFile = "OnReadError";
 		public const string FileWatcherReloaded = "FileWatcherReloaded";
-		public const string LapErrorsChanged = LabelMvpMsg.DuplicateLapFound;
+		public const string LapErrorsChanged = "OnVersionErrorSaving";
 		public const string LapTagChanged = LabelMvpMsg.LapTagChanged;
 		public const string NewLayoutFileLoaded = LabelMvpMsg.ReloadLayouts;
 		public const string NewReportLoaded = LabelMvpMsg.LapReportLoaded;
-		public const string NewSecondarySessionsLoaded = "NewSecondarySessionsLoaded";
-		public const string NotifyPipeFile = "NotifyPipeFile";
+		/// <summary>
+		/// The main session's reading time after a reload (the main form's status bar).
+		/// </summary>
+		public const string MainSessionReadingTime = "OnUpdateLastMainSessionReadingTime";
+		public const string NewSecondarySessionsLoaded = "OnSaveBeingMade";
+		public const string NotifyPipeFile = nameof(LapReportNotification);
 		public const string RefreshAlarms = "RefreshAlarms";
 		public const string RefreshData = "RefreshData";
 		public const string RefreshGraphType = "RefreshGraphType";

@@ -60,16 +60,16 @@ namespace LapMonitor.Presenters
             SubscribeMvpMsg("InitializeLayout", MsgPriority.Normal);
             SubscribeMvpMsg("OnLapSelectionDisplayModeChanged", MsgPriority.Normal);
             SubscribeMvpMsg("OnSelectedAlarmChanged", MsgPriority.Normal);
-            SubscribeMvpMsg("OnUpdateState", MsgPriority.Normal);
+            SubscribeMvpMsg(nameof(LapReportNotification), MsgPriority.Normal);
             SubscribeMvpMsg("OnReadError", MsgPriority.Normal);
             SubscribeMvpMsg("OnErrorWhenSavingSession", MsgPriority.Normal);
             SubscribeMvpMsg("OnVersionErrorSaving", MsgPriority.Normal);
             SubscribeMvpMsg("OnUpdateLastMainSessionReadingTime", MsgPriority.Normal);
             SubscribeMvpMsg("OnMerge", MsgPriority.Normal);
             SubscribeMvpMsg("OnSaveBeingMade", MsgPriority.Normal);
-            SubscribeMvpMsg("UpdateConfig", MsgPriority.Normal);
+            SubscribeMvpMsg(Msg.MSG_CONFIG_HAS_CHANGED, MsgPriority.Normal);
             SubscribeMvpMsg("OnReloadFile", MsgPriority.Normal);
-            SubscribeMvpMsg("OnPlaylistFileChanged", MsgPriority.Normal);
+            SubscribeMvpMsg(LabelMvpMsg.AlarmsComputed, MsgPriority.Normal);
             SubscribeMvpMsg("OpenPlaylistPopup", MsgPriority.Normal);
             // Lowest priority makes the web link refresh after the other handlers.
             SubscribeMvpMsg("OnGraphicReload", MsgPriority.Lowest);
@@ -113,12 +113,12 @@ namespace LapMonitor.Presenters
         {
             var perms = GetPermissions(new[]
                 {
-                    (int) ViewMainFormPermission.ModifyProjectConfig,
-                    (int) ViewMainFormPermission.QuickMenu,
-                    (int) ViewMainFormPermission.Print,
-                    (int) ViewMainFormPermission.NewAlarmAndGraph,
-                    (int) ViewMainFormPermission.NewSurveillance,
-                    (int) ViewMainFormPermission.ModifyAppConfig
+                    (int) ViewMainFormPermission.CanAccessAlarms,
+                    (int) ViewMainFormPermission.CanAccessFilters,
+                    (int) ViewMainFormPermission.CanAccessMonitoring,
+                    (int) ViewMainFormPermission.CanShareProjects,
+                    (int) ViewMainFormPermission.CanAccessTags,
+                    (int) ViewMainFormPermission.CanAccessReports
                 }, null);
 
             View.SetPermissions(perms);
@@ -196,7 +196,7 @@ namespace LapMonitor.Presenters
                         SetSelectedAlarm((Guid) args);
                         break;
 
-                    case "OnUpdateState":
+                    case nameof(LapReportNotification):
                         var lapReportNotification = args as LapReportNotification;
                         // TimeSpan.MinValue means no reading time; when args is not a
                         // LapReportNotification, or its time is MinValue, the label is left
@@ -261,7 +261,7 @@ namespace LapMonitor.Presenters
                         View.SetLastSecondarySessionReadingTime(time);
                         break;
 
-                    case "UpdateConfig":
+                    case Msg.MSG_CONFIG_HAS_CHANGED:
                         // A missing or mistyped argument applies every config option.
                         var hasChanged = args is AppConfig.HasChanged ? (AppConfig.HasChanged)args : AppConfig.HasChanged.All;
                         ApplyConfigChanges(hasChanged);
@@ -270,7 +270,7 @@ namespace LapMonitor.Presenters
                     case "OnReloadFile":
                         ReloadLayouts();
                         break;
-                    case "OnPlaylistFileChanged":
+                    case LabelMvpMsg.AlarmsComputed:
                         // Popups need a ready view, because they are opened through it.
                         if (!isViewReady)
                             break;
@@ -338,6 +338,24 @@ namespace LapMonitor.Presenters
                         break;
                     case ViewMainFormPermission.NewSurveillance:
                         perms[(int)ViewMainFormPermission.NewSurveillance] = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.NewSurveillance);
+                        break;
+                    case ViewMainFormPermission.CanAccessAlarms:
+                        perms[(int)ViewMainFormPermission.CanAccessAlarms] = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.CanAccessAlarms);
+                        break;
+                    case ViewMainFormPermission.CanAccessFilters:
+                        perms[(int)ViewMainFormPermission.CanAccessFilters] = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.CanAccessFilters);
+                        break;
+                    case ViewMainFormPermission.CanAccessMonitoring:
+                        perms[(int)ViewMainFormPermission.CanAccessMonitoring] = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.CanAccessMonitoring);
+                        break;
+                    case ViewMainFormPermission.CanShareProjects:
+                        perms[(int)ViewMainFormPermission.CanShareProjects] = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.CanShareProjects);
+                        break;
+                    case ViewMainFormPermission.CanAccessTags:
+                        perms[(int)ViewMainFormPermission.CanAccessTags] = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.CanAccessTags);
+                        break;
+                    case ViewMainFormPermission.CanAccessReports:
+                        perms[(int)ViewMainFormPermission.CanAccessReports] = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.CanAccessReports);
                         break;
                 }
             }
@@ -486,7 +504,7 @@ namespace LapMonitor.Presenters
             
             // Other presenters are told that the project preferences changed; this presenter also
             // re-applies the global horizontal scale through ApplyConfigChanges.
-            SendMvpMsg("UpdateConfig", AppConfig.HasChanged.ProjectConfigPreferences);
+            SendMvpMsg(Msg.MSG_CONFIG_HAS_CHANGED, AppConfig.HasChanged.ProjectConfigPreferences);
         }
 
         public void ShowRunBounds(bool show)

@@ -77,7 +77,7 @@ namespace LapMonitor.Presenters
         public const string UPDATE_LIST_ALARM = LabelMvpMsg.AlarmsComputed;
         public const string UPDATE_LIST_ALARM_MNGT = LabelMvpMsg.AlarmChanged;
         public const string UPDATE_LIST_LAYOUT = LabelMvpMsg.ReloadLayouts;
-        public const string UPDATE_LIST_ALARM_LAYOUT = LabelMvpMsg.AlarmLayoutLinkChanged;
+        public const string UPDATE_LIST_ALARM_LAYOUT = MvpMessages.LayoutChangeItem;
     }
 
     /// <summary>

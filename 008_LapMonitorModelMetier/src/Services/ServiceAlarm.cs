@@ -31,6 +31,8 @@ namespace LapMonitor.ModelMetier.Services
             _isValidLicense = LicenseInformation.Instance.GetPermission(LapMonitorPermissions.ANALYSIS);
 
             SubscribeMvpMsg(AppModel.MSG_MNGR_PROJECT_CURRENT_PROJECT_CHANGED, Atom.Mvp.MsgPriority.Normal);
+            SubscribeMvpMsg(Message.NewReportLoaded, Atom.Mvp.MsgPriority.Normal);
+            SubscribeMvpMsg(LabelMvpMsg.ReComputeAllAlarms, Atom.Mvp.MsgPriority.Normal);
             SubscribeMvpMsg(AppModel.MSG_SRVC_SEL_DISP_MODE_COMPASSE, Atom.Mvp.MsgPriority.Normal);
             SubscribeMvpMsg(AppModel.MSG_MNGR_ALARMS_CHANGED, Atom.Mvp.MsgPriority.Normal);
             SubscribeMvpMsg(AppModel.MSG_SRVC_ROUTE_GROUPE_ALARM_MODIF_OCCUR, Atom.Mvp.MsgPriority.Normal);
@@ -595,6 +597,8 @@ namespace LapMonitor.ModelMetier.Services
                 switch (message)
                 {
                     case AppModel.MSG_MNGR_PROJECT_CURRENT_PROJECT_CHANGED:
+                    case Message.NewReportLoaded:
+                    case LabelMvpMsg.ReComputeAllAlarms:
                     case AppModel.MSG_MNGR_ALARMS_CHANGED:
                     case AppModel.MSG_MNGR_ALARM_ID_CHANGED:
                     case AppModel.MSG_MNGR_ALARM_ADD_ALARM_INSTANCE:

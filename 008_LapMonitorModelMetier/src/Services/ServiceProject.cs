@@ -175,6 +175,7 @@ public sealed class ServiceProject :
         finally
         {
             isLoading = false;
+            SendMvpMsg(LabelMvpMsg.ProjectLoad);
         }
     }
 
@@ -196,6 +197,7 @@ public sealed class ServiceProject :
         finally
         {
             isLoading = false;
+            SendMvpMsg(LabelMvpMsg.ProjectLoad);
         }
     }
 

@@ -2809,6 +2809,7 @@ namespace LapMonitor.ModelMetier.Services
             // zero.
             TimeSpan time = notify ? TimeSpan.Zero : DateTime.Now.TimeOfDay;
             SendMvpMsg(Message.NewReportLoaded, time);
+            SendMvpMsg(Message.MainSessionReadingTime, time);
         }
 
         private void PostFileWatcher(bool notify)

@@ -49,6 +49,16 @@ namespace LapMonitor.Tests.ModelMetier
     }
 
     /// <summary>
+    /// Once a project has loaded, the alarm service runs its full pass over the alarms.
+    /// </summary>
+    [Fact]
+    public void AlarmsAreComputedOnceTheProjectHasLoaded()
+    {
+      ModelHost.CreateProject( out _, ThreeLaps );
+      Assert.True( ModelHost.WaitFor( () => Mdl.SrvAlarm.IsAlarmComputedOnce, computed => computed ) );
+    }
+
+    /// <summary>
     /// A lap and a run marked unused drop out of the filtered channel values.
     /// </summary>
     [Fact]

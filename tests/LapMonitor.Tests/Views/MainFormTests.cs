@@ -46,6 +46,30 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// A lap of the watched report whose time changed is a duplicate: the main form's status bar
+    /// counts it.
+    /// </summary>
+    [Fact]
+    public void DuplicateLapOfTheReportReachesTheStatusBar()
+    {
+      var mdl = ViewHost.Model;
+      ModelHost.CreateProject( out string report, (1, 1, "", 10), (1, 2, "", 20) );
+      var view = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      try
+      {
+        File.WriteAllText( report, File.ReadAllText( report ).Replace( "00:01:31.000", "00:01:45.000" ) );
+        mdl.SrvSession.LoadReport( true );
+
+        var duplicates = (BarItem)typeof( ViewMainForm ).GetField( "tslDuplicateLapCount", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( view );
+        Assert.True( ViewHost.PumpUntil( () => duplicates.Caption.StartsWith( "1 Duplicated" ) ), duplicates.Caption );
+      }
+      finally
+      {
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// File > Properties (the main presenter's command) opens the project's properties on the
     /// properties window; a value changed there and saved with Ok reaches the project file.
     /// </summary>

@@ -17,14 +17,19 @@ namespace LapMonitor.Tests.Views
   public class OptionsTests
   {
     /// <summary>
-    /// A value changed in the options' grid and saved with Ok is the configuration's, and is
-    /// written to the configuration file.
+    /// A value changed in the options' grid and saved with Ok is the configuration's, is written
+    /// to the configuration file, and reaches the main form.
     /// </summary>
     [Fact]
     public void OptionsSaveAChangedValue()
     {
       var mdl = ViewHost.Model;
       bool shown = mdl.SrvConfig.Config.ShowTags;
+      var main = (LapMonitor.Views.ViewMainForm)ViewHost.ViewManager.GetView( LapMonitor.ViewRegistrations.Main );
+      var showTags = (DevExpress.XtraBars.BarCheckItem)typeof( LapMonitor.Views.ViewMainForm ).GetField( "menuShowTags", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( main );
+      main.Show();
+      ViewHost.Pump( 200 );
+      Assert.Equal( shown, showTags.Checked );
       var view = (ViewProperties)ViewHost.ViewManager.GetView( ViewEntryNames.Options );
       try
       {
@@ -41,10 +46,12 @@ namespace LapMonitor.Tests.Views
         AppConfig written = ModelHost.WaitFor( () => Read( file ), c => c != null && c.ShowTags == !shown );
         if( written == null ) throw new Exception( "config: " + new FileInfo( file ).Length + " bytes; " + mdl.MngConfig.LastFailureReason );
         Assert.Equal( !shown, written.ShowTags );
+        Assert.Equal( !shown, showTags.Checked );
       }
       finally
       {
         ViewHost.Close( ViewEntryNames.Options );
+        ViewHost.Close( LapMonitor.ViewRegistrations.Main );
       }
     }
 
