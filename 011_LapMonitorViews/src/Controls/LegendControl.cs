@@ -733,7 +733,9 @@ public class LegendControl : DevExpress.XtraEditors.XtraUserControl
             {
                 if (panelFl.Controls.Contains(item.Key))
                 {
-                    panelFl.Controls.SetChildIndex(item.Key, item.Value);
+                    // -1 (an item added without a stored place) goes last, as WinForms does with
+                    // it; Mono's SetChildIndex throws on it.
+                    panelFl.Controls.SetChildIndex(item.Key, item.Value < 0 ? panelFl.Controls.Count - 1 : item.Value);
                 }
             }
         }

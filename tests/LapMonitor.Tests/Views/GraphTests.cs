@@ -41,6 +41,40 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// With the graph of Speed open, the user clicks lap 2's tile in the lap selection, setting
+    /// the lap unused: the graph paints its curve again without lap 2.
+    /// </summary>
+    [Fact]
+    public void GraphOpenFollowsALapSetUnused()
+    {
+      try
+      {
+        var (_, _, graph) = OpenGraphOfSpeed();
+        var all = new[] { (1.0, 101.5), (2.0, 120.0), (3.0, 99.0) };
+        List<List<(double, double)>> painted = null;
+        graph.Paint += ( s, e ) => painted = graph.GraphPane.CurveList.Where( c => c.IsVisible ).Select( Drawn ).ToList();
+        Assert.True( ViewHost.PumpUntil( () => painted != null && painted.Any( c => c.SequenceEqual( all ) ) ), "painted: " + Show( painted ) );
+
+        // Display > Lap selection docks the screen on top, beside the graph.
+        var laps = ViewHost.Open<ViewLapSelection>( ViewEntryNames.LapSelection );
+        ViewHost.ViewManager.DockViewAtPosition( ViewEntryNames.LapSelection, string.Empty, Atom.Mvp.ViewDockState.Top );
+        List<Control> tiles = null;
+        Assert.True( ViewHost.PumpUntil( () => ( tiles = ViewHost.FindAll( laps, "LapItemControl" ) ).Count == 3 ), "lap tiles: " + tiles?.Count );
+        ViewHost.Click( tiles.Single( t => (int)t.GetType().GetProperty( "LapNumber" ).GetValue( t ) == 2 ) );
+
+        // Lap 2 leaves the curve of the used laps.
+        var used = new[] { (1.0, 101.5), (3.0, 99.0) };
+        Assert.True( ViewHost.PumpUntil( () => painted.Any( c => c.SequenceEqual( used ) ) && !painted.Any( c => c.SequenceEqual( all ) ) ), "painted: " + Show( painted ) );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.LapSelection );
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+      }
+    }
+
+    /// <summary>
     /// Lap tags are drawn on a graph only with the Tag licence, which is never granted here: the
     /// graph's redraw leaves them out. The drawing behind the check (the session's tags of the
     /// graph's channels handed to the view) puts each tag at its lap.
@@ -87,6 +121,8 @@ namespace LapMonitor.Tests.Views
       ModelHost.CreateProject( out _, (1, 1, "", 101.5), (1, 2, "", 120), (2, 1, "", 99) );
 
       var alarms = ViewHost.Open<ViewAlarm>( ViewEntryNames.Alarm );
+      // Display > Channels docks the screen on the right, beside the graph.
+      ViewHost.ViewManager.DockViewAtPosition( ViewEntryNames.Alarm, string.Empty, Atom.Mvp.ViewDockState.Right );
       TreeList tree = ViewHost.Find<TreeList>( alarms );
       tree.FocusedNode = null;
       ClickItem( alarms, "btnAddAllChannels" );
@@ -109,6 +145,11 @@ namespace LapMonitor.Tests.Views
     private static List<(double, double)> Drawn( CurveItem c )
     {
       return Enumerable.Range( 0, c.Points.Count ).Select( i => (c.Points[i].X, c.Points[i].Y) ).OrderBy( p => p.Item1 ).ToList();
+    }
+
+    private static string Show( List<List<(double, double)>> curves )
+    {
+      return curves == null ? "nothing" : string.Join( " | ", curves.Select( c => string.Join( ",", c ) ) );
     }
 
     private static void ClickItem( ViewAlarm view, string field )
