@@ -245,6 +245,21 @@ public class AtomZedGraph : ZedGraphControl
 	}
 
 	/// <summary>
+	/// ZedGraph draws the rectangle-zoom frame on mouse moves through gdi32 (CreatePen, SetROP2),
+	/// which Mono lacks: there the frame is not drawn, and the zoom still applies on release.
+	/// </summary>
+	protected override void OnMouseMove(MouseEventArgs e)
+	{
+		try
+		{
+			base.OnMouseMove(e);
+		}
+		catch (System.EntryPointNotFoundException)
+		{
+		}
+	}
+
+	/// <summary>
 	/// Sets the grid colours from the current theme at construction; later theme changes are
 	/// applied only through GridColor.
 	/// </summary>
