@@ -36,11 +36,17 @@ namespace Atom.Core
     }
 
     /// <summary>
-    /// Returns a deep copy made by writing this dictionary to XML and reading it back.
+    /// Returns a copy holding the same keys, each value cloned when it can be (ICloneable), so
+    /// values keep what XML would not carry (e.g. get-only members).
     /// </summary>
     public object Clone()
     {
-      return XmlSerializerHelper.DeepCopy(this);
+      var copy = new SerializableDictionary<TKey, TValue>();
+      foreach (KeyValuePair<TKey, TValue> pair in this)
+      {
+        copy.Add(pair.Key, pair.Value is ICloneable cloneable ? (TValue)cloneable.Clone() : pair.Value);
+      }
+      return copy;
     }
 
     #region IXmlSerializable

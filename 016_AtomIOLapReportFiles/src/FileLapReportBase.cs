@@ -158,7 +158,7 @@ namespace Atom.IO.LapReportFiles
 						run++;
 						lapInRun = 0;
 					}
-					row[runColumn] = run;
+					row[runColumn] = (double)run;
 				}
 				else if (runColumn >= 0 && !Equals(row[runColumn], previousRun))
 				{
@@ -168,7 +168,7 @@ namespace Atom.IO.LapReportFiles
 				lapInRun++;
 				if (deriveLapInRun)
 				{
-					row[lapInRunColumn] = lapInRun;
+					row[lapInRunColumn] = (double)lapInRun;
 				}
 				data.Add(row);
 			}
@@ -357,7 +357,7 @@ namespace Atom.IO.LapReportFiles
 				case ColumnKind.LapInRun:
 					if (TryParseNumber(cell, separator, out number))
 					{
-						return number == Math.Floor(number) && Math.Abs(number) <= int.MaxValue ? (int)number : (object)number;
+						return number;
 					}
 					return cell;
 				case ColumnKind.LapTime:

@@ -4,8 +4,8 @@ namespace Atom.IO.LapReportFiles
 {
 	/// <summary>
 	/// Rows read from a lap report. Row 0 holds the column titles (strings); each following row
-	/// holds one lap, one typed cell per column: int for lap, run and lap-in-run numbers, double
-	/// seconds for lap times, string for comments and text, double for numbers, DateTime for
+	/// holds one lap, one typed cell per column: double for lap, run and lap-in-run numbers (the
+	/// session keeps its channel values as doubles), double seconds for lap times, string for comments and text, double for numbers, DateTime for
 	/// clock times (a time alone is put on the OLE Automation base date, so ToOADate gives the
 	/// fraction of the day), null for empty cells.
 	/// </summary>

@@ -614,7 +614,9 @@ namespace LapMonitor.ModelMetier.Services
                         {
                             Name = "Thread de calcul des alarmes du groupe "
                         };
-                        thr.Start(args);
+                        // AlarmItemMoved carries (moved alarm, drop target): the group recomputed is
+                        // the one the alarm moved into.
+                        thr.Start(args is Tuple<Guid, Guid> moved ? Mdl.MngAlarms.GetParent(moved.Item1).Id : args);
                         break;
                     case AppModel.MSG_SRVC_LAYOUT_VIEWER_OPENED:
                         // From here on, recalculations stop sending ALARM_COMPUTED. The flag is

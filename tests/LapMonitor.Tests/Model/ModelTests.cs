@@ -86,6 +86,55 @@ namespace LapMonitor.Tests.ModelMetier
       Assert.Contains( "Speed", lines[0] );
       Assert.Equal( 5, lines.Length );
       Assert.Contains( "120", lines[3] );
+      // The lap, run and lap-in-run columns hold the report's numbers.
+      Assert.StartsWith( "3;2;1;", lines[4] );
+    }
+
+    /// <summary>
+    /// An alarm dragged into a group (SrvAlarm.MoveAlarm, as the alarm tree moves it): the group it
+    /// moved into is recomputed and announced.
+    /// </summary>
+    [Fact]
+    public void AlarmMovedIntoAGroupRecomputesThatGroup()
+    {
+      ModelHost.CreateProject( out _, ThreeLaps );
+      Guid root = Mdl.MngAlarms.AlarmsTree.Id;
+      // Ten items, so that a group of one is recomputed alone rather than by a full pass.
+      for( int i = 0; i < 8; i++ )
+        Mdl.MngAlarms.AddAlarm( root, true );
+      Alarm group = Mdl.MngAlarms.AddGroup( root, true );
+      Alarm alarm = Mdl.MngAlarms.AddAlarm( root, true );
+      // The full pass the additions scheduled has stored the empty group's result.
+      Assert.NotNull( ModelHost.WaitFor( () => Mdl.MngResult.GetResultAlarm( group.Id ), result => result != null ) );
+      var computed = new Recorder( LabelMvpMsg.AlarmsComputed );
+      try
+      {
+        Mdl.SrvAlarm.MoveAlarm( alarm.Id, group.Id, true );
+        Assert.Equal( group.Id, Mdl.MngAlarms.GetParent( alarm.Id ).Id );
+        Assert.True( ModelHost.WaitFor( () => computed.Received( group.Id ), received => received ) );
+      }
+      finally
+      {
+        computed.Stop();
+      }
+    }
+
+    /// <summary>
+    /// The popup list reads the alarms' stored results: an alert computed on a lap lists that lap.
+    /// </summary>
+    [Fact]
+    public void AlarmPopupListReadsTheStoredAlert()
+    {
+      ModelHost.CreateProject( out _, ThreeLaps );
+      Alarm alarm = Views.TestAlarms.Add( Mdl, "Speed alert", 110 );
+      alarm.RangeAlertPopupEnabled = true;
+      Mdl.SrvAlarm.SetAlarmValue( alarm, true );
+      Assert.Equal( ResultStatus.Alert, Views.TestAlarms.Compute( Mdl, Mdl.SrvAlarm.GetAlarm( alarm.Id ) ).Status );
+
+      var laps = Mdl.MngMainSession.GetValue().ChannelsData.Items.Values.ToList();
+      AlarmPopupData popup = Assert.Single( Mdl.SrvAlarm.GetAlarmPopupByStatus( laps, ResultStatus.Alert ) );
+      Assert.Equal( alarm.Id, popup.Alarm.Id );
+      Assert.Equal( new[] { 2 }, popup.LapsError );
     }
 
     /// <summary>
@@ -181,6 +230,33 @@ namespace LapMonitor.Tests.ModelMetier
       Assert.True( Mdl.SrvSession.LoadReport( true ) );
       Assert.Contains( "Not found channel", ModelHost.MessageBoxCaptions );
       Assert.DoesNotContain( 50.0, Mdl.SrvSession.GetDataFiltered( "Speed", false ).Values );
+    }
+
+    /// <summary>
+    /// Records the arguments of one message of the model's bus.
+    /// </summary>
+    private sealed class Recorder : Atom.Mvp.Service<AppModel>
+    {
+      private readonly List<object> received = new List<object>();
+
+      public Recorder( string message )
+      {
+        SubscribeMvpMsg( message, Atom.Mvp.MsgPriority.Normal );
+      }
+
+      public bool Received( object args )
+      {
+        lock( received )
+          return received.Contains( args );
+      }
+
+      public void Stop() => UnsubscribeForAllMvpMsg();
+
+      public override void OnMvpMsgreceived( string message, object args )
+      {
+        lock( received )
+          received.Add( args );
+      }
     }
   }
 }
