@@ -26,7 +26,7 @@ namespace LapMonitor.StaticData
     public enum LanguageApp
     {
         fr = 0,
-        English = 2,
+        English = en,
         en = 1
     }
 
@@ -51,8 +51,10 @@ namespace LapMonitor.StaticData
         None = 0,
         Session = 1,
         Channel = 2,
-        Automatic = 4, Lap = 5, ChannelAlarm = 6, Compass = 7, Zone = 8, ChannelMode = 9, AlarmMode = 10, AllChannels = 11,
-        AllSessions = 12, Channels = 13, Datasources = 14, LapValidation = 15, AlarmValidation = 16, OnlyOneAlarm = 17,
+        Automatic = 4, Compass = 7, Zone = 8, OnlyOneAlarm = 17,
+        Lap = Session, AllChannels = Session, AllSessions = Session,
+        ChannelAlarm = Channel, ChannelMode = Channel, Datasources = Channel, LapValidation = Channel,
+        AlarmMode = Alarm, Channels = Alarm, AlarmValidation = Alarm,
         Alarm = 3
     }
 
@@ -67,7 +69,7 @@ namespace LapMonitor.StaticData
     {
         LapChanged = 0,
         RunChanged = 1,
-        LapUsedByUser = 3, RunUsedByUser = 4, SessionUsedByUser = 5, ProjectChanged = 6, ReDecodeFiles = 7,
+        LapUsedByUser = LapChanged, RunUsedByUser = RunChanged, SessionUsedByUser = SessionChanged, ProjectChanged = 6, ReDecodeFiles = 7,
         SessionChanged = 2
     }
 

@@ -22,7 +22,7 @@ namespace LapMonitor.Presenters
         public PresenterAlarmProperties(IViewAlarmProperties view)
             : base(view)
         {
-            SubscribeMvpMsg(MvpMessage.DataGridSelectedRowInvalidated, MsgPriority.Normal);
+            SubscribeMvpMsg(LabelMvpMsg.SelectedAlarmChanged, MsgPriority.Normal);
             SubscribeMvpMsg(MvpMessages.RefreshView, MsgPriority.Normal);
             SubscribeMvpMsg(MvpMessages.RefreshOnlySelectedItemView, MsgPriority.Normal);
         }
@@ -39,7 +39,7 @@ namespace LapMonitor.Presenters
             {
                 switch (message)
                 {
-                    case MvpMessage.DataGridSelectedRowInvalidated:
+                    case LabelMvpMsg.SelectedAlarmChanged:
                         ShowAlarm(args is Guid id ? id : SrvAlarm.SelectedAlarmId);
                         break;
                     case MvpMessages.RefreshView:

@@ -15,18 +15,13 @@ namespace LapMonitor.Presenters
 {
     /// <summary>
     /// Presenter of the channels summary: one row per alarm (its folder, id, name and channels),
-    /// then, for each alarm set, the alarm's settings in that set, and last the alarm's result.
+    /// then, for each alarm set, the alarm's settings in that set.
     /// The edited table is written back to the alarms on save. Editing needs the alarm
     /// configuration licence permission; without it, or on a read-only project, the table is
     /// read-only and a save writes nothing.
     /// </summary>
     public sealed class PresenterAlarmSummary : PresenterApp<IViewAlarmSummary>, IPresenterAlarmSummary
     {
-        /// <summary>
-        /// Name of the last column, the alarm's result status.
-        /// </summary>
-        public const string ResultColumnName = "Result";
-
         /// <summary>
         /// The settings of an alarm set shown per set, in AlarmBase's order: every setting but the
         /// zone ones (AlarmSummaryColumn.ColumnsCountPerAlarmSet of them).
@@ -94,7 +89,6 @@ namespace LapMonitor.Presenters
                     table.Columns.Add(GetSetColumnName(alarmSet, property.Name.Substring(0, property.Name.Length - "Base".Length)), property.PropertyType);
                 }
             }
-            table.Columns.Add(ResultColumnName, typeof(string));
 
             AddRows(table, SrvAlarm.AlarmsTree, string.Empty);
             table.AcceptChanges();
@@ -131,8 +125,6 @@ namespace LapMonitor.Presenters
                         row[column++] = settings != null ? property.GetValue(settings) : DBNull.Value;
                     }
                 }
-                var result = SrvAlarm.GetResultAlarm(alarm.Id);
-                row[ResultColumnName] = GetStatusName(result?.Status ?? ResultStatus.Unknown);
                 table.Rows.Add(row);
             }
         }
@@ -149,24 +141,6 @@ namespace LapMonitor.Presenters
             }
 
             return alarm.AlarmSets != null && alarm.AlarmSets.TryGetValue(alarmSet, out var settings) ? settings : null;
-        }
-
-        /// <summary>
-        /// The status by its first name (ResultStatus also has aliases such as OK, Bad).
-        /// </summary>
-        private static string GetStatusName(ResultStatus status)
-        {
-            switch (status)
-            {
-                case ResultStatus.Ok:
-                    return "Ok";
-                case ResultStatus.Warning:
-                    return "Warning";
-                case ResultStatus.Alert:
-                    return "Alert";
-                default:
-                    return "Unknown";
-            }
         }
 
         private void OnSaveData(object sender, EventArgs e)

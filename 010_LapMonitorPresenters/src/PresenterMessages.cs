@@ -44,11 +44,14 @@ namespace LapMonitor.Presenters
         public const string GraphUseGlobalHScaleChanged = "GraphUseGlobalHScaleChanged";
         public const string RefreshDrawAlarmGraph = "RefreshDrawAlarmGraph";
         public const string ConfigHasChanged = Msg.MSG_CONFIG_HAS_CHANGED;
-        public const string ReloadViewAlarm = MvpMessages.RefreshOnlySelectedItemView;
+        /// <summary>ServiceAlarm, with the selected alarm's id: the graph shows it selected.</summary>
+        public const string ReloadViewAlarm = LabelMvpMsg.SelectedAlarmChanged;
         public const string ReloadViewLayout = LabelMvpMsg.ReloadLayouts;
-        public const string DataGridSelectedRowInvalidated = LabelMvpMsg.SelectedAlarmChanged;
+        /// <summary>ManagerAlarm, with a deleted alarm's id: the graph drops it.</summary>
+        public const string DataGridSelectedRowInvalidated = MvpMessages.AlarmDeleteItem;
         public const string ViewLapSelectionModeChanged = LabelMvpMsg.LapSelectionModeChanged;
-        public const string RemoveViewAlarm = MvpMessages.AlarmDeleteItem;
+        /// <summary>ManagerAlarm, with a changed alarm's id: the graph showing it redraws.</summary>
+        public const string RemoveViewAlarm = MvpMessages.RefreshOnlySelectedItemView;
     }
 
     /// <summary>

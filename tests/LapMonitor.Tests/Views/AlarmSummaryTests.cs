@@ -16,10 +16,10 @@ namespace LapMonitor.Tests.Views
   {
     /// <summary>
     /// The summary lists every alarm of the project, groups as folders: its name, channel,
-    /// settings of the base alarm set and result. A click on the Name header sorts by name.
+    /// settings of the base alarm set. A click on the Name header sorts by name.
     /// </summary>
     [Fact]
-    public void SummaryListsTheAlarmsWithTheirResults()
+    public void SummaryListsTheAlarmsWithTheirSettings()
     {
       var mdl = ViewHost.Model;
       ModelHost.CreateProject( out _, (1, 1, "", 10), (1, 2, "", 20) );
@@ -28,8 +28,6 @@ namespace LapMonitor.Tests.Views
       mdl.SrvAlarm.RenameItem( group.Id, "Engine" );
       Alarm alert = TestAlarms.Add( mdl, "B speed alert", 15, group.Id );
       Alarm ok = TestAlarms.Add( mdl, "A speed ok", 100 );
-      TestAlarms.Compute( mdl, alert );
-      TestAlarms.Compute( mdl, ok );
 
       var view = ViewHost.Open<ViewAlarmSummary>( ViewEntryNames.AlarmSummary );
       try
@@ -39,20 +37,20 @@ namespace LapMonitor.Tests.Views
         string alertMax = PresenterAlarmSummary.GetSetColumnName( baseSet, "RangeAlertMax" );
         Func<IEnumerable<string>> rows = () => grid.Rows.Cast<DataGridViewRow>().Select( r =>
           string.Join( ";", r.Cells[(int)AlarmSummaryColumn.Folder].Value, r.Cells[(int)AlarmSummaryColumn.Name].Value, r.Cells[(int)AlarmSummaryColumn.ChannelName].Value,
-                       r.Cells[alertMax].Value, r.Cells[PresenterAlarmSummary.ResultColumnName].Value ) ).ToList();
+                       r.Cells[alertMax].Value ) ).ToList();
 
         // Sorted by folder first: the root's alarm, then the group's.
-        Assert.Equal( new[] { ";A speed ok;Speed;100;Ok", "Engine;B speed alert;Speed;15;Alert" }, rows() );
-        Assert.Equal( (int)AlarmSummaryColumn.FirstSetColumn + (int)AlarmSummaryColumn.ColumnsCountPerAlarmSet + 1, grid.Columns.Count );
+        Assert.Equal( new[] { ";A speed ok;Speed;100", "Engine;B speed alert;Speed;15" }, rows() );
+        Assert.Equal( (int)AlarmSummaryColumn.FirstSetColumn + (int)AlarmSummaryColumn.ColumnsCountPerAlarmSet, grid.Columns.Count );
         Assert.False( grid.Columns[(int)AlarmSummaryColumn.Guid].Visible );
 
         // Sort by name, descending after the first click's ascending.
         typeof( DataGridView ).GetMethod( "OnColumnHeaderMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic )
           .Invoke( grid, new object[] { new DataGridViewCellMouseEventArgs( (int)AlarmSummaryColumn.Name, -1, 1, 1, new MouseEventArgs( MouseButtons.Left, 1, 1, 1, 0 ) ) } );
-        Assert.Equal( new[] { ";A speed ok;Speed;100;Ok", "Engine;B speed alert;Speed;15;Alert" }, rows() );
+        Assert.Equal( new[] { ";A speed ok;Speed;100", "Engine;B speed alert;Speed;15" }, rows() );
         typeof( DataGridView ).GetMethod( "OnColumnHeaderMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic )
           .Invoke( grid, new object[] { new DataGridViewCellMouseEventArgs( (int)AlarmSummaryColumn.Name, -1, 1, 1, new MouseEventArgs( MouseButtons.Left, 1, 1, 1, 0 ) ) } );
-        Assert.Equal( new[] { "Engine;B speed alert;Speed;15;Alert", ";A speed ok;Speed;100;Ok" }, rows() );
+        Assert.Equal( new[] { "Engine;B speed alert;Speed;15", ";A speed ok;Speed;100" }, rows() );
       }
       finally
       {

@@ -75,6 +75,39 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// With the Speed alarm selected and the lap selection in channel mode (its datasource
+    /// button), the graph keeps the alarm and its legend offers the channel's "laps in window"
+    /// command, which asks the user through the graph's presenter.
+    /// </summary>
+    [Fact]
+    public void LapsInWindowCommandReachesThePresenterInChannelMode()
+    {
+      try
+      {
+        var (mdl, presenter, graph) = OpenGraphOfSpeed();
+        Alarm speed = mdl.SrvAlarm.AlarmsTree.Items.Single( a => a.ChannelName == "Speed" );
+        Assert.True( ViewHost.PumpUntil( () => graph.ZedGraph.GraphPane.CurveList.Any( c => c.Points.Count == 3 ) ), "the Speed curve is drawn" );
+        // The user selects the Speed alarm the graph shows (a click in the tree or the legend).
+        mdl.SrvAlarm.SelectedAlarmId = Guid.Empty;
+        mdl.SrvAlarm.SelectedAlarmId = speed.Id;
+        mdl.SrvAlarm.LapSelectionMode = LapMonitor.StaticData.LapSelectionDisplayMode.Datasources;
+
+        var legend = BehindCheck.Field<Control>( presenter.ViewInterface, "legendControl" );
+        var lapsInWindow = BehindCheck.Field<Control>( legend, "btSetLapNotUsedInWindow" );
+        Assert.True( ViewHost.PumpUntil( () => lapsInWindow.Enabled ), "the laps-in-window button is enabled" );
+        Assert.Contains( graph.ZedGraph.GraphPane.CurveList, c => c.Points.Count == 3 );
+        ModelHost.MessageBoxCaptions.Clear();
+        BehindCheck.Click( lapsInWindow );
+        Assert.True( ViewHost.PumpUntil( () => ModelHost.MessageBoxCaptions.Contains( "Channel use for laps" ) ), "asked: " + string.Join( ", ", ModelHost.MessageBoxCaptions ) );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+      }
+    }
+
+    /// <summary>
     /// Lap tags are drawn on a graph only with the Tag licence, which is never granted here: the
     /// graph's redraw leaves them out. The drawing behind the check (the session's tags of the
     /// graph's channels handed to the view) puts each tag at its lap.
