@@ -87,6 +87,12 @@ namespace DevExpress.XtraEditors
         public FormIconOptions IconOptions { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool CloseBox { get; set; } = true;
+
+        /// <summary>Keeps the minimum size, which Mono passes over when it sizes an AutoSize form (docked children count for no width).</summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            base.SetBoundsCore(x, y, Math.Max(width, MinimumSize.Width), Math.Max(height, MinimumSize.Height), specified);
+        }
     }
 
     public class FormIconOptions
