@@ -832,11 +832,14 @@ namespace DevExpress.XtraBars
             return item;
         }
 
-        /// <summary>Copies caption, image, state and visibility onto the link's ToolStripItem.</summary>
+        /// <summary>Copies caption (an edit box keeps its value: the caption is its tooltip), image, state and visibility onto the link's ToolStripItem.</summary>
         internal virtual void UpdateToolStripItem(BarItemLink link)
         {
             ToolStripItem item = link.ToolStripItem;
-            item.Text = link.Caption;
+            if (item is not ToolStripControlHost)
+            {
+                item.Text = link.Caption;
+            }
             item.Enabled = m_enabled;
             item.Available = link.Visible && m_visibility != BarItemVisibility.Never && m_visibility != BarItemVisibility.OnlyInCustomizing;
             item.Alignment = m_alignment == BarItemLinkAlignment.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
@@ -846,11 +849,6 @@ namespace DevExpress.XtraBars
             item.DisplayStyle = link.Owner.InMenu || PaintStyle == BarItemPaintStyle.CaptionGlyph || item.Image == null
                 ? ToolStripItemDisplayStyle.ImageAndText
                 : PaintStyle == BarItemPaintStyle.Caption ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.Image;
-            if (item.Image == null && string.IsNullOrEmpty(item.Text))
-            {
-                item.Text = Name;
-                item.DisplayStyle = ToolStripItemDisplayStyle.Text;
-            }
             if (!ItemAppearance.Normal.ForeColor.IsEmpty)
             {
                 item.ForeColor = ItemAppearance.Normal.ForeColor;
@@ -1103,9 +1101,11 @@ namespace DevExpress.XtraBars
             try
             {
                 int width = link.UserWidth > 0 ? link.UserWidth : EditWidth > 0 ? EditWidth : Size.Width;
-                if (width > 0)
+                if (width > 0 && link.ToolStripItem is ToolStripControlHost host)
                 {
-                    link.ToolStripItem.Width = Math.Max(width, MinWidth);
+                    // Mono lays a box out at its preferred size (a text box: its text's width), which the size limits hold.
+                    host.Control.MinimumSize = host.Control.MaximumSize = new Size(Math.Max(width, MinWidth), 0);
+                    host.Width = Math.Max(width, MinWidth);
                 }
                 link.ToolStripItem.ToolTipText = Caption;
                 switch (link.ToolStripItem)
