@@ -662,9 +662,7 @@ namespace DevExpress.XtraBars
         {
             Item = item;
             Owner = owner;
-            ToolStripItem = item.CreateToolStripItem(this, owner.InMenu);
-            ToolStripItem.Tag = this;
-            item.UpdateToolStripItem(this);
+            CreateToolStripItem();
         }
 
         public BarItem Item { get; }
@@ -710,7 +708,21 @@ namespace DevExpress.XtraBars
 
         internal int UserWidth { get; set; }
         internal BarItemLinkCollection Owner { get; }
-        internal ToolStripItem ToolStripItem { get; }
+        internal ToolStripItem ToolStripItem { get; private set; }
+
+        /// <summary>Makes the link's ToolStripItem; made anew, it takes the old one's place, which is disposed.</summary>
+        internal void CreateToolStripItem()
+        {
+            ToolStripItem old = ToolStripItem;
+            ToolStripItem = Item.CreateToolStripItem(this, Owner.InMenu);
+            ToolStripItem.Tag = this;
+            Item.UpdateToolStripItem(this);
+            if (old != null)
+            {
+                Owner.Rebuild();
+                old.Dispose();
+            }
+        }
     }
 
     public class BarButtonItemLink : BarItemLink
@@ -898,6 +910,8 @@ namespace DevExpress.XtraBars
 
     public class BarButtonItem : BarItem
     {
+        private PopupMenu m_dropDownControl;
+
         public BarButtonItem()
         {
         }
@@ -912,7 +926,20 @@ namespace DevExpress.XtraBars
         public bool ActAsDropDown { get; set; }
         public bool AllowDrawArrow { get; set; } = true;
         public int GroupIndex { get; set; }
-        public PopupMenu DropDownControl { get; set; }
+
+        /// <summary>Setting it makes the links' ToolStripItems anew, so linked items become drop-downs too.</summary>
+        public PopupMenu DropDownControl
+        {
+            get => m_dropDownControl;
+            set
+            {
+                m_dropDownControl = value;
+                foreach (BarItemLink link in Links)
+                {
+                    link.CreateToolStripItem();
+                }
+            }
+        }
 
         public Font Font => ItemAppearance.Normal.Font ?? Control.DefaultFont;
 
