@@ -317,6 +317,16 @@ namespace DevExpress.XtraBars
             UpdateDocking();
         }
 
+        /// <summary>Disposes its items, whose ToolStripItems outside the form's controls nothing else disposes.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Items.ForEach(item => item.Dispose());
+            }
+            base.Dispose(disposing);
+        }
+
         internal void RaiseItemPress(BarItem item, BarItemLink link)
         {
             ItemPress?.Invoke(this, new ItemClickEventArgs(item, link));
@@ -534,6 +544,7 @@ namespace DevExpress.XtraBars
             {
                 link.Item.Links.RemoveLink(link);
                 Rebuild();
+                link.ToolStripItem.Dispose();
             }
         }
 
@@ -544,12 +555,14 @@ namespace DevExpress.XtraBars
 
         public void Clear()
         {
-            foreach (BarItemLink link in m_links)
-            {
-                link.Item.Links.RemoveLink(link);
-            }
+            List<BarItemLink> links = m_links.ToList();
             m_links.Clear();
             Rebuild();
+            foreach (BarItemLink link in links)
+            {
+                link.Item.Links.RemoveLink(link);
+                link.ToolStripItem.Dispose();
+            }
         }
 
         public void ForEach(Action<BarItemLink> action)
@@ -895,6 +908,15 @@ namespace DevExpress.XtraBars
             }
             ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
             Manager?.RaiseItemClick(this, link);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Links.ToList().ForEach(link => link.ToolStripItem.Dispose());
+            }
+            base.Dispose(disposing);
         }
 
         internal void OnPress(BarItemLink link)
