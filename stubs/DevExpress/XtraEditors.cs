@@ -476,9 +476,20 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        /// <summary>In a borderless drop-down (a property grid's editor) the list shows inside the box: Mono
+        /// closes such a drop-down on a click in a popup list before the list takes the click.</summary>
         public void ShowPopup()
         {
-            if (!ReadOnly)
+            if (ReadOnly)
+            {
+                return;
+            }
+            if (Parent is Form { FormBorderStyle: FormBorderStyle.None } host)
+            {
+                DropDownStyle = ComboBoxStyle.Simple;
+                host.Height += ItemHeight * (Math.Min(Items.Count, MaxDropDownItems) + 1) + 8;
+            }
+            else
             {
                 DroppedDown = true;
             }
@@ -549,6 +560,25 @@ namespace DevExpress.XtraEditors
         {
             base.OnDropDownClosed(e);
             Closed?.Invoke(this, new ClosedEventArgs(PopupCloseMode.Normal));
+        }
+
+        /// <summary>A click, Enter or Escape in the list shown inside the box closes it as in a popup list.</summary>
+        protected override void OnSelectionChangeCommitted(EventArgs e)
+        {
+            base.OnSelectionChangeCommitted(e);
+            if (DropDownStyle == ComboBoxStyle.Simple)
+            {
+                Closed?.Invoke(this, new ClosedEventArgs(PopupCloseMode.Normal));
+            }
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (DropDownStyle == ComboBoxStyle.Simple && (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape))
+            {
+                Closed?.Invoke(this, new ClosedEventArgs(PopupCloseMode.Normal));
+            }
         }
 
         protected override void OnCreateControl()
