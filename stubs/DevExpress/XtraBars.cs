@@ -317,6 +317,16 @@ namespace DevExpress.XtraBars
             UpdateDocking();
         }
 
+        /// <summary>Disposes its items, whose ToolStripItems outside the form's controls nothing else disposes.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Items.ForEach(item => item.Dispose());
+            }
+            base.Dispose(disposing);
+        }
+
         internal void RaiseItemPress(BarItem item, BarItemLink link)
         {
             ItemPress?.Invoke(this, new ItemClickEventArgs(item, link));
@@ -534,6 +544,7 @@ namespace DevExpress.XtraBars
             {
                 link.Item.Links.RemoveLink(link);
                 Rebuild();
+                link.ToolStripItem.Dispose();
             }
         }
 
@@ -544,12 +555,14 @@ namespace DevExpress.XtraBars
 
         public void Clear()
         {
-            foreach (BarItemLink link in m_links)
-            {
-                link.Item.Links.RemoveLink(link);
-            }
+            List<BarItemLink> links = m_links.ToList();
             m_links.Clear();
             Rebuild();
+            foreach (BarItemLink link in links)
+            {
+                link.Item.Links.RemoveLink(link);
+                link.ToolStripItem.Dispose();
+            }
         }
 
         public void ForEach(Action<BarItemLink> action)
@@ -662,9 +675,7 @@ namespace DevExpress.XtraBars
         {
             Item = item;
             Owner = owner;
-            ToolStripItem = item.CreateToolStripItem(this, owner.InMenu);
-            ToolStripItem.Tag = this;
-            item.UpdateToolStripItem(this);
+            CreateToolStripItem();
         }
 
         public BarItem Item { get; }
@@ -710,7 +721,21 @@ namespace DevExpress.XtraBars
 
         internal int UserWidth { get; set; }
         internal BarItemLinkCollection Owner { get; }
-        internal ToolStripItem ToolStripItem { get; }
+        internal ToolStripItem ToolStripItem { get; private set; }
+
+        /// <summary>Makes the link's ToolStripItem; made anew, it takes the old one's place, which is disposed.</summary>
+        internal void CreateToolStripItem()
+        {
+            ToolStripItem old = ToolStripItem;
+            ToolStripItem = Item.CreateToolStripItem(this, Owner.InMenu);
+            ToolStripItem.Tag = this;
+            Item.UpdateToolStripItem(this);
+            if (old != null)
+            {
+                Owner.Rebuild();
+                old.Dispose();
+            }
+        }
     }
 
     public class BarButtonItemLink : BarItemLink
@@ -832,11 +857,14 @@ namespace DevExpress.XtraBars
             return item;
         }
 
-        /// <summary>Copies caption, image, state and visibility onto the link's ToolStripItem.</summary>
+        /// <summary>Copies caption (an edit box keeps its value: the caption is its tooltip), image, state and visibility onto the link's ToolStripItem.</summary>
         internal virtual void UpdateToolStripItem(BarItemLink link)
         {
             ToolStripItem item = link.ToolStripItem;
-            item.Text = link.Caption;
+            if (item is not ToolStripControlHost)
+            {
+                item.Text = link.Caption;
+            }
             item.Enabled = m_enabled;
             item.Available = link.Visible && m_visibility != BarItemVisibility.Never && m_visibility != BarItemVisibility.OnlyInCustomizing;
             item.Alignment = m_alignment == BarItemLinkAlignment.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
@@ -846,11 +874,6 @@ namespace DevExpress.XtraBars
             item.DisplayStyle = link.Owner.InMenu || PaintStyle == BarItemPaintStyle.CaptionGlyph || item.Image == null
                 ? ToolStripItemDisplayStyle.ImageAndText
                 : PaintStyle == BarItemPaintStyle.Caption ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.Image;
-            if (item.Image == null && string.IsNullOrEmpty(item.Text))
-            {
-                item.Text = Name;
-                item.DisplayStyle = ToolStripItemDisplayStyle.Text;
-            }
             if (!ItemAppearance.Normal.ForeColor.IsEmpty)
             {
                 item.ForeColor = ItemAppearance.Normal.ForeColor;
@@ -887,6 +910,15 @@ namespace DevExpress.XtraBars
             Manager?.RaiseItemClick(this, link);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Links.ToList().ForEach(link => link.ToolStripItem.Dispose());
+            }
+            base.Dispose(disposing);
+        }
+
         internal void OnPress(BarItemLink link)
         {
             if (!m_enabled)
@@ -900,6 +932,8 @@ namespace DevExpress.XtraBars
 
     public class BarButtonItem : BarItem
     {
+        private PopupMenu m_dropDownControl;
+
         public BarButtonItem()
         {
         }
@@ -914,7 +948,20 @@ namespace DevExpress.XtraBars
         public bool ActAsDropDown { get; set; }
         public bool AllowDrawArrow { get; set; } = true;
         public int GroupIndex { get; set; }
-        public PopupMenu DropDownControl { get; set; }
+
+        /// <summary>Setting it makes the links' ToolStripItems anew, so linked items become drop-downs too.</summary>
+        public PopupMenu DropDownControl
+        {
+            get => m_dropDownControl;
+            set
+            {
+                m_dropDownControl = value;
+                foreach (BarItemLink link in Links)
+                {
+                    link.CreateToolStripItem();
+                }
+            }
+        }
 
         public Font Font => ItemAppearance.Normal.Font ?? Control.DefaultFont;
 
@@ -1103,9 +1150,11 @@ namespace DevExpress.XtraBars
             try
             {
                 int width = link.UserWidth > 0 ? link.UserWidth : EditWidth > 0 ? EditWidth : Size.Width;
-                if (width > 0)
+                if (width > 0 && link.ToolStripItem is ToolStripControlHost host)
                 {
-                    link.ToolStripItem.Width = Math.Max(width, MinWidth);
+                    // Mono lays a box out at its preferred size (a text box: its text's width), which the size limits hold.
+                    host.Control.MinimumSize = host.Control.MaximumSize = new Size(Math.Max(width, MinWidth), 0);
+                    host.Width = Math.Max(width, MinWidth);
                 }
                 link.ToolStripItem.ToolTipText = Caption;
                 switch (link.ToolStripItem)
