@@ -1,6 +1,8 @@
 #region using directives
 
+using System.Linq;
 using Castle.MicroKernel;
+using Castle.MicroKernel.ModelBuilder.Inspectors;
 using Castle.Windsor;
 
 #endregion
@@ -29,6 +31,11 @@ namespace Atom.Mvp
         private MvpKernel()
         {
             container = new WindsorContainer();
+            // Components are wired through their constructors only: a view's settable Presenter is
+            // joined by the presenter built on it, not filled with another presenter (and its view)
+            // that the kernel would build for it.
+            var builder = container.Kernel.ComponentModelBuilder;
+            builder.RemoveContributor(builder.Contributors.OfType<PropertiesDependenciesModelInspector>().Single());
         }
 
         #endregion
