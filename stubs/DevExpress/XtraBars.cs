@@ -278,7 +278,21 @@ namespace DevExpress.XtraBars
         public bool AllowShowToolbarsPopup { get; set; } = true;
         public bool DockingEnabled { get; set; } = true;
         public Bar MainMenu { get; set; }
-        public Bar StatusBar { get; set; }
+        private Bar m_statusBar;
+
+        /// <summary>The status bar spans its row, as the form's bottom edge.</summary>
+        public Bar StatusBar
+        {
+            get => m_statusBar;
+            set
+            {
+                m_statusBar = value;
+                if (value != null)
+                {
+                    value.GetBarControl().Stretch = true;
+                }
+            }
+        }
 
         public Control Form
         {
@@ -1056,6 +1070,18 @@ namespace DevExpress.XtraBars
             var label = new ToolStripLabel();
             label.Click += (s, e) => OnClick(link);
             return label;
+        }
+
+        /// <summary>A Spring item keeps a set width (its text clipped), so a long text does not push the bar's items into its overflow.</summary>
+        internal override void UpdateToolStripItem(BarItemLink link)
+        {
+            base.UpdateToolStripItem(link);
+            if (AutoSize == BarStaticItemSize.Spring)
+            {
+                link.ToolStripItem.AutoSize = false;
+                link.ToolStripItem.Width = 600;
+                link.ToolStripItem.TextAlign = ContentAlignment.MiddleLeft;
+            }
         }
     }
 
