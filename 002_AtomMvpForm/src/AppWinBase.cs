@@ -81,6 +81,9 @@ namespace Atom.Mvp.Form
               .ImplementedBy(typeof(Atom.Core.Listener.QueueTraceListener))
               .Named("Atom.Core.Listener.IServiceListening")
               .LifeStyle.Is(LifestyleType.Singleton));
+         // Created now rather than when the log view first resolves it, so the view also lists the
+         // lines logged before it opens.
+         Kernel.Resolve<Atom.Core.Listener.IServiceListening>();
 
          Kernel.Register(Castle.MicroKernel.Registration.Component.For(typeof(IViewFactory))
                   .ImplementedBy(typeof(ViewFactoryWinForm))

@@ -53,5 +53,27 @@ namespace LapMonitor.Tests.Program
         ViewHost.Close( ViewRegistrations.Main );
       }
     }
+
+    /// <summary>
+    /// A line the program logs before the log view first opens is listed in it (Display > Log):
+    /// the start keeps the last lines.
+    /// </summary>
+    [Fact]
+    public void LogViewListsALineLoggedBeforeItOpened()
+    {
+      _ = ViewHost.Model;
+      string line = "Before" + Guid.NewGuid().ToString( "N" );
+      NLog.LogManager.GetLogger( nameof( ProgramStartTests ) ).Info( line );
+      try
+      {
+        var view = ViewHost.Open<Atom.Mvp.Form.Lib.NLog.ViewNLog>( ViewEntryNames.Log );
+        var list = ViewHost.Find<System.Windows.Forms.ListBox>( view );
+        Assert.True( ViewHost.PumpUntil( () => list.Items.Cast<object>().Any( item => list.GetItemText( item ).Contains( line ) ) ) );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.Log );
+      }
+    }
   }
 }
