@@ -1,11 +1,13 @@
 using Atom.Core;
 using Atom.Core.Data;
+using Atom.Core.EventArguments;
 using Atom.Core.Persistence;
 using Atom.Mvp.Factory;
 using Castle.MicroKernel;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using static Atom.Mvp.Form.FormConstants;
@@ -46,9 +48,62 @@ namespace Atom.Mvp.Form
         }
         #endregion
 
+        #region Properties
+
+        /// <summary>
+        /// The layout bar: its add, select, rename, duplicate, remove and reorder requests act on
+        /// the layouts and their files.
+        /// </summary>
+        public override object DockManager
+        {
+            get => base.DockManager;
+            set
+            {
+                base.DockManager = value;
+                if (value is Controls.MultiLayout.AtomMultiLayout atomMultiLayout)
+                {
+                    atomMultiLayout.OnLayoutAdded += AtomMultiLayout_OnLayoutAdded;
+                    atomMultiLayout.OnLayoutSelected += AtomMultiLayout_OnLayoutSelected;
+                    atomMultiLayout.OnLayoutRenamed += AtomMultiLayout_OnLayoutRenamed;
+                    atomMultiLayout.OnDuplicateLayoutAsked += AtomMultiLayout_OnDuplicateLayoutAsked;
+                    atomMultiLayout.OnLayoutRemoved += AtomMultiLayout_OnLayoutRemoved;
+                    atomMultiLayout.OnLayoutReorganized += AtomMultiLayout_OnLayoutReorganized;
+                }
+            }
+        }
+        #endregion
+
         #region Methods
 
         #region Layout
+
+        /// <summary>
+        /// Reads the layouts, then shows them in the layout bar with the active one selected.
+        /// Before the main window hands its layout bar over (a project opened at start), the
+        /// layouts are only read.
+        /// </summary>
+        public override void LoadAllLayout(bool allowRefreshActiveLayout = true)
+        {
+            var atomMultiLayout = DockManager as Controls.MultiLayout.AtomMultiLayout;
+            base.LoadAllLayout(allowRefreshActiveLayout && atomMultiLayout != null);
+            if (atomMultiLayout != null)
+            {
+                atomMultiLayout.DeleteAllLayout();
+                foreach (var layout in ListLayout.Values)
+                {
+                    atomMultiLayout.AddLayout(layout.Id, layout.Name, layout.Name);
+                }
+
+                atomMultiLayout.SelectLayout(ActiveLayoutId);
+            }
+        }
+
+        ///<inheritdoc/>
+        public override void UnloadCurrentLayout()
+        {
+            base.UnloadCurrentLayout();
+            (DockManager as Controls.MultiLayout.AtomMultiLayout)?.DeleteAllLayout();
+        }
 
         ///<inheritdoc/>
         public override void CloseAllViews()
@@ -241,6 +296,115 @@ namespace Atom.Mvp.Form
 
                 }
             }
+        }
+        #endregion
+
+        #region Layout bar
+
+        /// <summary>
+        /// A new layout, selected: it starts from the views docked now.
+        /// </summary>
+        private void AtomMultiLayout_OnLayoutAdded(object sender, EventArgsThreeParameters<Guid, string, string> e)
+        {
+            SaveActiveLayout();
+            var layout = new LayoutData { Id = Guid.NewGuid(), Name = GetNewLayoutName(LayoutDefaultName) };
+            ActiveLayoutId = layout.Id;
+            AddLayout(layout);
+        }
+
+        private void AtomMultiLayout_OnLayoutSelected(object sender, EventArgsOneParameter<Guid> e)
+        {
+            if (e.Arg != ActiveLayoutId)
+            {
+                LoadLayout(e.Arg);
+            }
+        }
+
+        private void AtomMultiLayout_OnLayoutRenamed(object sender, EventArgsTwoParameters<Guid, string> e)
+        {
+            var layout = GetLayoutData(e.FirstArg);
+            if (layout != null)
+            {
+                layout.Name = e.SecondArg;
+                ((Controls.MultiLayout.AtomMultiLayout)DockManager).RenameLayout(layout.Id, layout.Name);
+                WriteLayoutFile(layout);
+            }
+        }
+
+        /// <summary>
+        /// A copy of the layout, as it is now, selected.
+        /// </summary>
+        private void AtomMultiLayout_OnDuplicateLayoutAsked(object sender, EventArgsOneParameter<Guid> e)
+        {
+            if (e.Arg == ActiveLayoutId)
+            {
+                SaveActiveLayout();
+            }
+
+            var layout = GetLayoutData(e.Arg);
+            if (layout != null)
+            {
+                var copy = (LayoutData)layout.Clone();
+                copy.Id = Guid.NewGuid();
+                copy.Name = GetNewLayoutName(layout.Name);
+                AddLayout(copy);
+            }
+        }
+
+        /// <summary>
+        /// The layout and its file go. The bar then selects another layout when the removed one
+        /// was selected.
+        /// </summary>
+        private void AtomMultiLayout_OnLayoutRemoved(object sender, EventArgsOneParameter<Guid> e)
+        {
+            ListLayout.Remove(e.Arg);
+            ListLayoutOnDisk.Remove(e.Arg);
+            if (IsLayoutWritable)
+            {
+                File.Delete(GetLayoutFilePath(e.Arg));
+            }
+        }
+
+        private void AtomMultiLayout_OnLayoutReorganized(object sender, EventArgsOneParameter<Guid[]> e)
+        {
+            for (int i = 0; i < e.Arg.Length; i++)
+            {
+                var layout = GetLayoutData(e.Arg[i]);
+                if (layout != null)
+                {
+                    layout.DisplayIndex = i;
+                    WriteLayoutFile(layout);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds the layout last, shows it in the bar and selects it (which loads it unless it is
+        /// the active one), then writes its file.
+        /// </summary>
+        private void AddLayout(LayoutData layout)
+        {
+            layout.DisplayIndex = ListLayout.Count == 0 ? 0 : ListLayout.Values.Max(l => l.DisplayIndex) + 1;
+            ListLayout.Add(layout.Id, layout);
+            var atomMultiLayout = (Controls.MultiLayout.AtomMultiLayout)DockManager;
+            atomMultiLayout.AddLayout(layout.Id, layout.Name, layout.Name);
+            atomMultiLayout.SelectLayout(layout.Id);
+            SaveActiveLayout();
+        }
+
+        /// <summary>
+        /// The name, or the name followed by the first number that no layout has.
+        /// </summary>
+        private string GetNewLayoutName(string name)
+        {
+            var names = ListLayoutDisplayName.Values;
+            string result = name;
+            for (int i = 2; names.Contains(result); i++)
+            {
+                result = name + " " + i;
+            }
+
+            return result;
         }
         #endregion
 

@@ -742,6 +742,8 @@ namespace LapMonitor.Presenters
             // effect after the restore.
             View.RestoreBars(PathTools.GetApplicationLocalAppDataPath("LapMonitor", false));
             ApplyConfigChanges(AppConfig.HasChanged.All);
+            // The project opened before the window: its layouts are read now, into the layout bar.
+            ViewManager.LayoutManager.LoadAllLayout(true);
 
             // An error recorded at start-up is shown once the view has loaded.
             if (!string.IsNullOrEmpty(sessionService.StartingAppErrorMessage))

@@ -608,6 +608,10 @@ namespace DevExpress.XtraBars
             finally
             {
                 Strip.ResumeLayout();
+                if (Strip.Parent is ToolStripPanel && Strip.AutoSize)
+                {
+                    Strip.Size = Strip.PreferredSize;
+                }
             }
         }
     }
@@ -722,7 +726,17 @@ namespace DevExpress.XtraBars
 
         public void ShowPopup()
         {
-            (ToolStripItem as ToolStripDropDownItem)?.ShowDropDown();
+            if (ToolStripItem is ToolStripDropDownItem dropDown)
+            {
+                dropDown.ShowDropDown();
+            }
+            else if ((Item as BarButtonItem)?.DropDownControl?.Strip is ContextMenuStrip menu)
+            {
+                // The link was made before the item became a drop-down: its menu opens at it, owned
+                // by no item (not by a drop-down link since removed, which Mono would measure).
+                menu.OwnerItem = null;
+                menu.Show(ToolStripItem.Owner, ToolStripItem.Bounds.Location);
+            }
         }
     }
 
@@ -859,7 +873,7 @@ namespace DevExpress.XtraBars
             {
                 item.BackColor = ItemAppearance.Normal.BackColor;
             }
-            if (ItemAppearance.Normal.Font != null)
+            if (ItemAppearance.Normal.IsFontSet)
             {
                 item.Font = ItemAppearance.Normal.Font;
             }
@@ -1150,7 +1164,8 @@ namespace DevExpress.XtraBars
             ItemLinks = new BarItemLinkCollection(Strip, true);
             LinksPersistInfo = new LinksInfo(ItemLinks);
             Strip.Opening += (s, e) => BeforePopup?.Invoke(this, e);
-            Strip.Closed += (s, e) => CloseUp?.Invoke(this, EventArgs.Empty);
+            // As in DevExpress, CloseUp comes after the clicked item's ItemClick (the strip closes first).
+            Strip.Closed += (s, e) => Strip.BeginInvoke(new Action(() => CloseUp?.Invoke(this, EventArgs.Empty)));
         }
 
         public PopupMenu(IContainer container)

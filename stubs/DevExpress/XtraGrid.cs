@@ -842,7 +842,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 style.ForeColor = appearance.ForeColor;
             }
-            if (appearance.Font != null)
+            if (appearance.IsFontSet)
             {
                 style.Font = appearance.Font;
             }

@@ -513,7 +513,7 @@ namespace DevExpress.XtraTreeList
             {
                 e.Graphics.FillRectangle(brush, e.Bounds);
             }
-            TextRenderer.DrawText(e.Graphics, e.Node.Text, appearance.Font ?? Font, e.Bounds, appearance.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
+            TextRenderer.DrawText(e.Graphics, e.Node.Text, appearance.IsFontSet ? appearance.Font : Font, e.Bounds, appearance.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
         }
 
         protected override void OnAfterSelect(TreeViewEventArgs e)

@@ -56,7 +56,7 @@ namespace Atom.Mvp.Factory
         /// <summary>
         /// The docking control (set by the view factory's DockPanel).
         /// </summary>
-        public object DockManager { get; set; }
+        public virtual object DockManager { get; set; }
 
         public string LayoutFolderPath { get; set; }
 
@@ -240,24 +240,7 @@ namespace Atom.Mvp.Factory
                 layout.LayoutXml = Encoding.UTF8.GetString(stream.ToArray());
             }
 
-            if (IsLayoutWritable && (!ListLayoutOnDisk.TryGetValue(layout.Id, out var onDisk) || !layout.Equals(onDisk)))
-            {
-                try
-                {
-                    using (var file = new FileXml<LayoutData>(false))
-                    {
-                        file.FilePath = Path.Combine(LayoutFolderPath, layout.Id + LayoutFileExtension);
-                        file.Write(layout);
-                    }
-
-                    ListLayoutOnDisk[layout.Id] = (LayoutData)layout.Clone();
-                }
-                catch (Exception ex)
-                {
-                    Logger.Warn("Layout " + layout.Name + " not saved : " + ex.Message);
-                }
-            }
-
+            WriteLayoutFile(layout);
             SendLayoutInformation?.Invoke(LayoutAction.SaveLayout);
         }
 
@@ -306,6 +289,35 @@ namespace Atom.Mvp.Factory
         #endregion
 
         #region Protected methods
+
+        /// <summary>
+        /// Writes the layout's file when it differs from the disk.
+        /// </summary>
+        protected void WriteLayoutFile(LayoutData layout)
+        {
+            if (IsLayoutWritable && (!ListLayoutOnDisk.TryGetValue(layout.Id, out var onDisk) || !layout.Equals(onDisk)))
+            {
+                try
+                {
+                    using (var file = new FileXml<LayoutData>(false))
+                    {
+                        file.FilePath = GetLayoutFilePath(layout.Id);
+                        file.Write(layout);
+                    }
+
+                    ListLayoutOnDisk[layout.Id] = (LayoutData)layout.Clone();
+                }
+                catch (Exception ex)
+                {
+                    Logger.Warn("Layout " + layout.Name + " not saved : " + ex.Message);
+                }
+            }
+        }
+
+        protected string GetLayoutFilePath(Guid layoutId)
+        {
+            return Path.Combine(LayoutFolderPath, layoutId + LayoutFileExtension);
+        }
 
         /// <summary>
         /// Hook to bring a layout file of an older format up to date before it is read. The base

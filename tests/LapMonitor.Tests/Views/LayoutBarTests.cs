@@ -1,0 +1,97 @@
+using System.Reflection;
+using System.Windows.Forms;
+using Atom.Mvp.Factory;
+using Atom.Mvp.Form.Controls.MultiLayout;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Controls;
+using LapMonitor.Presenters;
+using LapMonitor.Tests.ModelMetier;
+using LapMonitor.Views;
+using Xunit;
+
+namespace LapMonitor.Tests.Views
+{
+  /// <summary>
+  /// The layout bar under the docked views (AtomMultiLayout), whose requests the program's layout
+  /// manager (LayoutManagerWinForm) handles, over the Layout folder the main window gives it for
+  /// the project.
+  /// </summary>
+  [Collection( "Model" )]
+  public class LayoutBarTests
+  {
+    /// <summary>
+    /// The bar's add button makes a layout of the views docked now and writes its file in the
+    /// project's Layout folder; a second one added and changed, clicking the first one's tab
+    /// brings its views back.
+    /// </summary>
+    [Fact]
+    public void AddingALayoutWritesItsFileAndSelectingAnotherSwitchesTheViews()
+    {
+      var mdl = ViewHost.Model;
+      ModelHost.CreateProject( out _, (1, 1, "", 10), (1, 2, "", 20) );
+      // The main window's presenter gives the layout manager the project's Layout folder.
+      ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      var bar = (AtomMultiLayout)( (ViewFactoryWin)ViewHost.ViewManager ).DockPanel;
+      string folder = Path.Combine( mdl.SrvProjectData.ProjectPath, "Layout" );
+      try
+      {
+        ViewHost.Open<ViewLapSelection>( ViewEntryNames.LapSelection );
+        Press( Item( bar, "Reset a layout" ) );
+        string[] files = Directory.GetFiles( folder, "*.xml" );
+        Assert.Single( files );
+        Assert.Contains( "PersistString=\"" + ViewEntryNames.LapSelection + "\"", File.ReadAllText( files[0] ) );
+
+        // With a layout in the bar, its add button opens the menu that holds the add entry.
+        Press( Item( bar, "Reset a layout" ) );
+        var menu = (PopupMenu)typeof( AtomMultiLayout ).GetField( "m_popupMenu", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( bar );
+        var entry = menu.ItemLinks.First( link => link.Caption == "Reset a layout" );
+        Press( (ToolStripItem)typeof( BarItemLink ).GetProperty( "ToolStripItem", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( entry ) );
+        Assert.Equal( 2, Directory.GetFiles( folder, "*.xml" ).Length );
+        ViewHost.Close( ViewEntryNames.LapSelection );
+        ViewHost.Open<System.Windows.Forms.Form>( ViewEntryNames.Log );
+
+        Press( Item( bar, "Layout" ) );
+        Assert.True( ViewHost.PumpUntil( () => Docked( bar ).SequenceEqual( new[] { ViewEntryNames.LapSelection } ) ) );
+      }
+      finally
+      {
+        ViewHost.ViewManager.LayoutManager.UnloadCurrentLayout();
+        ViewHost.Close( ViewEntryNames.LapSelection );
+        ViewHost.Close( ViewEntryNames.Log );
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
+    /// The names of the views docked in the bar's dock panel.
+    /// </summary>
+    private static IEnumerable<string> Docked( AtomMultiLayout bar )
+    {
+      return bar.TabLayout.Contents.Select( content => ( (Atom.Mvp.IView)content ).ViewName );
+    }
+
+    /// <summary>
+    /// The item of the bar's strip that shows the text, once it shows it.
+    /// </summary>
+    private static ToolStripItem Item( AtomMultiLayout bar, string text )
+    {
+      var strip = ViewHost.Find<CustomBarControl>( bar );
+      ToolStripItem item = null;
+      Assert.True( ViewHost.PumpUntil( () => ( item = strip.Items.Cast<ToolStripItem>().FirstOrDefault( i => i.Text == text ) ) != null ) );
+      return item;
+    }
+
+    /// <summary>
+    /// A drop-down button opens its menu as the mouse presses it; any other item (a button, a menu
+    /// entry) is clicked.
+    /// </summary>
+    private static void Press( ToolStripItem item )
+    {
+      if( item is ToolStripDropDownButton dropDown )
+        dropDown.ShowDropDown();
+      else
+        item.PerformClick();
+      ViewHost.Pump( 200 );
+    }
+  }
+}
