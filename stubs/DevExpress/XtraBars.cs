@@ -635,10 +635,16 @@ namespace DevExpress.XtraBars
             finally
             {
                 Strip.ResumeLayout();
-                if (Strip.Parent is ToolStripPanel && Strip.AutoSize)
-                {
-                    Strip.Size = Strip.PreferredSize;
-                }
+                FitStrip();
+            }
+        }
+
+        /// <summary>A bar in a dock control takes the width its items need (they grow with their captions).</summary>
+        internal void FitStrip()
+        {
+            if (Strip.Parent is ToolStripPanel && Strip.AutoSize)
+            {
+                Strip.Size = Strip.PreferredSize;
             }
         }
     }
@@ -925,6 +931,7 @@ namespace DevExpress.XtraBars
             foreach (BarItemLink link in Links)
             {
                 UpdateToolStripItem(link);
+                link.Owner.FitStrip();
             }
         }
 
@@ -1173,9 +1180,20 @@ namespace DevExpress.XtraBars
                 box.TextUpdate += (s, e) => FromControl(box.Text);
                 return box;
             }
+            // As in DevExpress, the typed text becomes the edit value on Enter or when the box is left.
             var text = new ToolStripTextBox();
-            text.TextChanged += (s, e) => FromControl(text.Text);
-            text.Leave += (s, e) => (m_edit as RepositoryItemTextEdit)?.RaiseLeave(this, e);
+            text.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Enter)
+                {
+                    FromControl(text.Text);
+                }
+            };
+            text.Leave += (s, e) =>
+            {
+                FromControl(text.Text);
+                (m_edit as RepositoryItemTextEdit)?.RaiseLeave(this, e);
+            };
             return text;
         }
 
@@ -1189,7 +1207,8 @@ namespace DevExpress.XtraBars
             m_syncing = true;
             try
             {
-                int width = link.UserWidth > 0 ? link.UserWidth : EditWidth > 0 ? EditWidth : Size.Width;
+                // An edit with no width set takes DevExpress's default of 100.
+                int width = link.UserWidth > 0 ? link.UserWidth : EditWidth > 0 ? EditWidth : Size.Width > 0 ? Size.Width : 100;
                 if (width > 0 && link.ToolStripItem is ToolStripControlHost host)
                 {
                     // Mono lays a box out at its preferred size (a text box: its text's width), which the size limits hold.

@@ -36,16 +36,12 @@ namespace LapMonitor.Tests.Views
       try
       {
         ViewHost.Open<ViewLapSelection>( ViewEntryNames.LapSelection );
-        Press( Item( bar, "Reset a layout" ) );
+        Add( bar );
         string[] files = Directory.GetFiles( folder, "*.xml" );
         Assert.Single( files );
         Assert.Contains( "PersistString=\"" + ViewEntryNames.LapSelection + "\"", File.ReadAllText( files[0] ) );
 
-        // With a layout in the bar, its add button opens the menu that holds the add entry.
-        Press( Item( bar, "Reset a layout" ) );
-        var menu = (PopupMenu)typeof( AtomMultiLayout ).GetField( "m_popupMenu", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( bar );
-        var entry = menu.ItemLinks.First( link => link.Caption == "Reset a layout" );
-        Press( (ToolStripItem)typeof( BarItemLink ).GetProperty( "ToolStripItem", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( entry ) );
+        Add( bar );
         Assert.Equal( 2, Directory.GetFiles( folder, "*.xml" ).Length );
         ViewHost.Close( ViewEntryNames.LapSelection );
         ViewHost.Open<System.Windows.Forms.Form>( ViewEntryNames.Log );
@@ -59,6 +55,22 @@ namespace LapMonitor.Tests.Views
         ViewHost.Close( ViewEntryNames.LapSelection );
         ViewHost.Close( ViewEntryNames.Log );
         ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
+    /// The bar's add button: as a drop-down (the bar has layouts) it opens the menu whose entry adds
+    /// a layout; as a plain button it adds one.
+    /// </summary>
+    private static void Add( AtomMultiLayout bar )
+    {
+      ToolStripItem button = Item( bar, "Reset a layout" );
+      Press( button );
+      if( button is ToolStripDropDownButton )
+      {
+        var menu = (PopupMenu)typeof( AtomMultiLayout ).GetField( "m_popupMenu", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( bar );
+        var entry = menu.ItemLinks.First( link => link.Caption == "Reset a layout" );
+        Press( (ToolStripItem)typeof( BarItemLink ).GetProperty( "ToolStripItem", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( entry ) );
       }
     }
 

@@ -80,14 +80,23 @@ namespace LapMonitor.Tests.Views
       string projectFile = ModelHost.CreateProject( out _, (1, 1, "", 10) );
       var view = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
       var timer = new System.Windows.Forms.Timer { Interval = 50 };
+      var end = DateTime.UtcNow.AddSeconds( 10 );
       timer.Tick += ( sender, e ) =>
       {
-        var dialog = Application.OpenForms.OfType<ViewProperties>().FirstOrDefault( f => f.Visible );
-        if( dialog == null )
-          return;
-        timer.Stop();
-        ( (LapMonitorProject)dialog.PropertiesValues["Project"] ).AskUserToOpenAsReadOnly = true;
-        BehindCheck.Click( (Control)typeof( ViewProperties ).GetField( "buttonOk", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( dialog ) );
+        var dialog = Application.OpenForms.OfType<ViewProperties>().FirstOrDefault( f => f.Visible && f.PropertiesValues.ContainsKey( "Project" ) );
+        if( dialog != null )
+        {
+          timer.Stop();
+          ( (LapMonitorProject)dialog.PropertiesValues["Project"] ).AskUserToOpenAsReadOnly = true;
+          BehindCheck.Click( (Control)typeof( ViewProperties ).GetField( "buttonOk", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( dialog ) );
+        }
+        else if( DateTime.UtcNow > end )
+        {
+          // No properties window came: the modal windows shown instead are closed, so the test fails.
+          timer.Stop();
+          foreach( var form in Application.OpenForms.Cast<System.Windows.Forms.Form>().Where( f => f.Modal ).ToList() )
+            form.Close();
+        }
       };
       try
       {
