@@ -7,7 +7,6 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Atom.Core.Collection;
-using Atom.Core.Helpers;
 
 #endregion
 
