@@ -18,7 +18,7 @@ namespace Atom.Mvp
     {
         #region Private fields
 
-        private const string BackupExtension = ".bak";
+        private const string BackupExtension = ".backup.lm2p";
 
         private const string TempExtension = ".tmp";
 
@@ -43,7 +43,7 @@ namespace Atom.Mvp
         public bool IsReadOnly { get; set; }
 
         /// <summary>
-        /// Before a write replaces the file, the previous file is kept as FilePath + ".bak"; a
+        /// Before a write replaces the file, the previous file is kept as FilePath + ".backup.lm2p"; a
         /// read that fails falls back on it.
         /// </summary>
         public bool IsBackupEnabled { get; set; }

@@ -853,9 +853,9 @@ namespace LapMonitor.Views
         {
             // The trailing separator makes the prefix test match whole folder names only.
             // "C:\Data\" does not match "C:\Data2\x".
-            if (!projectFolder.EndsWith(@"\", StringComparison.CurrentCulture))
+            if (!projectFolder.EndsWith(Path.DirectorySeparatorChar.ToString(), StringComparison.CurrentCulture))
             {
-                projectFolder += @"\";
+                projectFolder += Path.DirectorySeparatorChar;
             }
 
             string filter = this.Filter.ToLowerInvariant();
@@ -882,7 +882,7 @@ namespace LapMonitor.Views
                         TreeNode prevNode = rootNode;
                         if (!string.IsNullOrEmpty(relativePath))
                         {
-                            foreach (string name in relativePath.Split('\\'))
+                            foreach (string name in relativePath.Split(Path.DirectorySeparatorChar))
                             {
                                 path += name + @"\";
 

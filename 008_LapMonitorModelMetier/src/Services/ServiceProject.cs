@@ -163,7 +163,7 @@ public sealed class ServiceProject :
                 // skipped, and popup alarms are reset.
                 if (CreateProjectSes(projectFilePath + @"\" + projectName, projectName + LocalRes.ExtensionProject, mainSessionLapReportFilePath, true, false, true))
                 {
-                    TraceLastProject(projectFilePath + @"\" + projectName + @"\" + projectName + LocalRes.ExtensionProject);
+                    TraceLastProject(Path.Combine(projectFilePath, projectName, projectName + LocalRes.ExtensionProject));
                     SendMvpMsg("UpdateProject"); // the main window takes the opened project (title, view mode)
                 }
             }
@@ -739,7 +739,7 @@ public sealed class ServiceProject :
             valueConfig = Mdl.MngConfig.GetValue();
             if (loadSessionSucceed)
             {
-                valueConfig.CurrentProject = projectDirectoryPath + @"\" + projectFileName;
+                valueConfig.CurrentProject = projectFileInfo.FullName;
             }
             else
             {
@@ -762,14 +762,16 @@ public sealed class ServiceProject :
     }
 
     /// <summary>
-    /// Shows the ActionInProgress dialog until the main session loads. The callback clears the loop
-    /// flag, so it ends the loop with false. Closing the dialog without the callback runs another
-    /// load attempt and shows the dialog again on failure.
+    /// Shows the ActionInProgress dialog until the main session loads. The callback ends the loop:
+    /// after Recover the main session is opened once more, after Cancel the open ends with false.
+    /// Closing the dialog without the callback runs another load attempt and shows the dialog
+    /// again on failure.
     /// </summary>
     private Boolean fRebuildSessionData(String mainSessionFilePath, String mainSessionLapReportFilePath)
     {
         Boolean fRebuildSessionData = true;
         String filePath = String.Empty;
+        Boolean recovered = false;
         while (fRebuildSessionData)
         {
             // Local function so the callback can write the loop flag and the path captured in this
@@ -777,11 +779,12 @@ public sealed class ServiceProject :
             void OnEndLoad(Boolean succed, String loadedFilePath)
             {
                 fRebuildSessionData = false;
+                recovered = succed;
                 filePath = loadedFilePath;
             }
 
             ViewManager.ShowDialog("ActionInProgress", (mainSessionFilePath, new Action<Boolean, String>(OnEndLoad)), ViewManager.MainPresenter?.ViewInterface);
-            if (fRebuildSessionData)
+            if (fRebuildSessionData || recovered)
             {
                 if (Mdl.SrvSession.OpenMainSessionFile(mainSessionFilePath, mainSessionLapReportFilePath))
                 {

@@ -48,6 +48,7 @@ namespace LapMonitor.Tests.Mvp
       writer.SetValue( new Note { Text = "second" }, true );
       Assert.False( writer.IsLastFailure );
       Assert.False( File.Exists( path + ".tmp" ) );
+      Assert.True( File.Exists( path + ".backup.lm2p" ) );
 
       var reader = new NoteManager { FilePath = path, IsReadOnly = true };
       reader.Read();

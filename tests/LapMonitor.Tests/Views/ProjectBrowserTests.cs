@@ -42,6 +42,10 @@ namespace LapMonitor.Tests.Views
         var listed = BehindCheck.Field<List<ProjectInfo>>( view, "_projectList" );
         Assert.True( ViewHost.PumpUntil( () => listed.Count == 2 ), listed.Count + " projects listed" );
         Assert.Equal( new[] { current, second }.OrderBy( p => p ), listed.Select( p => p.ProjectPath ).OrderBy( p => p ) );
+        // The tree holds a line for each project, the open one marked current.
+        var tree = BehindCheck.Field<System.Windows.Forms.TreeView>( view, "treeView" );
+        Assert.True( ( (ProjectInfo)tree.Nodes.Find( current, true ).Single().Tag ).IsCurrent );
+        Assert.Single( tree.Nodes.Find( second, true ) );
       }
       finally
       {

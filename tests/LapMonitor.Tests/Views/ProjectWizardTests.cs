@@ -47,6 +47,7 @@ namespace LapMonitor.Tests.Views
         Assert.Equal( "", Field<LabelControl>( view, "lblError" ).Text );
         Assert.Equal( "Wizard", mdl.MngProject.GetValue().Name );
         Assert.StartsWith( Path.Combine( dir, "Wizard" ), mdl.SrvProjectData.ProjectFilePath.Replace( '\\', '/' ) );
+        Assert.Equal( Path.Combine( dir, "Wizard", "Wizard.01K" ), mdl.SrvConfig.Config.RecentFileList[0] );
         Assert.True( mdl.SrvSession.ContainsLap( 3 ) && mdl.SrvSession.ContainsRun( 2 ) );
         Assert.False( ViewHost.ViewManager.Exist( ViewEntryNames.ProjectWizard ) );
       }

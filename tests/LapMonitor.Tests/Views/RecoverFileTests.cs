@@ -56,6 +56,49 @@ namespace LapMonitor.Tests.Views
       }
     }
 
+    /// <summary>
+    /// A project whose main session and its backup are damaged: the open shows the dialog, and
+    /// recovering to an empty session opens the project.
+    /// </summary>
+    [Fact]
+    public void RecoverOpensTheProject()
+    {
+      var mdl = ViewHost.Model;
+      string projectFile = ModelHost.CreateProject( out _, (1, 1, "", 10) );
+      string session = Path.Combine( Path.GetDirectoryName( projectFile ), "MainSession.xml" );
+      File.WriteAllText( session, "broken" );
+      File.WriteAllText( session + ".backup.lm2p", "broken" );
+      var timer = new System.Windows.Forms.Timer { Interval = 50 };
+      var end = DateTime.UtcNow.AddSeconds( 10 );
+      timer.Tick += ( sender, e ) =>
+      {
+        var dialog = Application.OpenForms.OfType<ViewRecoverFile>().FirstOrDefault( f => f.Visible );
+        if( dialog != null )
+        {
+          timer.Stop();
+          var grid = Field<DataGridView>( dialog, "dataGrid" );
+          grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells[0];
+          Click( Field<SimpleButton>( dialog, "btRecover" ) );
+        }
+        else if( DateTime.UtcNow > end )
+        {
+          timer.Stop();
+        }
+      };
+      try
+      {
+        timer.Start();
+        mdl.SrvProjectData.OpenProject( projectFile, false );
+        Assert.False( timer.Enabled, "no recover dialog" );
+        Assert.Equal( projectFile, mdl.SrvProjectData.ProjectFilePath );
+        Assert.True( File.Exists( session + ".old-lm2p.1" ) );
+      }
+      finally
+      {
+        timer.Dispose();
+      }
+    }
+
     private static void Click( Control button )
     {
       typeof( Control ).GetMethod( "OnClick", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( button, new object[] { EventArgs.Empty } );
