@@ -846,7 +846,8 @@ namespace LapMonitor.Presenters
                         ((hasChanged & AppConfig.HasChanged.ApplyScale) == AppConfig.HasChanged.ApplyScale) ||
                         ((hasChanged & AppConfig.HasChanged.SelectedTrendlineRegression) == AppConfig.HasChanged.SelectedTrendlineRegression) ||
                         ((hasChanged & AppConfig.HasChanged.SelectedTrendlineOrder) == AppConfig.HasChanged.SelectedTrendlineOrder) ||
-                        ((hasChanged & AppConfig.HasChanged.AxisType) == AppConfig.HasChanged.AxisType)
+                        ((hasChanged & AppConfig.HasChanged.AxisType) == AppConfig.HasChanged.AxisType) ||
+                        ((hasChanged & AppConfig.HasChanged.ProjectConfigPreferences) == AppConfig.HasChanged.ProjectConfigPreferences)
                     )
                     {
                         Refresh();

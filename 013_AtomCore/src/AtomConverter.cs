@@ -140,7 +140,8 @@ namespace Atom.Core
     }
 
     /// <summary>
-    /// Reads a number from an edit value (number or text in the current or invariant culture); null gives 0.
+    /// Reads a number from an edit value (number or text in the current or invariant culture); null
+    /// gives 0, a text that is no number (empty included) gives NaN.
     /// </summary>
     public static double ToDouble(object value)
     {
@@ -152,13 +153,13 @@ namespace Atom.Core
       {
         if (string.IsNullOrWhiteSpace(text))
         {
-          return 0d;
+          return double.NaN;
         }
         if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out double current))
         {
           return current;
         }
-        return double.Parse(text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+        return double.TryParse(text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double invariant) ? invariant : double.NaN;
       }
       return Convert.ToDouble(value, CultureInfo.InvariantCulture);
     }

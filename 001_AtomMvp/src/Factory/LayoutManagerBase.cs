@@ -168,7 +168,7 @@ namespace Atom.Mvp.Factory
 
         /// <summary>
         /// Saves the active layout, closes every docked view and rebuilds the dock panel from the
-        /// stored layout.
+        /// stored layout; each view that takes its options is refreshed.
         /// </summary>
         public virtual void LoadLayout(Guid layoutId)
         {
@@ -192,11 +192,13 @@ namespace Atom.Mvp.Factory
                     }
                 }
 
-                foreach (var view in ViewManager.GetAllPresenter().Select(p => p.ViewInterface))
+                foreach (var presenter in ViewManager.GetAllPresenter())
                 {
+                    var view = presenter.ViewInterface;
                     if (view?.ViewName != null && layout.ListValue.TryGetValue(view.ViewName, out var options) && options != null)
                     {
                         view.LoadOptions(options);
+                        presenter.Refresh();
                     }
                 }
 

@@ -1,6 +1,7 @@
 using System.Reflection;
 using System.Windows.Forms;
 using Atom.Mvp.Form.Controls;
+using Atom.Mvp.Form.Controls.MultiLayout;
 using DevExpress.XtraTreeList;
 using LapMonitor.ObjectData;
 using LapMonitor.Presenters;
@@ -141,6 +142,35 @@ namespace LapMonitor.Tests.Views
       {
         ViewHost.Close( ViewEntryNames.AlarmGraphItem );
         ViewHost.Close( ViewEntryNames.Alarm );
+      }
+    }
+
+    /// <summary>
+    /// The graph of Speed kept in a layout (the layout bar's add) is brought back with its curve
+    /// when the layouts are loaded, as the main window loads them when it opens.
+    /// </summary>
+    [Fact]
+    public void GraphBroughtBackByALayoutDrawsItsCurve()
+    {
+      _ = ViewHost.Model;
+      var layouts = ViewHost.ViewManager.LayoutManager;
+      try
+      {
+        ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+        OpenGraphOfSpeed();
+        LayoutBarTests.Add( (AtomMultiLayout)( (Atom.Mvp.Factory.ViewFactoryWin)ViewHost.ViewManager ).DockPanel );
+
+        layouts.LoadAllLayout( true );
+        var presenter = ViewHost.ViewManager.GetAllPresenter().OfType<PresenterGraph>().Single();
+        var graph = ViewHost.Find<AtomZedGraph>( (ViewGraph)presenter.ViewInterface );
+        Assert.True( ViewHost.PumpUntil( () => graph.GraphPane.CurveList.Any( c => c.Points.Count == 3 ) ), "the Speed curve is drawn" );
+      }
+      finally
+      {
+        layouts.UnloadCurrentLayout();
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+        ViewHost.Close( ViewRegistrations.Main );
       }
     }
 

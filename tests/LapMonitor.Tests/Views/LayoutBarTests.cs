@@ -62,7 +62,7 @@ namespace LapMonitor.Tests.Views
     /// The bar's add button: as a drop-down (the bar has layouts) it opens the menu whose entry adds
     /// a layout; as a plain button it adds one.
     /// </summary>
-    private static void Add( AtomMultiLayout bar )
+    internal static void Add( AtomMultiLayout bar )
     {
       ToolStripItem button = Item( bar, "Reset a layout" );
       Press( button );
@@ -83,13 +83,14 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
-    /// The item of the bar's strip that shows the text, once it shows it.
+    /// The item of the bar's strip that shows the text, once it shows it (the docked views' own
+    /// strips are in the bar too).
     /// </summary>
     private static ToolStripItem Item( AtomMultiLayout bar, string text )
     {
-      var strip = ViewHost.Find<CustomBarControl>( bar );
+      var strips = ViewHost.FindAll( bar, nameof( CustomBarControl ) ).Cast<CustomBarControl>().ToList();
       ToolStripItem item = null;
-      Assert.True( ViewHost.PumpUntil( () => ( item = strip.Items.Cast<ToolStripItem>().FirstOrDefault( i => i.Text == text ) ) != null ) );
+      Assert.True( ViewHost.PumpUntil( () => ( item = strips.SelectMany( s => s.Items.Cast<ToolStripItem>() ).FirstOrDefault( i => i.Text == text ) ) != null ) );
       return item;
     }
 

@@ -70,6 +70,35 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// A number typed in a Global horizontal scale box becomes the project's bound and the empty
+    /// box leaves its bound unset; a text that is no number clears the bound.
+    /// </summary>
+    [Fact]
+    public void GlobalScaleBoxTakesANumberAndClearsOnText()
+    {
+      var mdl = ViewHost.Model;
+      ModelHost.CreateProject( out _, (1, 1, "", 10) );
+      var view = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      try
+      {
+        view.Show();
+        ViewHost.Pump( 200 );
+        var min = (BarEditItem)typeof( ViewMainForm ).GetField( "barEditGlobalHScaleMin", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( view );
+
+        min.EditValue = "3";
+        Assert.Equal( 3, mdl.MngProject.GetValue().GlobalHScaleMin );
+        Assert.Null( mdl.MngProject.GetValue().GlobalHScaleMax );
+
+        min.EditValue = "abc";
+        Assert.Null( mdl.MngProject.GetValue().GlobalHScaleMin );
+      }
+      finally
+      {
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// File > Properties (the main presenter's command) opens the project's properties on the
     /// properties window; a value changed there and saved with Ok reaches the project file.
     /// </summary>
