@@ -151,11 +151,29 @@ namespace Atom.Mvp.Form.Themes
 
             protected override void OnMouseDown(MouseEventArgs e)
             {
+                // The base closes a tab on the middle button's press. When that was the pane's last
+                // tab the strip goes with it, and Mono drops the release sent to its gone window:
+                // the middle button then stays down for Mono and menus and toolbars take no click.
+                // The tab closes on the release instead.
+                if (e.Button == MouseButtons.Middle)
+                {
+                    return;
+                }
                 base.OnMouseDown(e);
                 int index = HitTest(e.Location);
                 if (index >= 0)
                 {
                     DockPane.ActiveContent = Tabs[index].Content;
+                }
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                base.OnMouseUp(e);
+                int index = HitTest(e.Location);
+                if (e.Button == MouseButtons.Middle && index >= 0)
+                {
+                    TryCloseTab(index);
                 }
             }
         }

@@ -26,5 +26,30 @@ namespace LapMonitor.Tests.Form
       Assert.Same( content, panel.ActiveDocument );
       form.Close();
     }
+
+    /// <summary>
+    /// A middle click closes a tab on the button's release, not its press: under Mono the release
+    /// must reach the strip, which goes with the pane's last tab.
+    /// </summary>
+    [Fact]
+    public void MiddleClickClosesTabOnRelease()
+    {
+      using var form = new System.Windows.Forms.Form { IsMdiContainer = true, Width = 400, Height = 300 };
+      var panel = new DockPanel { Dock = DockStyle.Fill, Theme = new VS2026LightTheme(), DocumentStyle = DocumentStyle.DockingWindow };
+      form.Controls.Add( panel );
+      form.Show();
+      var content = new DockContent { Text = "Doc" };
+      content.Show( panel, DockState.Document );
+      Application.DoEvents();
+      var strip = content.Pane.Controls.OfType<DockPaneStripBase>().Single();
+      var click = new MouseEventArgs( MouseButtons.Middle, 1, 5, 5, 0 );
+      var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+
+      typeof( Control ).GetMethod( "OnMouseDown", flags ).Invoke( strip, [click] );
+      Assert.False( content.IsDisposed );
+      typeof( Control ).GetMethod( "OnMouseUp", flags ).Invoke( strip, [click] );
+      Assert.True( content.IsDisposed );
+      form.Close();
+    }
   }
 }
