@@ -403,8 +403,9 @@ namespace Atom.Mvp.Form
                 {
                     this.Presenter.ViewManager?.LayoutManager?.SaveGlobalPersistenceDataOptions(OpenViewMode, ViewName, SaveOptions());
                 }
-                // Owned modal dialogs close the form and give focus back to the owner. Anything
-                // else is closed through the dock handler.
+                // Owned modal dialogs close the form and give focus back to the owner. A window
+                // shown on a thread of its own that has no handle yet is closed once it shows.
+                // Anything else is closed through the dock handler.
                 if ((Modal) && Owner != null)
                 {
                     System.Windows.Forms.Form parent = Owner;
@@ -413,9 +414,13 @@ namespace Atom.Mvp.Form
                         return;
                     parent.Select();
                 }
-                else
+                else if (IsHandleCreated || OpenViewMode != ViewMode.Window)
                 {
                     ((DockHandler)).Close();
+                }
+                else
+                {
+                    Shown += (sender, e) => Close();
                 }
             };
             if (InvokeRequired)
@@ -898,7 +903,7 @@ namespace Atom.Mvp.Form
             _cmnuItemRenameTabTitle.Click -= On_RenameTabTitle_Click;
             _cmnuItemCopy.Click -= On_Copy_Click;
             _cmnuItemPaste.Click -= On_Paste_Click;
-            if (_cmStrip != null && !_cmStrip.IsDisposed)
+            if (disposing && _cmStrip != null && !_cmStrip.IsDisposed)
             {
                 _cmStrip.Dispose();
                 _cmStrip = null;

@@ -42,6 +42,26 @@ namespace LapMonitor.Tests.Views
       }
     }
 
+    /// <summary>
+    /// The import's splash (shown without a parent, so on a thread of its own) closed right after it
+    /// is shown, as after a small import, is gone. The close races the splash's thread, so it is
+    /// asked at once or a millisecond later, a few times.
+    /// </summary>
+    [Fact]
+    public void SplashClosedRightAfterItIsShownIsGone()
+    {
+      _ = ViewHost.Model;
+      for( int i = 0; i < 6; i++ )
+      {
+        ViewHost.ViewManager.ShowSplash( "_M_SPLIMPORT" );
+        var splash = (System.Windows.Forms.Form)ViewHost.ViewManager.GetView( "_M_SPLIMPORT" );
+        Thread.Sleep( i % 2 );
+        ViewHost.ViewManager.CloseView( "_M_SPLIMPORT" );
+        ViewHost.Pump( 300 );
+        Assert.True( ViewHost.PumpUntil( () => !splash.Visible ) );
+      }
+    }
+
     private static void Click( Control button )
     {
       typeof( Control ).GetMethod( "OnClick", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( button, new object[] { EventArgs.Empty } );
