@@ -809,6 +809,7 @@ namespace DevExpress.XtraBars
         protected BarItem()
         {
             ImageOptions.Changed += (s, e) => UpdateLinks();
+            ItemAppearance.Normal.Changed += (s, e) => UpdateLinks();
         }
 
         public string Name { get; set; }
@@ -912,10 +913,7 @@ namespace DevExpress.XtraBars
             {
                 item.ForeColor = ItemAppearance.Normal.ForeColor;
             }
-            if (!ItemAppearance.Normal.BackColor.IsEmpty)
-            {
-                item.BackColor = ItemAppearance.Normal.BackColor;
-            }
+            item.BackColor = ItemAppearance.Normal.BackColor;
             if (ItemAppearance.Normal.IsFontSet)
             {
                 item.Font = ItemAppearance.Normal.Font;
@@ -1133,13 +1131,17 @@ namespace DevExpress.XtraBars
         private RepositoryItem m_edit;
         private bool m_syncing;
 
+        /// <summary>Setting it makes the links' ToolStripItems anew, so links made before it take its box.</summary>
         public RepositoryItem Edit
         {
             get => m_edit;
             set
             {
                 m_edit = value;
-                UpdateLinks();
+                foreach (BarItemLink link in Links)
+                {
+                    link.CreateToolStripItem();
+                }
             }
         }
 

@@ -60,7 +60,9 @@ namespace DevExpress.XtraPdfViewer
             base.OnDoubleClick(e);
             if (File.Exists(m_documentFilePath))
             {
-                Process.Start(new ProcessStartInfo(m_documentFilePath) { UseShellExecute = true });
+                Process.Start(Environment.OSVersion.Platform == PlatformID.Unix
+                    ? new ProcessStartInfo("xdg-open", "\"" + m_documentFilePath + "\"") { UseShellExecute = false }
+                    : new ProcessStartInfo(m_documentFilePath) { UseShellExecute = true });
             }
         }
     }
