@@ -86,7 +86,7 @@ namespace LapMonitor.Presenters
             {
                 this.View.DisplayMessage(
                     "Project folder already exists",
-                    @"Project folder already exists, you must rename the project.\n\nPlease check the project name \'" + projectName + "\' in the folder \'" + projectFolderPath,
+                    "Project folder already exists, you must rename the project.\n\nPlease check the project name \'" + projectName + "\' in the folder \'" + projectFolderPath,
                     ViewMessageType.Warning);
                 return;
             }
