@@ -13,13 +13,8 @@ namespace LapMonitor.Tests.Form
     [Fact]
     public void ThemedDockPanelShowsDocument()
     {
-      using var form = new System.Windows.Forms.Form { IsMdiContainer = true, Width = 400, Height = 300 };
-      var panel = new DockPanel { Dock = DockStyle.Fill, Theme = new VS2026LightTheme(), DocumentStyle = DocumentStyle.DockingWindow };
-      form.Controls.Add( panel );
-      form.Show();
-      var content = new DockContent { Text = "Doc" };
-      content.Show( panel, DockState.Document );
-      Application.DoEvents();
+      var (form, panel, content) = ShowDocument();
+      using var shown = form;
 
       Assert.Equal( DockState.Document, content.DockState );
       Assert.True( content.Visible );
@@ -34,13 +29,8 @@ namespace LapMonitor.Tests.Form
     [Fact]
     public void MiddleClickClosesTabOnRelease()
     {
-      using var form = new System.Windows.Forms.Form { IsMdiContainer = true, Width = 400, Height = 300 };
-      var panel = new DockPanel { Dock = DockStyle.Fill, Theme = new VS2026LightTheme(), DocumentStyle = DocumentStyle.DockingWindow };
-      form.Controls.Add( panel );
-      form.Show();
-      var content = new DockContent { Text = "Doc" };
-      content.Show( panel, DockState.Document );
-      Application.DoEvents();
+      var (form, _, content) = ShowDocument();
+      using var shown = form;
       var strip = content.Pane.Controls.OfType<DockPaneStripBase>().Single();
       var click = new MouseEventArgs( MouseButtons.Middle, 1, 5, 5, 0 );
       var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
@@ -50,6 +40,21 @@ namespace LapMonitor.Tests.Form
       typeof( Control ).GetMethod( "OnMouseUp", flags ).Invoke( strip, [click] );
       Assert.True( content.IsDisposed );
       form.Close();
+    }
+
+    /// <summary>
+    /// A form holding a DockPanel themed with VS2026LightTheme, with one content docked as a document.
+    /// </summary>
+    private static (System.Windows.Forms.Form, DockPanel, DockContent) ShowDocument()
+    {
+      var form = new System.Windows.Forms.Form { IsMdiContainer = true, Width = 400, Height = 300 };
+      var panel = new DockPanel { Dock = DockStyle.Fill, Theme = new VS2026LightTheme(), DocumentStyle = DocumentStyle.DockingWindow };
+      form.Controls.Add( panel );
+      form.Show();
+      var content = new DockContent { Text = "Doc" };
+      content.Show( panel, DockState.Document );
+      Application.DoEvents();
+      return (form, panel, content);
     }
   }
 }
