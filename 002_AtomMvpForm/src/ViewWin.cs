@@ -1114,6 +1114,28 @@ namespace Atom.Mvp.Form
         }
 
         /// <summary>
+        /// Mono's Form drops a WM_CLOSE while a modal form is shown (it disables the other forms)
+        /// or active, where Windows closes the form: a modeless view then closes here, so that it
+        /// and its presenter go (the docked views the project wizard resets from its dialog, the
+        /// import's splash under the import tags dialog).
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == 0x0010 && !Modal && (!Enabled || ActiveForm is { Modal: true } active && active != this && !active.Contains(this)))
+            {
+                var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                OnFormClosing(closing);
+                if (!closing.Cancel && !IsDisposed)
+                {
+                    OnFormClosed(new FormClosedEventArgs(CloseReason.UserClosing));
+                    Dispose();
+                }
+                return;
+            }
+            base.WndProc(ref m);
+        }
+
+        /// <summary>
         /// The dock layout persists the view by form Name, so layout restore depends on names
         /// staying stable.
         /// </summary>
@@ -1281,7 +1303,8 @@ namespace Atom.Mvp.Form
 
         /// <summary>
         /// The thread only posts ShowDialog to the parent's UI thread when the parent is a view.
-        /// Without one, it runs its own modal loop on the new thread.
+        /// Without one, it runs its own message loop on the new thread, a modeless one: Mono's
+        /// modal loop disables the forms of every thread from this one (Windows, of this thread).
         /// </summary>
         private void EntryWhithParentDialog(IView parentWindow)
         {
@@ -1340,7 +1363,7 @@ namespace Atom.Mvp.Form
                 {
                     if ((!IsDisposed && !(Visible) && this.Presenter != null && this.Presenter.IsClosingView == false))
                     {
-                        ShowDialog();
+                        Application.Run(this);
                     }
                 }
             }

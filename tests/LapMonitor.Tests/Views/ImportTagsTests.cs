@@ -44,22 +44,46 @@ namespace LapMonitor.Tests.Views
 
     /// <summary>
     /// The import's splash (shown without a parent, so on a thread of its own) closed right after it
-    /// is shown, as after a small import, is gone. The close races the splash's thread, so it is
-    /// asked at once or a millisecond later, a few times.
+    /// is shown, as after a small import, is gone while the import tags dialog is open as the
+    /// factory opens it (modal). The close races the splash's thread, so it is asked at once or a
+    /// millisecond later, a few times.
     /// </summary>
     [Fact]
     public void SplashClosedRightAfterItIsShownIsGone()
     {
       _ = ViewHost.Model;
-      for( int i = 0; i < 6; i++ )
+      var gone = new List<bool>();
+      System.Windows.Forms.Form splash = null;
+      var timer = new System.Windows.Forms.Timer { Interval = 50 };
+      timer.Tick += ( sender, e ) =>
       {
-        ViewHost.ViewManager.ShowSplash( "_M_SPLIMPORT" );
-        var splash = (System.Windows.Forms.Form)ViewHost.ViewManager.GetView( "_M_SPLIMPORT" );
-        Thread.Sleep( i % 2 );
-        ViewHost.ViewManager.CloseView( "_M_SPLIMPORT" );
-        ViewHost.Pump( 300 );
-        Assert.True( ViewHost.PumpUntil( () => !splash.Visible ) );
-      }
+        timer.Stop();
+        try
+        {
+          ViewHost.Activate( (Control)ViewHost.ViewManager.GetView( LabelView.ImportTags ) );
+          for( int i = 0; i < 6 && !gone.Contains( false ); i++ )
+          {
+            ViewHost.ViewManager.ShowSplash( "_M_SPLIMPORT" );
+            splash = (System.Windows.Forms.Form)ViewHost.ViewManager.GetView( "_M_SPLIMPORT" );
+            Thread.Sleep( i % 2 );
+            ViewHost.ViewManager.CloseView( "_M_SPLIMPORT" );
+            ViewHost.Pump( 300 );
+            gone.Add( ViewHost.PumpUntil( () => !splash.Visible ) );
+          }
+        }
+        finally
+        {
+          ViewHost.Activate( null );
+          // A splash left open ends its loop, so that the dialog can close.
+          if( splash.Visible )
+            splash.Invoke( new Action( () => splash.DialogResult = DialogResult.Cancel ) );
+          ViewHost.ViewManager.CloseView( LabelView.ImportTags );
+        }
+      };
+      timer.Start();
+      ViewHost.ViewManager.ShowDialog( LabelView.ImportTags, null );
+      timer.Dispose();
+      Assert.Equal( new[] { true, true, true, true, true, true }, gone );
     }
 
     private static void Click( Control button )

@@ -60,6 +60,61 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// The wizard, shown by the main form (modal), resets the docked views from its dialog: the lap
+    /// selection docked before goes, and opened after another project is opened it lists that
+    /// project's laps.
+    /// </summary>
+    [Fact]
+    public void LapSelectionListsTheLapsOfAProjectOpenedAfterTheWizard()
+    {
+      var mdl = ViewHost.Model;
+      string first = ModelHost.CreateProject( out _, (1, 1, "", 10), (1, 2, "", 20), (2, 1, "", 30) );
+      mdl.SrvAlarm.SelectedAlarmId = Guid.Empty;
+      string dir = ModelHost.NewDir();
+      string report = Path.Combine( dir, "day2-report.csv" );
+      ModelHost.WriteReport( report, (1, 1, "", 10), (1, 2, "", 20) );
+      var main = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      var mainPresenter = typeof( ViewFactoryWin ).GetProperty( "MainPresenter" );
+      main.Show();
+      mainPresenter.SetValue( ViewHost.ViewManager, main.Presenter );
+      var presenter = (PresenterMainForm)main.Presenter;
+      var timer = new System.Windows.Forms.Timer { Interval = 50 };
+      timer.Tick += ( sender, e ) =>
+      {
+        var wizard = Application.OpenForms.OfType<ViewProjectWizard>().FirstOrDefault( f => f.Visible );
+        if( wizard != null )
+        {
+          timer.Stop();
+          wizard.ProjectFolderPath = dir;
+          wizard.ProjectName = "Second";
+          wizard.LapReportPath = report;
+          wizard.TelemetryFileFormat = TelemetryFileFormat.Gps;
+          Click( Field<SimpleButton>( wizard, "btCreate" ) );
+        }
+      };
+      try
+      {
+        var before = ViewHost.Open<ViewLapSelection>( ViewEntryNames.LapSelection );
+        timer.Start();
+        presenter.OpenProjectWizard();
+        Assert.Equal( "Second", mdl.MngProject.GetValue().Name );
+        Assert.True( before.IsDisposed );
+
+        presenter.LoadProject( first, false );
+
+        var view = ViewHost.Open<ViewLapSelection>( ViewEntryNames.LapSelection );
+        Assert.True( ViewHost.PumpUntil( () => ViewHost.FindAll( view, "LapItemControl" ).Count == 3 ) );
+      }
+      finally
+      {
+        timer.Dispose();
+        ViewHost.Close( ViewEntryNames.LapSelection );
+        mainPresenter.SetValue( ViewHost.ViewManager, null );
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// A blank project name is refused with its message, and no project folder is made.
     /// </summary>
     [Fact]

@@ -127,6 +127,33 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// Makes the window the active one (none for null) as a window manager does, which xvfb-run
+    /// starts none of: Mono reads it from the root window's _NET_ACTIVE_WINDOW.
+    /// </summary>
+    public static void Activate( Control window )
+    {
+      IntPtr display = XOpenDisplay( null );
+      IntPtr handle = window?.Handle ?? IntPtr.Zero;
+      XChangeProperty( display, XDefaultRootWindow( display ), XInternAtom( display, "_NET_ACTIVE_WINDOW", false ), (IntPtr)33, 32, 0, ref handle, 1 );
+      XCloseDisplay( display );
+    }
+
+    [System.Runtime.InteropServices.DllImport( "libX11" )]
+    private static extern IntPtr XOpenDisplay( string name );
+
+    [System.Runtime.InteropServices.DllImport( "libX11" )]
+    private static extern IntPtr XDefaultRootWindow( IntPtr display );
+
+    [System.Runtime.InteropServices.DllImport( "libX11" )]
+    private static extern IntPtr XInternAtom( IntPtr display, string name, bool onlyIfExists );
+
+    [System.Runtime.InteropServices.DllImport( "libX11" )]
+    private static extern int XChangeProperty( IntPtr display, IntPtr window, IntPtr property, IntPtr type, int format, int mode, ref IntPtr data, int elements );
+
+    [System.Runtime.InteropServices.DllImport( "libX11" )]
+    private static extern int XCloseDisplay( IntPtr display );
+
+    /// <summary>
     /// A left click on the control, as the mouse gives it.
     /// </summary>
     public static void Click( Control control )
