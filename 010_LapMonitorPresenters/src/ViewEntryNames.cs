@@ -28,6 +28,7 @@ namespace LapMonitor.Presenters
         public const string ChangeLog = "ChangeLog";
         public const string Log = "Log";
         public const string License = "License";
-        public const string Progress = "Progress";
+        /// <summary>The progress splash, which the project open's retry closes and shows again under this name (ServiceProject).</summary>
+        public const string Progress = "ActionInProgress";
     }
 }

@@ -61,7 +61,7 @@ namespace LapMonitor
 				Component.For<IPresenter>().ImplementedBy<PresenterImportTags>().Named(LabelView.ImportTags).LifestyleTransient(),
 				Component.For<IViewRecoverFile>().ImplementedBy<ViewRecoverFile>().LifestyleTransient(),
 				// ServiceProject opens it under this key when the main session must be rebuilt.
-				Component.For<IPresenter>().ImplementedBy<PresenterRecoverFile>().Named("ActionInProgress").LifestyleTransient(),
+				Component.For<IPresenter>().ImplementedBy<PresenterRecoverFile>().Named(LabelView.RecoverFile).LifestyleTransient(),
 				Component.For<IViewLapFilter>().ImplementedBy<ViewLapFilter>().LifestyleTransient(),
 				Component.For<IPresenter>().ImplementedBy<PresenterLapFilter>().Named(ViewEntryNames.LapFilter).LifestyleTransient(),
 				// The splash the wizard (and the project browser) and the tags import show while they

@@ -762,7 +762,7 @@ public sealed class ServiceProject :
     }
 
     /// <summary>
-    /// Shows the ActionInProgress dialog until the main session loads. The callback ends the loop:
+    /// Shows the recover file dialog until the main session loads. The callback ends the loop:
     /// after Recover the main session is opened once more, after Cancel the open ends with false.
     /// Closing the dialog without the callback runs another load attempt and shows the dialog
     /// again on failure.
@@ -783,7 +783,7 @@ public sealed class ServiceProject :
                 filePath = loadedFilePath;
             }
 
-            ViewManager.ShowDialog("ActionInProgress", (mainSessionFilePath, new Action<Boolean, String>(OnEndLoad)), ViewManager.MainPresenter?.ViewInterface);
+            ViewManager.ShowDialog(LabelView.RecoverFile, (mainSessionFilePath, new Action<Boolean, String>(OnEndLoad)), ViewManager.MainPresenter?.ViewInterface);
             if (fRebuildSessionData || recovered)
             {
                 if (Mdl.SrvSession.OpenMainSessionFile(mainSessionFilePath, mainSessionLapReportFilePath))

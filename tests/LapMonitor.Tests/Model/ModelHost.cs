@@ -116,6 +116,11 @@ namespace LapMonitor.Tests.ModelMetier
     /// </summary>
     public static List<string> MessageBoxCaptions { get; } = new List<string>();
 
+    /// <summary>
+    /// The answers the next message boxes get, in turn, rather than their close.
+    /// </summary>
+    public static Queue<System.Windows.Forms.DialogResult> MessageBoxAnswers { get; } = new Queue<System.Windows.Forms.DialogResult>();
+
     private static void CloseMessageBoxes()
     {
       lock( MessageBoxCaptions )
@@ -126,7 +131,13 @@ namespace LapMonitor.Tests.ModelMetier
           {
             closing.Add( form );
             MessageBoxCaptions.Add( form.Text );
-            form.BeginInvoke( new Action( form.Close ) );
+            if( MessageBoxAnswers.Count > 0 )
+            {
+              var answer = MessageBoxAnswers.Dequeue();
+              form.BeginInvoke( new Action( () => form.DialogResult = answer ) );
+            }
+            else
+              form.BeginInvoke( new Action( form.Close ) );
           }
         }
       }

@@ -17,6 +17,40 @@ namespace LapMonitor.Tests.Views
   public class MainFormTests
   {
     /// <summary>
+    /// File > Open of a file that is no project: after three reads the open asks Retry or Cancel;
+    /// Retry reads again and asks again, Cancel ends the open, and no window of the open is left.
+    /// </summary>
+    [Fact]
+    public void RetryAfterAFailedOpenAsksAgainAndCancelLeavesNoWindow()
+    {
+      _ = ViewHost.Model;
+      string bad = Path.Combine( ModelHost.NewDir(), "Bad.01K" );
+      File.WriteAllText( bad, "no project" );
+      var view = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      // Each question is the active window, as a window manager makes it.
+      var timer = new System.Windows.Forms.Timer { Interval = 20 };
+      timer.Tick += ( sender, e ) => ViewHost.Activate( Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault( f => f.Visible && f.GetType().FullName.Contains( "MessageBox" ) ) );
+      try
+      {
+        timer.Start();
+        int asked = ModelHost.MessageBoxCaptions.Count;
+        ModelHost.MessageBoxAnswers.Enqueue( DialogResult.Retry );
+
+        view.Presenter.LoadProject( bad, false );
+        ViewHost.Pump( 500 );
+
+        Assert.Equal( 2, ModelHost.MessageBoxCaptions.Count - asked );
+        Assert.DoesNotContain( Application.OpenForms.Cast<System.Windows.Forms.Form>(), f => f.Visible && ( f is ViewRecoverFile || f is ViewSplashScreen ) );
+      }
+      finally
+      {
+        timer.Dispose();
+        ViewHost.Activate( null );
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// The Display menu's "Always show secondary sessions in legend" item runs its handler, which
     /// stores the legend setting of the menu in the configuration.
     /// </summary>

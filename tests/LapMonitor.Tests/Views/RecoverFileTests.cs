@@ -1,6 +1,7 @@
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using LapMonitor.ObjectData;
 using LapMonitor.Tests.ModelMetier;
 using LapMonitor.Views;
 using Xunit;
@@ -15,7 +16,7 @@ namespace LapMonitor.Tests.Views
   [Collection( "Model" )]
   public class RecoverFileTests
   {
-    private const string Key = "ActionInProgress";
+    private const string Key = LabelView.RecoverFile;
 
     /// <summary>
     /// The dialog lists the backup beside the session file and the empty project; recovering the
