@@ -1179,7 +1179,15 @@ namespace DevExpress.XtraBars
                 var box = new ToolStripComboBox();
                 combo.ItemsReplaced += (s, e) => UpdateToolStripItem(link);
                 box.SelectedIndexChanged += (s, e) => FromControl(box.SelectedItem);
-                box.TextUpdate += (s, e) => FromControl(box.Text);
+                // As the text box below, the typed text becomes the edit value on Enter or when the box is left.
+                box.KeyDown += (s, e) =>
+                {
+                    if (e.KeyCode == Keys.Enter)
+                    {
+                        FromControl(box.Text);
+                    }
+                };
+                box.Leave += (s, e) => FromControl(box.Text);
                 return box;
             }
             // As in DevExpress, the typed text becomes the edit value on Enter or when the box is left.
