@@ -351,10 +351,15 @@ namespace DevExpress.XtraBars
             ItemClick?.Invoke(this, new ItemClickEventArgs(item, link));
         }
 
-        /// <summary>Puts each bar's ToolStrip into the dock control of its side, by row and column.</summary>
+        /// <summary>
+        /// Puts each visible bar's ToolStrip into the dock control of its side, by row and column. Mono's panel takes no row (a
+        /// strip goes to its last row when it fits), so all are taken out and joined again, which lays the rows out anew.
+        /// </summary>
         internal void UpdateDocking()
         {
-            foreach (Bar bar in Bars.OrderBy(b => b.DockRow).ThenBy(b => b.DockCol))
+            List<Bar> bars = Bars.OrderBy(b => b.DockRow).ThenBy(b => b.DockCol).ToList();
+            bars.ForEach(b => b.GetBarControl().Parent?.Controls.Remove(b.GetBarControl()));
+            foreach (Bar bar in bars)
             {
                 DockStyle side = bar.DockStyle switch
                 {
@@ -366,11 +371,12 @@ namespace DevExpress.XtraBars
                 };
                 BarDockControl dock = DockControls.FirstOrDefault(d => d.Dock == side);
                 CustomBarControl strip = bar.GetBarControl();
-                if (dock != null && strip.Parent != dock)
+                if (dock != null && bar.Visible)
                 {
                     dock.Join(strip, bar.DockRow);
                 }
             }
+            DockControls.ForEach(d => d.PerformLayout());
         }
     }
 
@@ -392,6 +398,7 @@ namespace DevExpress.XtraBars
         }
 
         private BarManager m_manager;
+        private int m_width;
 
         public virtual DockControlViewInfo ViewInfo
         {
@@ -402,6 +409,17 @@ namespace DevExpress.XtraBars
         {
             base.OnDockChanged(e);
             m_manager?.UpdateDocking();
+        }
+
+        /// <summary>A new width lays the rows out again (Mono's panel keeps them as laid out at the width it first had).</summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (Width != m_width && IsHandleCreated)
+            {
+                m_width = Width;
+                BeginInvoke(new Action(() => m_manager?.UpdateDocking()));
+            }
         }
     }
 
@@ -1384,6 +1402,7 @@ namespace DevExpress.XtraBars
                 {
                     m_visible = value;
                     m_strip.Visible = value;
+                    Manager?.UpdateDocking();
                     VisibleChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
