@@ -87,6 +87,9 @@ namespace Atom.Mvp.Form.Themes
 
             protected override int MeasureHeight() => Font.Height + 8;
 
+            /// <summary>The pane calls it when its tabs or its active tab change: the strip is drawn anew.</summary>
+            protected override void OnRefreshChanges() => Invalidate();
+
             protected override void EnsureTabVisible(IDockContent content)
             {
             }

@@ -43,6 +43,26 @@ namespace LapMonitor.Tests.Form
     }
 
     /// <summary>
+    /// The tab strip is drawn again when its tabs change, so a closed document's tab goes from it.
+    /// </summary>
+    [Fact]
+    public void ClosingDocumentRedrawsTabStrip()
+    {
+      var (form, panel, content) = ShowDocument();
+      using var shown = form;
+      var other = new DockContent { Text = "Other" };
+      other.Show( panel, DockState.Document );
+      Application.DoEvents();
+      var strip = content.Pane.Controls.OfType<DockPaneStripBase>().Single();
+      bool invalidated = false;
+      strip.Invalidated += ( s, e ) => invalidated = true;
+
+      other.Close();
+      Assert.True( invalidated );
+      form.Close();
+    }
+
+    /// <summary>
     /// A form holding a DockPanel themed with VS2026LightTheme, with one content docked as a document.
     /// </summary>
     private static (System.Windows.Forms.Form, DockPanel, DockContent) ShowDocument()
