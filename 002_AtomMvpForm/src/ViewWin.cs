@@ -329,6 +329,10 @@ namespace Atom.Mvp.Form
                         // A parent that is not an IWin32Window becomes null here, so the dialog
                         // opens without an owner.
                         ShowDialog((parent as IWin32Window));
+                        // A modal form is not disposed by its close: it is disposed once closed,
+                        // so no finalizer disposes it (and takes it from its owner) after the
+                        // display has gone.
+                        Dispose();
                         break;
                     case ViewMode.Window:
                         this.TopLevel = true;

@@ -142,16 +142,6 @@ namespace LapMonitor.Views
         }
 
         /// <summary>
-        /// A modal form is not disposed by its close. The wizard is disposed once closed, so no
-        /// finalizer disposes it (and takes it from its owner) after the display has gone.
-        /// </summary>
-        protected override void OnFormClosed(FormClosedEventArgs e)
-        {
-            base.OnFormClosed(e);
-            BeginInvoke(new Action(Dispose));
-        }
-
-        /// <summary>
         /// Clean up any resources being used.
         /// </summary>
         protected override void Dispose(bool disposing)
