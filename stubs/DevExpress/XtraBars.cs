@@ -353,12 +353,14 @@ namespace DevExpress.XtraBars
 
         /// <summary>
         /// Puts each visible bar's ToolStrip into the dock control of its side, by row and column. Mono's panel takes no row (a
-        /// strip goes to its last row when it fits), so all are taken out and joined again, which lays the rows out anew.
+        /// strip goes to its last row when it fits), so all are taken out and joined again, which lays the rows out anew. They
+        /// are taken out last first, so no strip moves meanwhile: Mono's row moves the strips after a taken-out one at once, and
+        /// a strip moved under the mouse for that moment keeps the item there highlighted once it is joined again elsewhere.
         /// </summary>
         internal void UpdateDocking()
         {
             List<Bar> bars = Bars.OrderBy(b => b.DockRow).ThenBy(b => b.DockCol).ToList();
-            bars.ForEach(b => b.GetBarControl().Parent?.Controls.Remove(b.GetBarControl()));
+            Enumerable.Reverse(bars).ToList().ForEach(b => b.GetBarControl().Parent?.Controls.Remove(b.GetBarControl()));
             foreach (Bar bar in bars)
             {
                 DockStyle side = bar.DockStyle switch
