@@ -75,7 +75,7 @@ namespace LapMonitor.Tests.Views
         {
           ViewHost.Activate( null );
           // A splash left open ends its loop, so that the dialog can close.
-          if( splash.Visible )
+          if( splash?.Visible == true )
             splash.Invoke( new Action( () => splash.DialogResult = DialogResult.Cancel ) );
           ViewHost.ViewManager.CloseView( LabelView.ImportTags );
         }
