@@ -1122,9 +1122,17 @@ namespace Atom.Mvp.Form
         /// or active, where Windows closes the form: a modeless view then closes here, so that it
         /// and its presenter go (the docked views the project wizard resets from its dialog, the
         /// import's splash under the import tags dialog).
+        /// Once a closed view is gone, Mono's Form selects the active form's active control again;
+        /// where that control is this view or one of its controls (Windows moves it on), the focus
+        /// goes to the dock panel first, so the closed view's controls are not selected.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
+            if (m.Msg == 0x0010 && !Modal && ActiveForm is { } owner && owner != this && owner.ActiveControl is { } focused
+                && (focused == this || Contains(focused)) && DockHandler.DockPanel is { } dockPanel && owner.Contains(dockPanel))
+            {
+                owner.ActiveControl = dockPanel;
+            }
             if (m.Msg == 0x0010 && !Modal && (!Enabled || ActiveForm is { Modal: true } active && active != this && !active.Contains(this)))
             {
                 var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);

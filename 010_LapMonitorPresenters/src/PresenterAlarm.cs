@@ -138,9 +138,10 @@ namespace LapMonitor.Presenters
                 {
                     if (isDelete)
                     {
-                        // Nothing refreshes here; the tree is expected to update through a later
-                        // message such as RefreshView or DataChanged.
+                        // The sets and the tree are shown anew, with the base set selected when
+                        // the removed set was the selected one.
                         SrvAlarm.RemoveAlarmSet(name,false);
+                        Refresh();
                     }
                 });
         }

@@ -37,10 +37,13 @@ namespace LapMonitor.Presenters
     /// </summary>
     public static class MvpMessage
     {
-        public const string DrawAlarmGraphChanged = LabelMvpMsg.AlarmsComputed;
+        /// <summary>ServiceSession once a lap report is read (ModelMetier Message.NewReportLoaded): the
+        /// alarms are computed next.</summary>
+        public const string DrawAlarmGraphChanged = LabelMvpMsg.LapReportLoaded;
         /// <summary>ModelMetier Message.RefreshGraphType.</summary>
         public const string DrawGraphChanged = "RefreshGraphType";
-        public const string HighlightPointAllSessionsChanged = "HighlightPointAllSessionsChanged";
+        /// <summary>ServiceAlarm, with the computed alarm's id, or none after all the alarms.</summary>
+        public const string HighlightPointAllSessionsChanged = LabelMvpMsg.AlarmsComputed;
         public const string GraphUseGlobalHScaleChanged = "GraphUseGlobalHScaleChanged";
         public const string RefreshDrawAlarmGraph = "RefreshDrawAlarmGraph";
         public const string ConfigHasChanged = Msg.MSG_CONFIG_HAS_CHANGED;

@@ -176,7 +176,14 @@ namespace Atom.Mvp.Form.Themes
                 int index = HitTest(e.Location);
                 if (e.Button == MouseButtons.Middle && index >= 0)
                 {
+                    // The library then selects the tab left of the closed one; a closed tab that was
+                    // not the selected one leaves the selected tab as it was.
+                    IDockContent selected = DockPane.ActiveContent;
                     TryCloseTab(index);
+                    if (DockPane.Contents.Contains(selected))
+                    {
+                        DockPane.ActiveContent = selected;
+                    }
                 }
             }
         }

@@ -678,7 +678,7 @@ public sealed class ServiceProject :
                 projectFileInfo.Directory.Exists &&
                 ExcelAppHelper.IsExcelInstalled())
             {
-                Mdl.MngZones.SetZonesPath(projectFileInfo.Directory.FullName + ProjectMng.ZonesFolder);
+                Mdl.MngZones.SetZonesPath((projectFileInfo.Directory.FullName + ProjectMng.ZonesFolder).Replace('\\', Path.DirectorySeparatorChar));
             }
 
             //-------------------

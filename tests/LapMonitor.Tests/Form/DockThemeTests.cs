@@ -43,6 +43,32 @@ namespace LapMonitor.Tests.Form
     }
 
     /// <summary>
+    /// Three tabs, the third selected: a middle click closes the second one and leaves the third
+    /// selected.
+    /// </summary>
+    [Fact]
+    public void MiddleClickOnAnotherTabKeepsTheSelectedTab()
+    {
+      var (form, panel, content) = ShowDocument();
+      using var shown = form;
+      new DockContent { Text = "Two" }.Show( panel, DockState.Document );
+      new DockContent { Text = "Three" }.Show( panel, DockState.Document );
+      var pane = content.Pane;
+      var (second, third) = (pane.DisplayingContents[1], pane.DisplayingContents[2]);
+      pane.ActiveContent = third;
+      Application.DoEvents();
+      var strip = pane.Controls.OfType<DockPaneStripBase>().Single();
+      var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+      var hitTest = strip.GetType().GetMethod( "HitTest", flags, null, [typeof( System.Drawing.Point )], null );
+      int x = Enumerable.Range( 0, strip.Width ).First( i => (int)hitTest.Invoke( strip, [new System.Drawing.Point( i, 5 )] ) == 1 ) + 2;
+
+      typeof( Control ).GetMethod( "OnMouseUp", flags ).Invoke( strip, [new MouseEventArgs( MouseButtons.Middle, 1, x, 5, 0 )] );
+      Assert.True( ( (Control)second ).IsDisposed );
+      Assert.Same( third, pane.ActiveContent );
+      form.Close();
+    }
+
+    /// <summary>
     /// The tab strip is drawn again when its tabs change, so a closed document's tab goes from it.
     /// </summary>
     [Fact]

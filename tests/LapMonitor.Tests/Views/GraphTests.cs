@@ -7,6 +7,7 @@ using LapMonitor.ObjectData;
 using LapMonitor.Presenters;
 using LapMonitor.Tests.ModelMetier;
 using LapMonitor.Views;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 using ZedGraph;
 
@@ -73,6 +74,92 @@ namespace LapMonitor.Tests.Views
         ViewHost.Close( ViewEntryNames.AlarmGraphItem );
         ViewHost.Close( ViewEntryNames.Alarm );
       }
+    }
+
+    /// <summary>
+    /// With the graph of Speed open, a lap written to the watched report is read by the model,
+    /// and the graph draws it once the alarms are computed, with no click.
+    /// </summary>
+    [Fact]
+    public void GraphOpenDrawsALapReadLater()
+    {
+      try
+      {
+        var (mdl, _, graph) = OpenGraphOfSpeed();
+        Assert.True( ViewHost.PumpUntil( () => graph.ZedGraph.GraphPane.CurveList.Any( c => c.Points.Count == 3 ) ), "the Speed curve is drawn" );
+
+        ModelHost.WriteReport( mdl.MngMainSession.WatchingReportFilePath, (1, 1, "", 101.5), (1, 2, "", 120), (2, 1, "", 99), (2, 2, "", 130) );
+        var want = new[] { (1.0, 101.5), (2.0, 120.0), (3.0, 99.0), (4.0, 130.0) };
+        bool drawn = ViewHost.PumpUntil( () => graph.ZedGraph.GraphPane.CurveList.Any( c => Drawn( c ).SequenceEqual( want ) ) );
+        Assert.True( drawn, "laps read: " + mdl.SrvSession.GetDataFiltered( "Speed", false ).Count + ", curves: " + string.Join( " | ", graph.ZedGraph.GraphPane.CurveList.Select( c => string.Join( ",", Drawn( c ) ) ) ) );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+      }
+    }
+
+    /// <summary>
+    /// Two graphs side by side in one pane: the first tab is clicked, then a middle click closes
+    /// the second tab and one more the first. Both go with no error in the message loop, and the
+    /// main window goes on: a new graph opens in it.
+    /// </summary>
+    [Fact]
+    public void ClosingTheLastGraphTabLeavesTheWindowUsable()
+    {
+      var errors = new List<Exception>();
+      System.Threading.ThreadExceptionEventHandler caught = ( s, e ) => errors.Add( e.Exception );
+      Application.ThreadException += caught;
+      try
+      {
+        var (_, first, _) = OpenGraphOfSpeed();
+        ViewHost.ViewManager.ShowNewDockContent( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Pump( 200 );
+        var graphs = ViewHost.ViewManager.GetAllPresenter().OfType<PresenterGraph>().Select( p => (ViewGraph)p.ViewInterface ).ToList();
+        var tab1 = (ViewGraph)first.ViewInterface;
+        var tab2 = graphs.Single( g => g != tab1 );
+        Assert.Same( tab1.DockHandler.Pane, tab2.DockHandler.Pane );
+        var window = ( (Control)( (Atom.Mvp.Factory.ViewFactoryWin)ViewHost.ViewManager ).DockPanel ).FindForm();
+        ViewHost.Activate( window );
+        // The user last picked a channel in the channels tree.
+        ViewHost.Find<TreeList>( (ViewAlarm)ViewHost.ViewManager.GetView( ViewEntryNames.Alarm ) ).Select();
+        ViewHost.Pump( 100 );
+
+        var strip = tab1.DockHandler.Pane.Controls.OfType<DockPaneStripBase>().Single();
+        MouseOnTab( strip, "OnMouseDown", MouseButtons.Left, tab1 );
+        ViewHost.Pump( 100 );
+        MouseOnTab( strip, "OnMouseUp", MouseButtons.Middle, tab2 );
+        ViewHost.Pump( 100 );
+        Assert.True( tab2.IsDisposed );
+        MouseOnTab( strip, "OnMouseUp", MouseButtons.Middle, tab1 );
+        ViewHost.Pump( 100 );
+        Assert.True( tab1.IsDisposed );
+        Assert.Empty( errors );
+
+        ViewHost.ViewManager.ShowNewDockContent( ViewEntryNames.AlarmGraphItem );
+        Assert.True( ViewHost.PumpUntil( () => ViewHost.ViewManager.GetAllPresenter().OfType<PresenterGraph>().Any( p => ( (ViewGraph)p.ViewInterface ).Visible ) ) );
+        Assert.Empty( errors );
+      }
+      finally
+      {
+        Application.ThreadException -= caught;
+        ViewHost.Activate( null );
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+      }
+    }
+
+    /// <summary>
+    /// The mouse's press or release on the tab of the content, as the strip takes it.
+    /// </summary>
+    private static void MouseOnTab( DockPaneStripBase strip, string handler, MouseButtons button, IDockContent content )
+    {
+      var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+      var hitTest = strip.GetType().GetMethod( "HitTest", flags, null, new[] { typeof( System.Drawing.Point ) }, null );
+      int index = content.DockHandler.Pane.DisplayingContents.IndexOf( content );
+      int x = Enumerable.Range( 0, strip.Width ).First( i => (int)hitTest.Invoke( strip, new object[] { new System.Drawing.Point( i, 5 ) } ) == index ) + 2;
+      typeof( Control ).GetMethod( handler, flags ).Invoke( strip, new object[] { new MouseEventArgs( button, 1, x, 5, 0 ) } );
     }
 
     /// <summary>
