@@ -57,12 +57,8 @@ namespace LapMonitor.Tests.Form
       var (second, third) = (pane.DisplayingContents[1], pane.DisplayingContents[2]);
       pane.ActiveContent = third;
       Application.DoEvents();
-      var strip = pane.Controls.OfType<DockPaneStripBase>().Single();
-      var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-      var hitTest = strip.GetType().GetMethod( "HitTest", flags, null, [typeof( System.Drawing.Point )], null );
-      int x = Enumerable.Range( 0, strip.Width ).First( i => (int)hitTest.Invoke( strip, [new System.Drawing.Point( i, 5 )] ) == 1 ) + 2;
 
-      typeof( Control ).GetMethod( "OnMouseUp", flags ).Invoke( strip, [new MouseEventArgs( MouseButtons.Middle, 1, x, 5, 0 )] );
+      MouseOnTab( pane.Controls.OfType<DockPaneStripBase>().Single(), "OnMouseUp", MouseButtons.Middle, second );
       Assert.True( ( (Control)second ).IsDisposed );
       Assert.Same( third, pane.ActiveContent );
       form.Close();
@@ -86,6 +82,18 @@ namespace LapMonitor.Tests.Form
       other.Close();
       Assert.True( invalidated );
       form.Close();
+    }
+
+    /// <summary>
+    /// The mouse's press or release (the strip's handler of that name) on the tab of the content.
+    /// </summary>
+    public static void MouseOnTab( DockPaneStripBase strip, string handler, MouseButtons button, IDockContent content )
+    {
+      var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+      var hitTest = strip.GetType().GetMethod( "HitTest", flags, null, [typeof( System.Drawing.Point )], null );
+      int index = content.DockHandler.Pane.DisplayingContents.IndexOf( content );
+      int x = Enumerable.Range( 0, strip.Width ).First( i => (int)hitTest.Invoke( strip, [new System.Drawing.Point( i, 5 )] ) == index ) + 2;
+      typeof( Control ).GetMethod( handler, flags ).Invoke( strip, [new MouseEventArgs( button, 1, x, 5, 0 )] );
     }
 
     /// <summary>

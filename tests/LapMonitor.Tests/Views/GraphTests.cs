@@ -116,9 +116,8 @@ namespace LapMonitor.Tests.Views
         var (_, first, _) = OpenGraphOfSpeed();
         ViewHost.ViewManager.ShowNewDockContent( ViewEntryNames.AlarmGraphItem );
         ViewHost.Pump( 200 );
-        var graphs = ViewHost.ViewManager.GetAllPresenter().OfType<PresenterGraph>().Select( p => (ViewGraph)p.ViewInterface ).ToList();
         var tab1 = (ViewGraph)first.ViewInterface;
-        var tab2 = graphs.Single( g => g != tab1 );
+        var tab2 = ViewHost.ViewManager.GetAllPresenter().OfType<PresenterGraph>().Select( p => (ViewGraph)p.ViewInterface ).Single( g => g != tab1 );
         Assert.Same( tab1.DockHandler.Pane, tab2.DockHandler.Pane );
         var window = ( (Control)( (Atom.Mvp.Factory.ViewFactoryWin)ViewHost.ViewManager ).DockPanel ).FindForm();
         ViewHost.Activate( window );
@@ -127,12 +126,12 @@ namespace LapMonitor.Tests.Views
         ViewHost.Pump( 100 );
 
         var strip = tab1.DockHandler.Pane.Controls.OfType<DockPaneStripBase>().Single();
-        MouseOnTab( strip, "OnMouseDown", MouseButtons.Left, tab1 );
+        LapMonitor.Tests.Form.DockThemeTests.MouseOnTab( strip, "OnMouseDown", MouseButtons.Left, tab1 );
         ViewHost.Pump( 100 );
-        MouseOnTab( strip, "OnMouseUp", MouseButtons.Middle, tab2 );
+        LapMonitor.Tests.Form.DockThemeTests.MouseOnTab( strip, "OnMouseUp", MouseButtons.Middle, tab2 );
         ViewHost.Pump( 100 );
         Assert.True( tab2.IsDisposed );
-        MouseOnTab( strip, "OnMouseUp", MouseButtons.Middle, tab1 );
+        LapMonitor.Tests.Form.DockThemeTests.MouseOnTab( strip, "OnMouseUp", MouseButtons.Middle, tab1 );
         ViewHost.Pump( 100 );
         Assert.True( tab1.IsDisposed );
         Assert.Empty( errors );
@@ -148,18 +147,6 @@ namespace LapMonitor.Tests.Views
         ViewHost.Close( ViewEntryNames.AlarmGraphItem );
         ViewHost.Close( ViewEntryNames.Alarm );
       }
-    }
-
-    /// <summary>
-    /// The mouse's press or release on the tab of the content, as the strip takes it.
-    /// </summary>
-    private static void MouseOnTab( DockPaneStripBase strip, string handler, MouseButtons button, IDockContent content )
-    {
-      var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-      var hitTest = strip.GetType().GetMethod( "HitTest", flags, null, new[] { typeof( System.Drawing.Point ) }, null );
-      int index = content.DockHandler.Pane.DisplayingContents.IndexOf( content );
-      int x = Enumerable.Range( 0, strip.Width ).First( i => (int)hitTest.Invoke( strip, new object[] { new System.Drawing.Point( i, 5 ) } ) == index ) + 2;
-      typeof( Control ).GetMethod( handler, flags ).Invoke( strip, new object[] { new MouseEventArgs( button, 1, x, 5, 0 ) } );
     }
 
     /// <summary>
