@@ -249,6 +249,59 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// File > Open of a project whose layout holds the graph of Speed, from another project: the
+    /// splash is shown while the layout docks its views, by the interface thread (under Mono a
+    /// splash loop on a thread of its own takes the display event that the graph's paint waits
+    /// for, and the open hangs), then the project is open with its curve drawn and the splash gone.
+    /// </summary>
+    [Fact]
+    public void OpeningAProjectWhoseLayoutHoldsAGraphDrawsItBehindTheSplash()
+    {
+      var mdl = ViewHost.Model;
+      var layouts = ViewHost.ViewManager.LayoutManager;
+      var main = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      var bar = (AtomMultiLayout)( (Atom.Mvp.Factory.ViewFactoryWin)ViewHost.ViewManager ).DockPanel;
+      var splashShown = new List<bool>();
+      EventHandler<DockContentEventArgs> docked = ( s, e ) =>
+      {
+        var splash = Application.OpenForms.OfType<ViewSplashScreen>().FirstOrDefault();
+        splashShown.Add( splash != null && splash.Visible && !splash.InvokeRequired );
+        // A splash on a thread of its own is closed before the graph paints, so the test fails
+        // rather than hangs.
+        if( splash != null && splash.InvokeRequired )
+          ViewHost.ViewManager.CloseView( ViewEntryNames.Progress );
+      };
+      try
+      {
+        OpenGraphOfSpeed();
+        LayoutBarTests.Add( bar );
+        string first = mdl.SrvProjectData.ProjectFilePath;
+        ModelHost.CreateProject( out _, (1, 1, "", 50) );
+        ViewHost.Pump( 200 );
+
+        bar.TabLayout.ContentAdded += docked;
+        ( (PresenterMainForm)main.Presenter ).LoadProject( first, false );
+        bar.TabLayout.ContentAdded -= docked;
+
+        Assert.NotEmpty( splashShown );
+        Assert.All( splashShown, Assert.True );
+        var graph = ViewHost.Find<AtomZedGraph>( (ViewGraph)ViewHost.ViewManager.GetAllPresenter().OfType<PresenterGraph>().Single().ViewInterface );
+        Assert.True( ViewHost.PumpUntil( () => graph.GraphPane.CurveList.Any( c => c.Points.Count == 3 ) ), "the Speed curve is drawn" );
+        Assert.False( ViewHost.ViewManager.Exist( ViewEntryNames.Progress ) );
+        Assert.DoesNotContain( Application.OpenForms.OfType<ViewSplashScreen>(), f => f.Visible );
+      }
+      finally
+      {
+        bar.TabLayout.ContentAdded -= docked;
+        layouts.UnloadCurrentLayout();
+        ViewHost.Close( ViewEntryNames.AlarmGraphItem );
+        ViewHost.Close( ViewEntryNames.Alarm );
+        ViewHost.Close( ViewEntryNames.LapSelection );
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// A project over three laps, its channels added to the channels tree, a new graph, and the
     /// Speed channel dragged from the tree onto the graph.
     /// </summary>
