@@ -136,6 +136,35 @@ namespace LapMonitor.WebApi.Tests
       Assert.Equal( "wet", fixture.Model.MngMainSession.GetValue().ChannelsData.Items[2].Tag );
     }
 
+    /// <summary>
+    /// A group added at the top, one added inside it, and the first renamed: each stands where it
+    /// was put, in GET alarms and in the alarms file, and the other alarms stay.
+    /// </summary>
+    [Fact]
+    public async Task GroupsAddedAndRenamedKeepTheOtherAlarms()
+    {
+      var before = fixture.Model.MngAlarms.GetValue();
+      try
+      {
+        var engine = JsonConvert.DeserializeObject<Model.Group>( await PostOk( "alarm/group/Engine/in/" + Guid.Empty ) );
+        await PostOk( "alarm/group/Brakes/in/" + engine.GroupId );
+        var rename = await Client.PutAsync( "alarm/group/" + engine.GroupId + "/rename/Motor", null );
+        Assert.Equal( HttpStatusCode.OK, rename.StatusCode );
+
+        var alarms = JsonConvert.DeserializeObject<Model.Alarm>( await GetOk( "alarms" ) );
+        Assert.Equal( "All alarms", alarms.Name );
+        Assert.Equal( new[] { "Speed high", "Motor" }, alarms.Items.Select( x => x.Name ) );
+        Assert.Equal( "Brakes", Assert.Single( alarms.Items[1].Items ).Name );
+        var names = System.Xml.Linq.XDocument.Load( Path.Combine( fixture.Folder, "Alarms.xml" ) ).Descendants( "Name" ).ToList();
+        Assert.Equal( new[] { "All alarms", "Brakes", "Motor", "Speed high" }, names.Select( x => x.Value ).OrderBy( x => x ) );
+        Assert.Contains( names.Single( x => x.Value == "Motor" ).Parent.Descendants( "Name" ), x => x.Value == "Brakes" );
+      }
+      finally
+      {
+        fixture.Model.MngAlarms.SetValue( before, true );
+      }
+    }
+
     [Fact]
     public async Task ErrorsAnswerWithTheirStatus()
     {
@@ -216,6 +245,14 @@ namespace LapMonitor.WebApi.Tests
     private async Task<string> GetOk( string uri )
     {
       var response = await Client.GetAsync( uri );
+      var text = await response.Content.ReadAsStringAsync();
+      Assert.True( response.StatusCode == HttpStatusCode.OK, uri + ": " + (int)response.StatusCode + " " + text );
+      return text;
+    }
+
+    private async Task<string> PostOk( string uri )
+    {
+      var response = await Client.PostAsync( uri, null );
       var text = await response.Content.ReadAsStringAsync();
       Assert.True( response.StatusCode == HttpStatusCode.OK, uri + ": " + (int)response.StatusCode + " " + text );
       return text;

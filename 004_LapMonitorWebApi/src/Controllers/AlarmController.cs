@@ -428,13 +428,13 @@ public class AlarmController : ApiControllerBase<AppModel>
                 throw CreateHttpResponseException(HttpStatusCode.NotFound, $"Unable to find the group with id {parentGroupId}.");
 
         // The manager creates an unnamed group first. The name is applied and saved in a second
-        // step, so a failure in SetValue can leave a group behind with its default name.
+        // step, so a failure in SetAlarmValue can leave a group behind with its default name.
         var alrms = Mdl.MngAlarms.AddGroup(parentGroupId, true);
         if (alrms is not { IsGroup: true })
             throw CreateHttpResponseException(HttpStatusCode.InternalServerError, "Error while creating the group.");
 
         alrms.Name = groupName;
-        Mdl.MngAlarms.SetValue(alrms,true);
+        Mdl.MngAlarms.SetAlarmValue(alrms, true);
 
         return new Group() { GroupId = alrms.Id, GroupName = alrms.Name };
     }
@@ -458,7 +458,7 @@ public class AlarmController : ApiControllerBase<AppModel>
             throw CreateHttpResponseException(HttpStatusCode.NotFound, "Unable to find the group.");
 
         alrms.Name = groupName;
-        Mdl.MngAlarms.SetValue(alrms, true);
+        Mdl.MngAlarms.SetAlarmValue(alrms, true);
         return new Group() { GroupId = groupId, GroupName = groupName };
     }
 
