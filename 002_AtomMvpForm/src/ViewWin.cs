@@ -1318,9 +1318,10 @@ namespace Atom.Mvp.Form
         /// Without one, it runs its own message loop on the new thread, a modeless one: Mono's
         /// modal loop disables the forms of every thread from this one (Windows, of this thread).
         /// Under Mono the window is shown on this UI thread instead, and painted at once, as the
-        /// thread goes on with the work behind it without pumping: Mono's X11 driver reads the events of all threads from one display connection, so a loop on
-        /// another thread takes the event that this thread waits for while it scrolls a window
-        /// (a graph painted by the layout of an opening project), and this thread hangs.
+        /// thread goes on with the work behind it without pumping: Mono's X11 driver reads the
+        /// events of all threads from one display connection, so a loop on another thread takes
+        /// the event that this thread waits for while it scrolls a window (a graph painted by the
+        /// layout of an opening project), and this thread hangs.
         /// </summary>
         private void EntryWhithParentDialog(IView parentWindow)
         {
