@@ -1317,17 +1317,18 @@ namespace Atom.Mvp.Form
         /// The thread only posts ShowDialog to the parent's UI thread when the parent is a view.
         /// Without one, it runs its own message loop on the new thread, a modeless one: Mono's
         /// modal loop disables the forms of every thread from this one (Windows, of this thread).
-        /// Under Mono the window is shown on this UI thread instead, and painted at once, as the
-        /// thread goes on with the work behind it without pumping: Mono's X11 driver reads the
-        /// events of all threads from one display connection, so a loop on another thread takes
-        /// the event that this thread waits for while it scrolls a window (a graph painted by the
-        /// layout of an opening project), and this thread hangs.
+        /// Under Mono the window is shown on this UI thread instead, and painted once it can be
+        /// seen, as the thread goes on with the work behind it without pumping: Mono's X11 driver
+        /// reads the events of all threads from one display connection, so a loop on another
+        /// thread takes the event that this thread waits for while it scrolls a window (a graph
+        /// painted by the layout of an opening project), and this thread hangs.
         /// </summary>
         private void EntryWhithParentDialog(IView parentWindow)
         {
             if (!(parentWindow is IViewWinform) && Type.GetType("Mono.Runtime") != null)
             {
                 Show();
+                Atom.Mvp.Form.Lib.X11.ReadEventsUntilViewable(this);
                 Refresh();
                 foreach (Control control in Controls)
                     control.Update();
