@@ -101,8 +101,10 @@ namespace Atom.Mvp.Form
         ///<inheritdoc/>
         public override void UnloadCurrentLayout()
         {
-            base.UnloadCurrentLayout();
+            // The tabs go before the views: a dock panel left empty while tabs remain shows the
+            // warning that a view was lost.
             (DockManager as Controls.MultiLayout.AtomMultiLayout)?.DeleteAllLayout();
+            base.UnloadCurrentLayout();
         }
 
         ///<inheritdoc/>

@@ -59,6 +59,32 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// Unloading the layouts (another project opens) closes the views and the tabs without
+    /// bringing up the warning that a view was lost.
+    /// </summary>
+    [Fact]
+    public void UnloadingTheLayoutsLeavesTheWarningBehindTheDockPanel()
+    {
+      _ = ViewHost.Model;
+      ModelHost.CreateProject( out _, (1, 1, "", 10) );
+      ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      var bar = (AtomMultiLayout)( (ViewFactoryWin)ViewHost.ViewManager ).DockPanel;
+      var label = (Control)typeof( AtomMultiLayout ).GetField( "m_lblControlIsLostOrUnexpected", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( bar );
+      try
+      {
+        ViewHost.Open<ViewLapSelection>( ViewEntryNames.LapSelection );
+        Add( bar );
+        ViewHost.ViewManager.LayoutManager.UnloadCurrentLayout();
+        Assert.True( label.Parent.Controls.GetChildIndex( label ) > label.Parent.Controls.GetChildIndex( bar.TabLayout ) );
+      }
+      finally
+      {
+        ViewHost.Close( ViewEntryNames.LapSelection );
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// The bar's add button: as a drop-down (the bar has layouts) it opens the menu whose entry adds
     /// a layout; as a plain button it adds one.
     /// </summary>
