@@ -1328,10 +1328,7 @@ namespace Atom.Mvp.Form
             if (!(parentWindow is IViewWinform) && Type.GetType("Mono.Runtime") != null)
             {
                 Show();
-                Atom.Mvp.Form.Lib.X11.ReadEventsUntilViewable(this);
-                Refresh();
-                foreach (Control control in Controls)
-                    control.Update();
+                Atom.Mvp.Form.Lib.X11.PaintWhenViewable(this);
                 return;
             }
             Thread t = new Thread(new ParameterizedThreadStart(StartLoopModeless))

@@ -17,6 +17,36 @@ namespace LapMonitor.Tests.Views
   public class MainFormTests
   {
     /// <summary>
+    /// A message queued as an open starts (the user's click on the close button or on another
+    /// menu) is handled once the open is done, not while its progress splash is being shown.
+    /// </summary>
+    [Fact]
+    public void AMessageQueuedAsAnOpenStartsIsHandledAfterTheOpen()
+    {
+      _ = ViewHost.Model;
+      string first = ModelHost.CreateProject( out _, (1, 1, "", 10) );
+      ModelHost.CreateProject( out _, (1, 1, "", 20) );
+      var main = (ViewMainForm)ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      try
+      {
+        bool opening = true;
+        var handledWhileOpening = new List<bool>();
+        _ = main.Handle;
+        main.BeginInvoke( new Action( () => handledWhileOpening.Add( opening ) ) );
+
+        ( (PresenterMainForm)main.Presenter ).LoadProject( first, false );
+        opening = false;
+
+        Assert.True( ViewHost.PumpUntil( () => handledWhileOpening.Count > 0 ) );
+        Assert.Equal( new[] { false }, handledWhileOpening );
+      }
+      finally
+      {
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// File > Open of a file that is no project: after three reads the open asks Retry or Cancel;
     /// Retry reads again and asks again, Cancel ends the open, and no window of the open is left.
     /// </summary>
