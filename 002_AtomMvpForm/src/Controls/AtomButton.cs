@@ -352,7 +352,9 @@ namespace Atom.Mvp.Form.Controls
                     {
                         xCorrection = this.BackgroundImage.Width;
                     }
-                    else
+                    else if (this.ImageAlign != ContentAlignment.BottomCenter &&
+                             this.ImageAlign != ContentAlignment.MiddleCenter &&
+                             this.ImageAlign != ContentAlignment.TopCenter)
                     {
                         xCorrection = -this.BackgroundImage.Width;
                     }
