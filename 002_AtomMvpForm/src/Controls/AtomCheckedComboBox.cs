@@ -353,6 +353,11 @@ namespace Atom.Mvp.Form.Controls
                         ToolStripDropDown owner = toolstrip.Owner as ToolStripDropDown;
                         if (owner != null)
                         {
+                            if (this.ownerItem != null)
+                            {
+                                this.ownerItem.Closing -= this.OnOwnerClosing;
+                            }
+
                             this.ownerItem = owner;
                             this.ownerItem.Closing += this.OnOwnerClosing;
                         }
