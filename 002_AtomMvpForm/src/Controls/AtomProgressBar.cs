@@ -265,7 +265,6 @@ namespace Atom.Mvp.Form.Controls
             // The border is drawn after the fill so that the fill never covers it.
             DrawBorder(g);
             barBrush.Dispose();
-            g.Dispose();
         }
 
         /// <summary>
