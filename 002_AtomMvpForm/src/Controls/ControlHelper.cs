@@ -486,6 +486,7 @@ namespace Atom.Mvp.Form.Controls
             }
             if (activate)
             {
+                barManager.ItemPress -= new ItemClickEventHandler(mainform.MenuOrToolStripRunValidation);
                 barManager.ItemPress += new ItemClickEventHandler(mainform.MenuOrToolStripRunValidation);
             }
             else
