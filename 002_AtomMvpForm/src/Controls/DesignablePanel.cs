@@ -356,6 +356,9 @@ public class DesignablePanel : Panel
 
     protected override void Dispose(bool disposing)
     {
+        if (disposing)
+            this.DrawResizeButtons(false);
+
         if (disposing && (this.components != null))
             this.components.Dispose();
 
