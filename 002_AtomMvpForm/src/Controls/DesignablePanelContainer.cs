@@ -583,13 +583,12 @@ namespace Atom.Mvp.Form.Controls
         }
 
         /// <summary>
-        /// Runs only when Moved has a subscriber. In that case Moved is raised once per selected
-        /// item with that item as the sender, its anchor is restored, and ghost mode is cleared on
-        /// all items.
+        /// Raises Moved, when it has a subscriber, once per selected item with that item as the
+        /// sender. Each selected item's anchor is restored, and ghost mode is cleared on all items.
         /// </summary>
         private void handleEnd()
         {
-            if (moved != null)
+            if (Items.Count > 0)
             {
                 Control container = Items[0].Parent;
                 ControlHelper.SuspendDrawing(container.Parent);
@@ -598,7 +597,8 @@ namespace Atom.Mvp.Form.Controls
                 {
                     if (t.Selected)
                     {
-                        moved.Invoke(t, EventArgs.Empty);
+                        if (moved != null)
+                            moved.Invoke(t, EventArgs.Empty);
                         t.EnableAnchor();
                     }
                     t.GhostMode = false;
@@ -755,7 +755,8 @@ namespace Atom.Mvp.Form.Controls
                 }
             }
             // Raised for every key press, arrow or not, together with the current Ctrl state.
-            keyEvt.Invoke(sender, new EventArgsTwoParameters<bool, KeyEventArgs>(ctrl, e));
+            if (keyEvt != null)
+                keyEvt.Invoke(sender, new EventArgsTwoParameters<bool, KeyEventArgs>(ctrl, e));
         }
 
         /// <summary>
@@ -806,7 +807,8 @@ namespace Atom.Mvp.Form.Controls
 
         private void itemSizing(object sender, EventArgs e)
         {
-            sizing.Invoke(sender, e);
+            if (sizing != null)
+                sizing.Invoke(sender, e);
         }
         #endregion
     }
