@@ -17,7 +17,7 @@ namespace Atom.Mvp.Form.Controls
 
         public DxTimeSpanBoxEx()
         {
-            Properties.MaskSettings.Set("mask", @"HH:mm:ss");
+            Properties.MaskSettings.Set("mask", @"90:00:00");
             Properties.MaskSettings.Set("maskType", typeof(SimpleMaskManager));
             Properties.MaskSettings.Set("saveLiteral", String.Empty);
             Properties.MaskSettings.DataType = typeof(System.TimeSpan?);
