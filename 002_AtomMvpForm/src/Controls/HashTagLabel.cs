@@ -105,7 +105,7 @@ namespace Atom.Mvp.Form.Controls
                 // The button is placed just past the measured text width. It appears only when
                 // CanDelete is set.
                 var mySizeF = graphics.MeasureString(this.Text, this.Font);
-                button.Location = new Point((int)mySizeF.Width, this.Location.Y);
+                button.Location = new Point((int)mySizeF.Width, 0);
                 button.Visible = CanDelete;
             }
         }
