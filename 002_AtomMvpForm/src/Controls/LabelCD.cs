@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -21,9 +22,10 @@ namespace Atom.Mvp.Form.Controls
 			}
 		}
 
+		[DefaultValue(BorderStyle.FixedSingle)]
 		public override BorderStyle BorderStyle
 		{
-			get { return base.BorderStyle; }
+			get { return _BorderStyle; }
 			set
 			{
 				// Only Fixed3D reaches the base control; FixedSingle and None leave the base
@@ -40,7 +42,20 @@ namespace Atom.Mvp.Form.Controls
 				// The requested style is kept separately so OnPaint knows whether to draw the
 				// custom border.
 				_BorderStyle = value;
+				// Label's CreateParams reads BorderStyle, so the window is rebuilt with the new style.
+				RecreateHandle();
 				Invalidate();
+			}
+		}
+
+		protected override CreateParams CreateParams
+		{
+			get
+			{
+				CreateParams cp = base.CreateParams;
+				// Label adds WS_BORDER for FixedSingle; that border is drawn in OnPaint instead.
+				cp.Style &= ~0x00800000;
+				return cp;
 			}
 		}
 
