@@ -480,13 +480,13 @@ namespace Atom.Mvp.Form.Controls
         {
             base.DoPaint(graphics, clipRectangle);
 
-            // The position math reads _buttonImage.Width and Height, so ShowButton needs
-            // ButtonImage set whenever a centre or right alignment is used, even for a text-only
+            // The position math uses the image size, or the measured text size for a text-only
             // button.
             if (_showButton)
             {
                 int buttonLeftLocation = 0;
                 int buttonTopLocation = 0;
+                Size buttonSize = GetButtonSize();
 
                 switch (_buttonAlignment)
                 {
@@ -499,7 +499,7 @@ namespace Atom.Mvp.Form.Controls
                     case ContentAlignment.TopCenter:
                     case ContentAlignment.MiddleCenter:
                     case ContentAlignment.BottomCenter:
-                        buttonLeftLocation = (ClientSize.Width - _buttonImage.Width) / 2;
+                        buttonLeftLocation = (ClientSize.Width - buttonSize.Width) / 2;
                         break;
 
                     case ContentAlignment.TopRight:
@@ -515,7 +515,7 @@ namespace Atom.Mvp.Form.Controls
                                 overFlowSpace = paintRect.Width + 1;
                             }
                             
-                            buttonLeftLocation = ClientSize.Width - _buttonImage.Width - overFlowSpace;
+                            buttonLeftLocation = ClientSize.Width - buttonSize.Width - overFlowSpace;
                         }
                         break;
                 }
@@ -531,13 +531,13 @@ namespace Atom.Mvp.Form.Controls
                     case ContentAlignment.MiddleLeft:
                     case ContentAlignment.MiddleCenter:
                     case ContentAlignment.MiddleRight:
-                        buttonTopLocation = (ClientSize.Height - _buttonImage.Height) / 2;
+                        buttonTopLocation = (ClientSize.Height - buttonSize.Height) / 2;
                         break;
 
                     case ContentAlignment.BottomLeft:
                     case ContentAlignment.BottomCenter:
                     case ContentAlignment.BottomRight:
-                        buttonTopLocation = ClientSize.Height - _buttonImage.Height;
+                        buttonTopLocation = ClientSize.Height - buttonSize.Height;
                         break;
                 }
 
@@ -844,15 +844,29 @@ namespace Atom.Mvp.Form.Controls
             {
                 if (_showButton)
                 {
-                    // Hit test uses the image size only, so a text-only button is clicked only
-                    // over an image-sized area and needs ButtonImage set.
+                    // Hit test uses the image size, or the measured text size for a text-only
+                    // button.
                     Point screenLoc = PointToScreen(_buttonRelativeLocation);
-                    Rectangle rect = new Rectangle(screenLoc, _buttonImage.Size);
+                    Rectangle rect = new Rectangle(screenLoc, GetButtonSize());
                     return rect.Contains(MousePosition);
                 }
 
                 return false;
             }
+        }
+
+        /// <summary>
+        /// GetButtonSize
+        /// </summary>
+        /// <returns></returns>
+        private Size GetButtonSize()
+        {
+            if (_buttonImage is not null)
+            {
+                return _buttonImage.Size;
+            }
+
+            return _buttonText != null ? System.Windows.Forms.TextRenderer.MeasureText(_buttonText, _buttonFont) : Size.Empty;
         }
 
         #endregion Methods
