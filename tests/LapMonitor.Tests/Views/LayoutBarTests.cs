@@ -85,6 +85,40 @@ namespace LapMonitor.Tests.Views
     }
 
     /// <summary>
+    /// Hiding the only tab leaves the bar with no tab shown and the program running; the bar's menu
+    /// lists the hidden tab, and its entry shows it again.
+    /// </summary>
+    [Fact]
+    public void TheOnlyTabHiddenIsShownAgainFromTheMenu()
+    {
+      _ = ViewHost.Model;
+      ModelHost.CreateProject( out _, (1, 1, "", 10) );
+      ViewHost.ViewManager.GetView( ViewRegistrations.Main );
+      var bar = (AtomMultiLayout)( (ViewFactoryWin)ViewHost.ViewManager ).DockPanel;
+      try
+      {
+        ViewHost.Open<ViewLapSelection>( ViewEntryNames.LapSelection );
+        Add( bar );
+        LayoutTab tab = BehindCheck.Field<Dictionary<Guid, LayoutTab>>( bar, "m_layouts" ).Values.Single();
+        // The tab menu's hide entry, once its confirm box is answered.
+        typeof( AtomMultiLayout ).GetMethod( "HideLayout", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( bar, new object[] { tab.LayoutId, false } );
+        Assert.False( tab.IsVisible );
+
+        var menu = BehindCheck.Field<PopupMenu>( bar, "m_popupMenu" );
+        menu.ShowPopup( Control.MousePosition );
+        var entry = menu.ItemLinks.Single( link => link.Caption == tab.DisplayName );
+        Press( (ToolStripItem)typeof( BarItemLink ).GetProperty( "ToolStripItem", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( entry ) );
+        Assert.True( tab.IsVisible );
+      }
+      finally
+      {
+        ViewHost.ViewManager.LayoutManager.UnloadCurrentLayout();
+        ViewHost.Close( ViewEntryNames.LapSelection );
+        ViewHost.Close( ViewRegistrations.Main );
+      }
+    }
+
+    /// <summary>
     /// The bar's add button: as a drop-down (the bar has layouts) it opens the menu whose entry adds
     /// a layout; as a plain button it adds one.
     /// </summary>

@@ -263,7 +263,7 @@ namespace Atom.Mvp.Form.Controls.MultiLayout
                             // The last link is always the add/reset button; any target past it,
                             // including int.MaxValue, inserts just before that button so it stays
                             // last.
-                            if (index > m_barMultiLayout.ItemLinks.Count - 1)
+                            if (index < 1 || index > m_barMultiLayout.ItemLinks.Count - 1)
                                 m_barMultiLayout.ItemLinks.Insert(m_barMultiLayout.ItemLinks.Count - 1, bi);
                             else
                                 m_barMultiLayout.ItemLinks.Insert(index, bi);
@@ -486,7 +486,7 @@ namespace Atom.Mvp.Form.Controls.MultiLayout
                 this.OnLayoutHidden(this, new EventArgsTwoParameters<Guid,bool>(layoutId, true));
 
             //Si c'est l'actif qu'on vient de désactiver on actif le premier layout.
-            if (wasSelected && ((this.m_layouts != null) && (this.m_layouts.Count > 0)) && (this.OnLayoutSelected != null))
+            if (wasSelected && ((this.m_layouts != null) && this.m_layouts.Values.Any(d => d.IsVisible)) && (this.OnLayoutSelected != null))
             {
                 this.OnLayoutSelected(
                                       this,
@@ -529,7 +529,7 @@ namespace Atom.Mvp.Form.Controls.MultiLayout
             if (this.OnLayoutRemoved != null)
                 this.OnLayoutRemoved(this, new EventArgsOneParameter<Guid>(layout.LayoutId));
             //Si c'est l'actif qu'on vient de supprimer on actif le premier layout.
-            if (wasSelected && ((this.m_layouts != null) && (this.m_layouts.Count > 0)) && (this.OnLayoutSelected != null))
+            if (wasSelected && ((this.m_layouts != null) && this.m_layouts.Values.Any(d => d.IsVisible)) && (this.OnLayoutSelected != null))
             {
                 this.OnLayoutSelected(
                                       this,
@@ -966,7 +966,7 @@ namespace Atom.Mvp.Form.Controls.MultiLayout
             this.m_popupMenu.AddItem(this.m_btnDupliquer);
             // Tabs are listed by display name after the add entry, with a separator before the
             // first one.
-            foreach (Guid p in this.GetSortedLayoutIds())
+            foreach (Guid p in this.m_layouts.Values.OrderBy(a => a.DisplayName).Select(a => a.LayoutId))
             {
                 this.m_popupMenu.AddItem(this.m_layouts[p]).BeginGroup = group;
                 group                                                      = false;

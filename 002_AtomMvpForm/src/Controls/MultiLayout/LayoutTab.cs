@@ -156,8 +156,9 @@ namespace Atom.Mvp.Form.Controls.MultiLayout {
         }
 
         private void OnItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e) {
-            // Clicking the already selected tab raises nothing.
-            if (!Selected) {
+            // Clicking the already selected tab raises nothing, unless it is hidden: hiding the
+            // last visible tab leaves it selected, and its entry in the popup menu shows it again.
+            if (!Selected || !IsVisible) {
                 OnSelect?.Invoke(this, System.EventArgs.Empty);
             }
         }
