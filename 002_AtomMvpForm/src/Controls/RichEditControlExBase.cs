@@ -204,9 +204,9 @@ namespace Atom.Mvp.Form.Controls
                 // Concatenated lazily; each query runs only when the loop below enumerates it. A
                 // range matched by more than one pattern is simply formatted again.
                 var links =
-                    this.Document.FindAll(new Regex(@".+?\@\w+\.\w+"))
-                    .Concat(this.Document.FindAll(new Regex(@".+?:\/\/.+?\..+(?=\s|$)")))
-                    .Concat(this.Document.FindAll(new Regex(@".+?www\.*\..+(?=\s|$)", RegexOptions.IgnoreCase)));
+                    this.Document.FindAll(new Regex(@"\S+?\@\w+\.\w+"))
+                    .Concat(this.Document.FindAll(new Regex(@"\S+?:\/\/.+?\..+(?=\s|$)")))
+                    .Concat(this.Document.FindAll(new Regex(@"\S*?www\.*\..+(?=\s|$)", RegexOptions.IgnoreCase)));
 
                 if (this.AllowInternalLinks)
                 {
