@@ -82,9 +82,12 @@ public static class SvgFactory
         // two threads ask for it. Other callers wait while it renders.
         lock (s_syncRoot)
         {
-            // The key holds only name and size. The first render for a key, with its dpi factor
-            // and assembly, is returned to every later caller.
+            // The key holds name, size, dpi factor and the assembly of the view type.
             string key = BuildKey(resourceName, size);
+            if (key != null)
+            {
+                key += "|" + dpiFactor.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + "|" + parentViewType?.Assembly.FullName;
+            }
 
             // An empty name or a default size gives no key, so nothing is rendered and null is
             // returned.
