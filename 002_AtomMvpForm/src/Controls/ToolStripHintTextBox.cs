@@ -55,6 +55,7 @@ namespace Atom.Mvp.Form.Controls
             set
             {
                 base.Text = value;
+                if (!string.IsNullOrEmpty(value)) _isHintOn = false;
                 // Re-evaluate with the current state: setting an empty value while unfocused
                 // brings the hint back.
                 HandleHintText(_isHintOn, false);
