@@ -301,12 +301,17 @@ namespace Atom.Mvp.Form.Controls.Track
                 }
 
                 // gray scale.
+                Bitmap replacedBitmap = null;
                 if (IsScaleGray)
                 {
                     // Large cars keep their colors even when gray scaling is requested.
                     if (IsLarge == false)
                     {
-                        _carBitmap = new Bitmap(GdiHelper.CreateGrayScaleImageLighting(_carBitmap));
+                        replacedBitmap = _carBitmap;
+                        using (var grayImage = GdiHelper.CreateGrayScaleImageLighting(_carBitmap))
+                        {
+                            _carBitmap = new Bitmap(grayImage);
+                        }
                     }
                 }
 
@@ -337,6 +342,9 @@ namespace Atom.Mvp.Form.Controls.Track
                     var debugInfoRect = new Rectangle((Size / 2), 2 * Size, 2 * Size, Size);
                     DrawSubtexte(surface, debugInfoRect, DebugInfo, Color.White);
                 }
+
+                surface.Dispose();
+                replacedBitmap?.Dispose();
             }
         }
 
@@ -360,7 +368,7 @@ namespace Atom.Mvp.Form.Controls.Track
                 // The back area is the middle cell in both branches; first of class only adds the
                 // white disc behind it.
                 backArea = new Rectangle(this.Size, this.Size, this.Size, this.Size);
-                surface.FillEllipse(new SolidBrush(Color.White), firstofclassrect);
+                using (var brush = new SolidBrush(Color.White)) surface.FillEllipse(brush, firstofclassrect);
             }
             else
             {
@@ -383,7 +391,7 @@ namespace Atom.Mvp.Form.Controls.Track
             {
                 // A safety car is always a white disc with a red cross and its name below,
                 // whatever its back color or enemy or neighbor flags.
-                surface.FillEllipse(new SolidBrush(Color.White), backArea);
+                using (var brush = new SolidBrush(Color.White)) surface.FillEllipse(brush, backArea);
                 var pen = new Pen(Color.Red, this.Size / 5f);
                 float x1 = this.Size + this.Size / 2f;
                 float y1 = this.Size;
@@ -396,6 +404,7 @@ namespace Atom.Mvp.Form.Controls.Track
                 x2 = 2 * this.Size;
                 y2 = y1;
                 surface.DrawLine(pen, x1, y1, x2, y2);
+                pen.Dispose();
 
                 //safety text
                 var debugInfoRect = new Rectangle((Size / 2), 2 * Size, 2 * Size, Size);
@@ -404,15 +413,15 @@ namespace Atom.Mvp.Form.Controls.Track
             }
             else if (IsEnemy)
             {
-                surface.FillRectangle(new SolidBrush(BackColor), backArea);
+                using (var brush = new SolidBrush(BackColor)) surface.FillRectangle(brush, backArea);
             }
             else if (IsNeighbor)
             {
-                surface.FillPolygon(new SolidBrush(BackColor), neighborRect);
+                using (var brush = new SolidBrush(BackColor)) surface.FillPolygon(brush, neighborRect);
             }
             else
             {
-                surface.FillEllipse(new SolidBrush(BackColor), backArea);
+                using (var brush = new SolidBrush(BackColor)) surface.FillEllipse(brush, backArea);
             }
 
             // number text
@@ -443,6 +452,7 @@ namespace Atom.Mvp.Form.Controls.Track
             {
                 surface.FillEllipse(carFacingLightning, backArea);
             }
+            carFacingLightning.Dispose();
 
             var carLeaningShadow = new gdip.LinearGradientBrush(backArea, Color.Transparent, Color.FromArgb(127, 0, 0, 0), gdip.LinearGradientMode.ForwardDiagonal);
 
@@ -458,18 +468,19 @@ namespace Atom.Mvp.Form.Controls.Track
             {
                 surface.FillEllipse(carLeaningShadow, backArea);
             }
+            carLeaningShadow.Dispose();
 
             if (IsEnemy)
             {
-                surface.DrawRectangle(new Pen(Color.Gray), backArea);
+                using (var grayPen = new Pen(Color.Gray)) surface.DrawRectangle(grayPen, backArea);
             }
             else if (IsNeighbor)
             {
-                surface.DrawPolygon(new Pen(Color.Gray), neighborRect);
+                using (var grayPen = new Pen(Color.Gray)) surface.DrawPolygon(grayPen, neighborRect);
             }
             else
             {
-                surface.DrawEllipse(new Pen(Color.Gray), backArea);
+                using (var grayPen = new Pen(Color.Gray)) surface.DrawEllipse(grayPen, backArea);
             }
         }
 
@@ -507,6 +518,8 @@ namespace Atom.Mvp.Form.Controls.Track
                     DrawRttsSquare(surface, (int)(this.Size * 0.65f), rttPen);
                     DrawRttsSquare(surface, (int)(this.Size * 0.95f), rttPen);
                 }
+                rttPen.Dispose();
+                rttStripColor.Dispose();
             }
 
         }
@@ -534,6 +547,7 @@ namespace Atom.Mvp.Form.Controls.Track
                 DrawRttsSquare(surface, (int)(this.Size * 0.3f), gpspen);
                 DrawRttsSquare(surface, (int)(this.Size * 0.6f), gpspen);
                 DrawRttsSquare(surface, (int)(this.Size * 0.9f), gpspen);
+                gpspen.Dispose();
             }
         }
 
@@ -544,6 +558,7 @@ namespace Atom.Mvp.Form.Controls.Track
                 int penWidth = (int)(Size * 0.1);
                 var pen = new Pen(Color.Yellow, penWidth);
                 surface.DrawLine(pen, (Size * 0.5f), (Size * 0.5f), Size, Size);
+                pen.Dispose();
             }
         }
         private void DrawSubtexte(Graphics surface, Rectangle zone, string text, Color textColor)
@@ -564,6 +579,8 @@ namespace Atom.Mvp.Form.Controls.Track
             textPos.X = (float)(zone.X + (zone.Width - textSize.Width) / 2f) - 1;
             textPos.Y = (float)(zone.Y + (zone.Height - textSize.Height) / 2f) - 2;
             surface.DrawString(text, fnt, brush, textPos);
+            fnt.Dispose();
+            brush.Dispose();
         }
 
         private void ProcessBlinkingTimer(object sender, T.ElapsedEventArgs e)
