@@ -132,7 +132,7 @@ namespace Atom.Mvp.Form.Controls.Track
         {
             foreach (TrackPoint trackPoint in aTrackPointList)
             {
-                AddToList(trackPoint);
+                AddToList(trackPoint.Clone());
             }
         }
 
