@@ -200,11 +200,10 @@ namespace Atom.Mvp.Form.Controls.Track
     /// <param name="aTrackPointList">trackPointList to add.</param>
     public void AddRange(TrackPointList aTrackPointList)
     {
-      // The same point instances are added, not copies. Their Distance is overwritten with this
-      // list's cumulative values.
+      // Copies of the points are added, so the source list keeps its own cumulative distances.
       foreach (TrackPoint Point in aTrackPointList)
       {
-        this.myAddXyPoint(Point);
+        this.myAddXyPoint(Point.Clone());
       }
     }
 
