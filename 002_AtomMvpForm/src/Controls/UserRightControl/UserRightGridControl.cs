@@ -48,7 +48,7 @@ namespace Atom.Mvp.Form.Controls.UserRightControl {
       get {
         var rightValues = new List<RightValue<TRight, TAppField>>();
         foreach (var rowObj in _datasource) {
-          if (!rowObj.IsModuleRow && rowObj.RightValues != null) {
+          if (!rowObj.IsModuleRow && !rowObj.IsRowEnableAppField && rowObj.RightValues != null) {
             foreach (var rightValue in rowObj.RightValues) {
               rightValues.Add(new RightValue<TRight, TAppField>() { AppFieldId = rightValue.Key, RightId = rowObj.RightId, Value = rightValue.Value });
             }
