@@ -181,7 +181,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
             // where children overlap.
             foreach (IVirtualControl vc in virtualControls.Reverse<IVirtualControl>())
             {
-                virtualControlRectangle.Location = vc.Location;
+                virtualControlRectangle.Location = new Point(vc.Location.X + ScrollPosition.X, vc.Location.Y + ScrollPosition.Y);
                 virtualControlRectangle.Size = vc.Size;
                 if (vc.IsReallyVisible)
                 {
@@ -816,7 +816,12 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
                 ResumeLayout(true);
             }
             catch (Exception)
-            { }
+            {
+                if (suspendLayoutCount > 0)
+                {
+                    ResumeLayout(true);
+                }
+            }
             finally
             {
                 updateVisibilityHardly = false;
@@ -856,7 +861,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
                 {
                     // The root area is widened by 200 pixels on each side so children near the
                     // edge exist before they scroll into view.
-                    Rectangle rect1 = new Rectangle(root.Left - 200, root.Top - 200, root.Width + 400, root.Height + 400);
+                    Rectangle rect1 = new Rectangle(-200, -200, root.Width + 400, root.Height + 400);
                     Rectangle screenRect1 = root.RectangleToScreen(rect1);
                     Rectangle screenRect2 = control.RectangleToScreen(control.ClientRectangle);
                     return screenRect1.IntersectsWith(screenRect2);
@@ -877,9 +882,9 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
             Size size = Size.Empty;
             if (sender != null)
             {
-                // Incremental mode: starts from the current scroll size and only grows it to take
-                // in the given child.
-                size = this.AutoScrollMinSize;
+                // Incremental mode: starts from the current scroll size (measured when AutoScroll
+                // is off) and only grows it to take in the given child.
+                size = this.AutoScroll ? this.AutoScrollMinSize : GetScrollSize();
                 if (sender is IVirtualControl vc)
                 {
                     if (vc.Visible && vc.Dock == DockStyle.None)
@@ -964,9 +969,9 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
                     }
                 }
             }
-            if (autoScroll)
+            if (autoScroll && Parent != null)
             {
-                // Needs a parent when any visible child is docked.
+                // Applies only when a parent exists and any visible child is docked.
                 size.Width = Math.Max(size.Width, Parent.ClientSize.Width);
                 size.Height = Math.Max(size.Height, Parent.ClientSize.Height);
             }
