@@ -567,7 +567,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
         // doubled or broken entities when the HTML template parses the text.
         html = html.Replace("&amp;", "&").Replace("&amp;", "&");
         html = HttpUtility.HtmlDecode(html);
-        html = html.Replace("&", "&amp;").Replace("&", "&amp;");
+        html = html.Replace("&", "&amp;");
         Dictionary<string, string> styles = HtmlHelper.GetStyles(html);
         // This removes the body style rule so the stylesheet's body font and colors do not
         // override how the control paints its content.
@@ -960,7 +960,9 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
           this.CalculateAutoSize();
         if (this.isTextOverflow)
         {
-          SizeF sizeF = this.CreateGraphics().MeasureString("...", VirtualTextControl.EllipsisFont);
+          SizeF sizeF;
+          using (Graphics measureGraphics = this.CreateGraphics())
+            sizeF = measureGraphics.MeasureString("...", VirtualTextControl.EllipsisFont);
           int width = (int) Math.Round((double) sizeF.Width);
           int height = (int) Math.Round((double) sizeF.Height);
           int x = this.contentBounds.X + this.contentBounds.Width - width;
