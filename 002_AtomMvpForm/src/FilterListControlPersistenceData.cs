@@ -137,7 +137,9 @@ namespace Atom.Mvp.Form
                     && compareTo.filterPartialAssembly == filterPartialAssembly
                     && compareTo.filterDraftAssembly == filterDraftAssembly
                     && compareTo.filterOnlyUnusedGrpRev == filterOnlyUnusedGrpRev
-                    && compareTo.filterLastN == filterLastN;
+                    && compareTo.filterLastN == filterLastN
+                    && compareTo.filterDate?.FilterDate == filterDate?.FilterDate
+                    && compareTo.filterDate?.FilterDateCondition == filterDate?.FilterDateCondition;
             }
             else
             {
@@ -150,10 +152,17 @@ namespace Atom.Mvp.Form
             // Fields are added one by one so that every flag and value, including the date
             // condition, feeds the hash.
             var hash = new HashCode();
-            hash.Add(filterList);
-            hash.Add(filterNotSelectList);
+            foreach (var item in filterList ?? Enumerable.Empty<string>())
+            {
+                hash.Add(item);
+            }
+            foreach (var item in filterNotSelectList ?? Enumerable.Empty<string>())
+            {
+                hash.Add(item);
+            }
             hash.Add(filterText);
-            hash.Add(filterDate);
+            hash.Add(filterDate?.FilterDate);
+            hash.Add(filterDate?.FilterDateCondition);
             hash.Add(filterAssemblyObsolete);
             hash.Add(filterGrpRev);
             hash.Add(filterPartialAssembly);
