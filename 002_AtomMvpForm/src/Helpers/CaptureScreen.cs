@@ -12,12 +12,12 @@ namespace Atom.Mvp.Form.Helpers
         }
 
         /// <summary>
-        /// Captures the window's client-area device context into a bitmap sized by the full window
+        /// Captures the window's whole-window device context into a bitmap sized by the full window
         /// rectangle, so the result includes any border area.
         /// </summary>
         public static Image CaptureWindow(IntPtr handle)
         {
-            IntPtr hdcSrc = User32.GetDC(handle);
+            IntPtr hdcSrc = User32.GetWindowDC(handle);
             User32.RECT windowRect = new User32.RECT();
             User32.GetWindowRect(handle, ref windowRect);
             // Width and height come from screen coordinates, for example left 100 and right 900
