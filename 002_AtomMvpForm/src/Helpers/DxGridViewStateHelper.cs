@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Atom.Core;
 using DevExpress.XtraGrid.Views.Grid;
@@ -158,9 +159,10 @@ public class DxGridViewStateHelper<TID, TDATA>
         var result = Result.Ok();
 
         try {
-            // With no rows the focused id falls back to default(TID); otherwise the focused row
-            // object is passed to the id getter as-is.
-            SetFocusedRowId(_gridView.RowCount > 0 ? _getId(_gridView.GetFocusedRow() as TDATA)! : default);
+            // With no focused data row the focused id falls back to default(TID); a focused group row
+            // uses its data row.
+            var focusedRow = GetFocusedDataRow();
+            SetFocusedRowId(focusedRow != null ? _getId(focusedRow)! : default);
             SaveSelectedRows();
             SaveExpandedRowsExpanded();
             SaveExpandedMasterRowsId();
@@ -258,6 +260,15 @@ public class DxGridViewStateHelper<TID, TDATA>
     }
 
     /// <summary>
+    ///     Linha de dados com foco; para um group row, a linha de dados do grupo.
+    /// </summary>
+    private TDATA? GetFocusedDataRow() {
+        var handle = _gridView.FocusedRowHandle;
+        if (_gridView.IsGroupRow(handle)) handle = _gridView.GetDataRowHandleByGroupRowHandle(handle);
+        return _gridView.GetRow(handle) as TDATA;
+    }
+
+    /// <summary>
     ///     Captura a seleção atual + o foco, incluindo linhas invisíveis, mesmo se o handle for efêmero de agrupamento.
     /// </summary>
     private void SaveSelectedRows() {
@@ -283,14 +294,18 @@ public class DxGridViewStateHelper<TID, TDATA>
                 selectedRows.Add(row);
             }
 
-        RowInfo rowSelected = new() {
-            Id = _getId(_gridView.GetFocusedRow() as TDATA)!,
-            Level = _gridView.GetRowLevel(_gridView.FocusedRowHandle)
-        };
+        var focusedRow = GetFocusedDataRow();
 
-        // The focused row is always appended, even when it is not selected, so restore can find
-        // and refocus it.
-        selectedRows.Add(rowSelected);
+        if (focusedRow != null) {
+            RowInfo rowSelected = new() {
+                Id = _getId(focusedRow)!,
+                Level = _gridView.GetRowLevel(_gridView.FocusedRowHandle)
+            };
+
+            // The focused row is appended whenever it exists, even when it is not selected, so
+            // restore can find and refocus it.
+            selectedRows.Add(rowSelected);
+        }
 
         SetSelectedRowsId(selectedRows);
     }
@@ -422,7 +437,9 @@ public class DxGridViewStateHelper<TID, TDATA>
         var handle = int.MinValue;
 
         // Pesquisa "combinando" com a a fonte de dados
-        if (_gridView.DataSource is not IEnumerable<TDATA> dataSource) return handle;
+        var dataSource = _gridView.DataSource as IEnumerable<TDATA> ??
+                         (_gridView.DataSource as BindingSource)?.Cast<TDATA>();
+        if (dataSource == null) return handle;
 
         var idx = 0;
 
@@ -451,9 +468,10 @@ public class DxGridViewStateHelper<TID, TDATA>
     /// </summary>
     private int GetHandleParentFromId(RowInfo row, int handleGroup) {
         var parentH = _gridView.GetParentRowHandle(handleGroup);
-        while (_gridView.GetRowLevel(parentH) != row.Level) parentH = _gridView.GetParentRowHandle(parentH);
+        while (_gridView.IsValidRowHandle(parentH) && _gridView.GetRowLevel(parentH) != row.Level)
+            parentH = _gridView.GetParentRowHandle(parentH);
 
-        return parentH;
+        return _gridView.IsValidRowHandle(parentH) ? parentH : int.MinValue;
     }
 
     /// <summary>
@@ -488,7 +506,7 @@ public class DxGridViewStateHelper<TID, TDATA>
         var dataSource = _gridView.DataSource as IEnumerable<TDATA>;
         var bindingSource = _gridView.DataSource as BindingSource;
 
-        // Unlike GetHandleFromId, a BindingSource is also searched, so its items must cast to
+        // As in GetHandleFromId, a BindingSource is also searched, so its items must cast to
         // TDATA.
         if (dataSource == null && bindingSource == null) return handle;
 
