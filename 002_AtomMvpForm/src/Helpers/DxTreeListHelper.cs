@@ -204,11 +204,12 @@ namespace Atom.Mvp.Form.Helpers
                     {
                         // Example: a parent with 3 children, 2 of them visible, becomes
                         // Indeterminate, or Checked when alwaysCheckParent is true. With 3 of 3
-                        // visible it becomes Checked, and with 0 visible it becomes Unchecked.
+                        // visible it takes the state set on its children, and with 0 visible it
+                        // becomes Unchecked.
                         int countChildren = lParentNode.Nodes?.Count(n => n.Visible) ?? 0;
                         if (countChildren == lParentNode.Nodes.Count)
                         {
-                            lParentNode.CheckState = CheckState.Checked;
+                            lParentNode.CheckState = checkNode ? CheckState.Checked : CheckState.Unchecked;
                         }
                         else if (countChildren > 0 && countChildren < lParentNode.Nodes.Count)
                         {
