@@ -16,6 +16,10 @@ public class PythonSyntaxHighlighter : ISyntaxHighlightService
     private readonly Regex _commentPattern = new(@"#.*");
     private readonly Regex _stringPattern = new("\"[^\"]*\"|'[^']*'");
     /// <summary>
+    /// Strings and comments in one left-to-right scan, so a '#' inside a string stays part of it.
+    /// </summary>
+    private readonly Regex _commentOrStringPattern;
+    /// <summary>
     /// \b keeps a keyword from matching inside a longer word, for example "for" in "format".
     /// </summary>
     private readonly Regex _keywordPattern = new(@"\b(" + string.Join("|", new[]
@@ -40,6 +44,7 @@ public class PythonSyntaxHighlighter : ISyntaxHighlightService
     public PythonSyntaxHighlighter(Document document, IEnumerable<CoupleGuidText>? apiMethods)
     {
         _document = document;
+        _commentOrStringPattern = new Regex(_stringPattern + "|" + _commentPattern);
         // Names are joined as regex text without escaping, so they must be valid pattern text. A
         // null list disables API highlighting.
         _apiMethodPattern = apiMethods != null ? new Regex(@"\b(" + string.Join("|", apiMethods.Select(x => x.Text)) + @")\b") : null;
@@ -174,13 +179,15 @@ public class PythonSyntaxHighlighter : ISyntaxHighlightService
     {
         var tokens = new List<SyntaxHighlightToken>();
 
-        var commentRanges = _document.FindAll(_commentPattern).GetAsFrozen() as DocumentRange[];
+        var commentRanges = _document.FindAll(_commentOrStringPattern).GetAsFrozen() as DocumentRange[];
         for (var i = 0; i < commentRanges.Length; i++)
         {
+            if (!_document.GetText(commentRanges[i]).StartsWith("#"))
+                continue;
             tokens.Add(GetDefaultHighlight(commentRanges[i].Start.ToInt(), commentRanges[i].End.ToInt(), ThemeHelper.CurrentThemePythonComment));
         }
 
-        var stringRanges = _document.FindAll(_stringPattern).GetAsFrozen() as DocumentRange[];
+        var stringRanges = commentRanges;
         for (var i = 0; i < stringRanges.Length; i++)
         {
             if (HasOverlap(stringRanges[i], tokens))
