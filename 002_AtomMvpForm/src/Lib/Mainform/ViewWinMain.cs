@@ -305,6 +305,12 @@ namespace Atom.Mvp.Form.Lib.Mainform
         /// </summary>
         private bool isClosing = false;
 
+        /// <summary>
+        /// Set once FormClosing is raised for a close that goes ahead, so the close made by
+        /// CloseView inside a user's close raises it once.
+        /// </summary>
+        private bool formClosingRaised;
+
         private Logger GetLogger()
         {
             if (logger == null)
@@ -933,6 +939,7 @@ namespace Atom.Mvp.Form.Lib.Mainform
                 Name = "ViewWinMainNonModalThread",
                 Priority = ThreadPriority.Normal
             };
+            viewThread.SetApartmentState(ApartmentState.STA);
             viewThread.Start(parent);
         }
 
@@ -946,6 +953,7 @@ namespace Atom.Mvp.Form.Lib.Mainform
                 Name = "ViewWinMainModalThread",
                 Priority = ThreadPriority.Normal
             };
+            viewThread.SetApartmentState(ApartmentState.STA);
             viewThread.Start(parent);
             viewThread.Join();
         }
@@ -1217,6 +1225,11 @@ namespace Atom.Mvp.Form.Lib.Mainform
                 {
                     exited = false;
                 }
+            }
+            if (!formClosingRaised)
+            {
+                formClosingRaised = !e.Cancel;
+                base.OnFormClosing(e);
             }
         }
 
