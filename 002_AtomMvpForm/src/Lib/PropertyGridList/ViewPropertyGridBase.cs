@@ -210,11 +210,11 @@ namespace Atom.Mvp.Form.Lib.PropertyGridList
         {
             get
             {
-                return !listBox.AllowDrop;
+                return listBox.AllowDrop;
             }
             set
             {
-                listBox.AllowDrop = !value;
+                listBox.AllowDrop = value;
             }
         }
 
@@ -696,7 +696,8 @@ namespace Atom.Mvp.Form.Lib.PropertyGridList
         {
             if (e.Value is byte[] bytes)
             {
-                using var stream = new MemoryStream(bytes);
+                // The stream stays open because the image reads from it for its whole lifetime.
+                var stream = new MemoryStream(bytes);
                 e.Value = Image.FromStream(stream);
             }
         }
