@@ -251,7 +251,7 @@ namespace Atom.Mvp.Form.Lib.ServerConnectionForm
             // visibility change may take effect after this call returns.
             this.InvokeMethodeAsync(delegate
             {
-                layoutItemOffline.Visibility = value ? LayoutVisibility.Always : LayoutVisibility.Never;
+                layoutItemQuit.Visibility = value ? LayoutVisibility.Always : LayoutVisibility.Never;
             });
         }
         protected override void SetThemeVS2015Light()
