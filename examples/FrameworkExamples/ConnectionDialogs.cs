@@ -232,6 +232,6 @@ namespace LapMonitor.Examples
       AppName = "LapMonitor examples";
     }
 
-    public string ConfigPath => WcfFolderPath;
+    public string ConfigPath => Path.Combine(WcfFolderPath, nameof(WcfConnectionConfig) + ".xml");
   }
 }

@@ -133,7 +133,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
 
         private void InitSetting()
         {
-            _filePath = WcfFolderPath;
+            _filePath = Path.Combine(WcfFolderPath, nameof(WcfConnectionConfig) + ".xml");
             if (File.Exists(_filePath))
             {
                 FileXml<WcfConnectionConfig> fileXml = new FileXml<WcfConnectionConfig>(false);
