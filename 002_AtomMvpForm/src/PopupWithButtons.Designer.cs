@@ -283,7 +283,7 @@ namespace Atom.Mvp.Form
             base.SuspendLayout();
             tableMain.Columns.AddRange(new TablePanelColumn[2]
             {
-                new(TablePanelEntityStyle.Absolute, 1f),
+                new(TablePanelEntityStyle.Relative, 1f),
                 new(TablePanelEntityStyle.Relative, 1f)
             });
             tableMain.Controls.Add(checkEdit_Option);
