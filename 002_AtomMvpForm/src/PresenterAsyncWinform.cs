@@ -20,6 +20,10 @@ namespace Atom.Mvp.Form
 
         private volatile bool isClearingQueue;
 
+        private readonly object closeLockObject = new object();
+
+        private bool isClosed;
+
         /// <summary>
         /// Only a fallback default; both constructors overwrite it with the value passed in.
         /// </summary>
@@ -126,6 +130,10 @@ namespace Atom.Mvp.Form
             try
             {
                 this.IsClearingQueue = true;
+                lock (this.closeLockObject)
+                {
+                    this.isClosed = true;
+                }
                 this.StopProcessTask();
             }
             catch (Exception exc)
@@ -359,9 +367,14 @@ namespace Atom.Mvp.Form
             this.ProcessLoop();
             // Post process actions
             this.PostProcessAction();
-            // Restarts even if CloseView stopped the timer mid-tick; the clearing flag then makes
-            // later ticks do nothing.
-            this.processTimer?.Start();
+            // Does not restart once CloseView has run, even if it stopped the timer mid-tick.
+            lock (this.closeLockObject)
+            {
+                if (!this.isClosed)
+                {
+                    this.processTimer?.Start();
+                }
+            }
         }
 
         private void PostProcessAction()
