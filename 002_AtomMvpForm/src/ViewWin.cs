@@ -45,6 +45,11 @@ namespace Atom.Mvp.Form
         /// on the UI thread. Once it is true, InvokeMethode drops every delegate.
         /// </summary>
         private volatile bool _closing;
+        /// <summary>
+        /// Set once FormClosing is raised for a close that goes ahead, so the close made by
+        /// CloseView inside a user's close raises it once.
+        /// </summary>
+        private bool _formClosingRaised;
         private T _presenter;
         private ContextMenuStrip _cmStrip;
         private ToolStripMenuItem _cmnuItemRenameTabTitle;
@@ -1114,6 +1119,11 @@ namespace Atom.Mvp.Form
                 {
                     _closing = false;
                 }
+            }
+            if (!_formClosingRaised)
+            {
+                _formClosingRaised = !e.Cancel;
+                base.OnFormClosing(e);
             }
         }
 
