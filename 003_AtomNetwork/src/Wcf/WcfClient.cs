@@ -372,14 +372,20 @@ namespace Atom.Network.Wcf
                                 // this waiter rather than the queue.
                                 if (msg.IsStreamingMessage)
                                 {
-                                    _synchroneMessageMonitor.TryAdd(msg.MsgId, new object());
+                                    var monitor = _synchroneMessageMonitor.GetOrAdd(msg.MsgId, _ => new object());
                                     c.ReceiveMessage(msg);
-                                    lock (_synchroneMessageMonitor[msg.MsgId])
+                                    bool received;
+                                    lock (monitor)
                                     {
                                         // Waits at most 60000 ms for ReceiveRawMessage to store
                                         // the reply and pulse.
-                                        Monitor.Wait(_synchroneMessageMonitor[msg.MsgId], 60000);
+                                        received = _synchroneMessageResult.ContainsKey(msg.MsgId) || Monitor.Wait(monitor, 60000);
                                     }
+
+                                    if (!received)
+                                        lock (_listMsg)
+                                            if (_synchroneMessageMonitor.TryRemove(msg.MsgId, out _))
+                                                throw new TimeoutException("No reply from the server within 60000 ms.");
 
                                     // ReSharper disable once RedundantAssignment
                                     _synchroneMessageResult.TryRemove(msg.MsgId, out result);
