@@ -157,6 +157,7 @@ namespace Atom.Network.Wcf
         private List<IWcfClientRequestTask> _clientRequestTasks;
         private WcfClientInfo<IObjWcfClient> _serverClientInfo;
         private Logger _logger = LogManager.CreateNullLogger();
+        private volatile bool _stopRequested;
 
         public WcfClientRequestTaskScheduler(int interval, IWcfServer server)
         {
@@ -186,6 +187,7 @@ namespace Atom.Network.Wcf
 
         public void StartTaskTimer()
         {
+            _stopRequested = false;
             try
             {
                 // Starts only when at least one task exists; a second call while running does
@@ -201,6 +203,7 @@ namespace Atom.Network.Wcf
 
         public void StopTaskTimer()
         {
+            _stopRequested = true;
             try
             {
                 if (_internalTimer != null && _internalTimer.Enabled)
@@ -221,14 +224,15 @@ namespace Atom.Network.Wcf
 
         public void Dispose()
         {
+            _stopRequested = true;
             _internalTimer?.Dispose();
             _server = null;
         }
 
         /// <summary>
         /// The timer is stopped during the pass so slow tasks do not overlap the next tick. Because
-        /// it restarts after the last task, the interval counts from the end of a pass. If anything
-        /// throws, the warning is logged and the timer stays stopped.
+        /// it restarts after the last task, the interval counts from the end of a pass. If a task
+        /// throws, the warning is logged and the pass goes on; a stop during a pass keeps it stopped.
         /// </summary>
         private void InternalTimer_Elapsed(object sender, EventArgs e)
         {
@@ -237,21 +241,32 @@ namespace Atom.Network.Wcf
                 if (!_clientRequestTasks.IsNullOrEmpty())
                 {
                     _logger.Debug(string.Format("WcfClientRequestTaskScheduler Elapsed at {0}", DateTime.Now));
-                    StopTaskTimer();
+                    _internalTimer.Enabled = false;
                     foreach (var task in _clientRequestTasks)
                     {
+                        if (_stopRequested)
+                            break;
                         if (task != null)
                         {
-                            // Cleared before running so a stale result is not sent, and cleared
-                            // again afterwards so the next pass starts empty.
-                            task.ResetMessageResult();
-                            var msg = task.Execute(null);
-                            if (msg != null && msg.HasResult)
-                                _server.SendToAllClient(msg);
-                            task.ResetMessageResult();
+                            try
+                            {
+                                // Cleared before running so a stale result is not sent, and cleared
+                                // again afterwards so the next pass starts empty.
+                                task.ResetMessageResult();
+                                var msg = task.Execute(null);
+                                var server = _server;
+                                if (msg != null && msg.HasResult && server != null)
+                                    server.SendToAllClient(msg);
+                                task.ResetMessageResult();
+                            }
+                            catch (Exception ex)
+                            {
+                                _logger.Warn("WcfClientRequestTaskScheduler error : " + ex.Message);
+                            }
                         }
                     }
-                    StartTaskTimer();
+                    if (!_stopRequested)
+                        StartTaskTimer();
                 }
             }
             catch (Exception ex)
