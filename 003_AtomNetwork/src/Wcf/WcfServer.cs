@@ -143,8 +143,11 @@ namespace Atom.Network.Wcf
                     if (restrictedUser == true)
                         throw new FaultException<UserRestrictedWcfException>(new UserRestrictedWcfException(userRestrictedErrMsg));
 
-                    _connectedClient = info;
-                    StartHeartbeat();
+                    if (result)
+                    {
+                        _connectedClient = info;
+                        StartHeartbeat();
+                    }
                 }
             }
             return result;
@@ -160,10 +163,14 @@ namespace Atom.Network.Wcf
             if (iClient != null)
             {
                 var id = iClient.IdClient;
+                if (_connectedClient != null && _connectedClient.IdClient == id)
+                {
+                    StopHeartBeat();
+                    _connectedClient = null;
+                }
                 WcfClientInfo<IObjWcfClient> info;
                 if (Clients.TryGetValue(id, out info))
                 {
-                    StopHeartBeat();
                     if (info != null)
                     {
                         if (requestFromClient == false)
@@ -182,7 +189,6 @@ namespace Atom.Network.Wcf
                         info.Dispose();
                     }
 
-                    _connectedClient = null;
                     if (Clients.Remove(id))
                     {
                         LogInfo("Client Detached (rq from client " + requestFromClient + ") : " + iClient);
