@@ -228,8 +228,14 @@ namespace Atom.Network.Wcf
 
                 StopExecuteDelayedTaskTimer();
 
-                _server.ExecuteSubTaskAsync(tasks.OrderBy(t => t.DelayedTaskPriority).ToList(), _serverClientInfo, false);
-                StartExecuteDelayedTaskTimer();
+                try
+                {
+                    _server.ExecuteSubTaskAsync(tasks.OrderBy(t => t.DelayedTaskPriority).ToList(), _serverClientInfo, false);
+                }
+                finally
+                {
+                    StartExecuteDelayedTaskTimer();
+                }
             }
             catch (Exception ex)
             {
