@@ -138,7 +138,8 @@ namespace LapMonitor.WebApi.Tests
 
     /// <summary>
     /// A group added at the top, one added inside it, and the first renamed: each stands where it
-    /// was put, in GET alarms and in the alarms file, and the other alarms stay.
+    /// was put, in GET alarms and in the alarms file, and the other alarms stay. A group is not
+    /// updated as an alarm: PUT alarm naming it is refused and it stays a group.
     /// </summary>
     [Fact]
     public async Task GroupsAddedAndRenamedKeepTheOtherAlarms()
@@ -147,9 +148,12 @@ namespace LapMonitor.WebApi.Tests
       try
       {
         var engine = JsonConvert.DeserializeObject<Model.Group>( await PostOk( "alarm/group/Engine/in/" + Guid.Empty ) );
-        await PostOk( "alarm/group/Brakes/in/" + engine.GroupId );
+        var brakes = JsonConvert.DeserializeObject<Model.Group>( await PostOk( "alarm/group/Brakes/in/" + engine.GroupId ) );
         var rename = await Client.PutAsync( "alarm/group/" + engine.GroupId + "/rename/Motor", null );
         Assert.Equal( HttpStatusCode.OK, rename.StatusCode );
+        var asAlarm = new Model.Alarm { Id = brakes.GroupId, Name = "Brakes", ChannelName = "Speed", AlarmSets = new() };
+        await AssertStatus( HttpStatusCode.Forbidden, "group", await Client.PutAsync( "alarm", new StringContent( JsonConvert.SerializeObject( asAlarm ), Encoding.UTF8, "application/json" ) ) );
+        Assert.Contains( JsonConvert.DeserializeObject<Model.Group[]>( await GetOk( "alarm/groups" ) ), g => g.GroupId == brakes.GroupId );
 
         var alarms = JsonConvert.DeserializeObject<Model.Alarm>( await GetOk( "alarms" ) );
         Assert.Equal( "All alarms", alarms.Name );

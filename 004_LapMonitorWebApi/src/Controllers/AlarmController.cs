@@ -158,6 +158,8 @@ public class AlarmController : ApiControllerBase<AppModel>
         Alarm modAlarm = GetAlarm(alarm.Id);
         if (modAlarm == null)
             throw CreateHttpResponseException(HttpStatusCode.NotFound, "Unable to find the Alarm.");
+        if (modAlarm.IsGroup)
+            throw CreateHttpResponseException(HttpStatusCode.Forbidden, "The id names a group. To rename a group call the web Api alarm/group/{groupId}/rename/{groupName}.");
 
         // An empty group id skips the group lookup in CheckAlarmProperties, because an update
         // never changes the parent. Name and ChannelName are still required, and IsGroup must be
