@@ -87,13 +87,16 @@ namespace Atom.IO.OfficeFiles
         if( this._document.WorkbookPart == null )
           this._document.AddWorkbookPart().Workbook = new Workbook();
 
-        WorkbookStylesPart workbookStylesPart = _document.WorkbookPart.AddNewPart<WorkbookStylesPart>();
-        GenerateStylePartContent( workbookStylesPart );
+        if( _document.WorkbookPart.WorkbookStylesPart == null )
+        {
+          WorkbookStylesPart workbookStylesPart = _document.WorkbookPart.AddNewPart<WorkbookStylesPart>();
+          GenerateStylePartContent( workbookStylesPart );
+        }
 
         if( this._document.WorkbookPart.GetPartsOfType<SharedStringTablePart>().Count() == 0 )
           _sharedStringTablePart = _document.WorkbookPart.AddNewPart<SharedStringTablePart>();
         else
-          _sharedStringTablePart = _document.WorkbookPart.AddNewPart<SharedStringTablePart>();
+          _sharedStringTablePart = _document.WorkbookPart.GetPartsOfType<SharedStringTablePart>().First();
 
         this._sharedStringTablePart.SharedStringTable ??= new SharedStringTable();
 
@@ -447,20 +450,20 @@ namespace Atom.IO.OfficeFiles
     public IEnumerable<Cell> GetCellsFromZoneReference( string cellReference )
     {
       if( this._document?.WorkbookPart is null || string.IsNullOrEmpty( cellReference ) )
-        return null;
+        return Enumerable.Empty<Cell>();
 
       // Remove $ characters and split into sheet name and cell range
       var (sheetName, cellAddress) = ParseCellReference( cellReference );
       if( string.IsNullOrEmpty( sheetName ) || string.IsNullOrEmpty( cellAddress ) )
-        return null;
+        return Enumerable.Empty<Cell>();
 
       // Get the worksheet part
       WorksheetPart worksheetPart = this.GetExcelSheet( sheetName );
       if( worksheetPart?.Worksheet is null )
-        return null;
+        return Enumerable.Empty<Cell>();
 
       // Extract cell values from the specified range
-      return GetCells( worksheetPart, cellAddress );
+      return GetCells( worksheetPart, cellAddress ) ?? Enumerable.Empty<Cell>();
     }
 
     /// <summary>
@@ -486,7 +489,7 @@ namespace Atom.IO.OfficeFiles
         else
         {
           row = new Row() { RowIndex = rowIndex };
-          sheetData.Append( row );
+          sheetData.InsertBefore( row, sheetData.Elements<Row>().FirstOrDefault( r => r.RowIndex != null && r.RowIndex.Value > rowIndex ) );
         }
 
         Cell? refCell = null;
@@ -564,7 +567,7 @@ namespace Atom.IO.OfficeFiles
         }
         else
         {
-          cellContent = String.Empty;
+          cellContent = cell.CellValue?.Text ?? cell.InnerText;
         }
       }
 
@@ -766,7 +769,7 @@ namespace Atom.IO.OfficeFiles
 
         _sharedStringTablePart.SharedStringTable.Append( item );
 
-        index = _dicoSharedStringIndexer.Count;
+        index = _sharedStringTablePart.SharedStringTable.Elements<SharedStringItem>().Count() - 1;
         _dicoSharedStringIndexer[comma] = index;
       }
 
@@ -803,7 +806,7 @@ namespace Atom.IO.OfficeFiles
       {
         _sharedStringTablePart.SharedStringTable.AppendChild( new SharedStringItem( new Text( value ) ) );
 
-        index = _dicoSharedStringIndexer.Count;
+        index = _sharedStringTablePart.SharedStringTable.Elements<SharedStringItem>().Count() - 1;
         _dicoSharedStringIndexer[value] = index;
       }
 
@@ -871,7 +874,7 @@ namespace Atom.IO.OfficeFiles
       }
 
       if( isNewColumns )
-        sheet.Append( columns );
+        sheet.InsertBefore( columns, sheet.GetFirstChild<SheetData>() );
     }
 
     #region Utils methods for specific index
