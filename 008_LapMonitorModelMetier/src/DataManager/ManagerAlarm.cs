@@ -176,17 +176,21 @@ namespace LapMonitor.ModelMetier.DataManager
                 /// </summary>
                 public void AddAllChannels(Guid parentId, IEnumerable<string> channelsList)
                 {
-                        var parentItem = FindAlarm(parentId) ?? this.Value;
-                        var allItemsFilterd = Value.Items.Flatten(a => a.Items).ToList();
+                        Alarm parentItem;
                         bool channelIsAddedOneMoreTime = false;
-                        foreach (var channelName in channelsList)
+                        lock (Lock)
                         {
-                                if (allItemsFilterd.All(a => a.ChannelName != channelName))
+                                parentItem = FindAlarm(parentId) ?? this.Value;
+                                var allItemsFilterd = Value.Items.Flatten(a => a.Items).ToList();
+                                foreach (var channelName in channelsList)
                                 {
-                                        parentItem.Items.Add(new Alarm() { ChannelName = channelName, SelectedAlarmSetName = Value.SelectedAlarmSetName });
-                                        channelIsAddedOneMoreTime = true;
-                                }
+                                        if (allItemsFilterd.All(a => a.ChannelName != channelName))
+                                        {
+                                                parentItem.Items.Add(new Alarm() { ChannelName = channelName, SelectedAlarmSetName = Value.SelectedAlarmSetName });
+                                                channelIsAddedOneMoreTime = true;
+                                        }
 
+                                }
                         }
 
                         if (channelIsAddedOneMoreTime)
