@@ -133,29 +133,32 @@ namespace LapMonitor.ModelMetier.DataManager
 		/// <param name="e">Arguments</param>
 		private void ManagerData_HandlePhysicalChangement(object sender, FileSystemEventArgs e)
 		{
-			// pas de thread de mis à jour en cours
-			if (this.m_thredTraitementZonesChange == null)
+			lock (this.m_lockZonesFileSystemWatcher)
 			{
-				lock (this.m_lockZonesFileSystemWatcher)
+				// pas de thread de mis à jour en cours
+				if (this.m_thredTraitementZonesChange == null)
 				{
-					// différer le traitement de 3 secondes
-					this.m_dateTimeLastPhysicalChangementZones = DateTime.Now.AddMilliseconds(3000);
-				}
-
-				// lancer le traitement
-				this.m_thredTraitementZonesChange = new Thread(new ThreadStart(this.ThreadTraitementPhysicalChangementZones));
-				this.m_thredTraitementZonesChange.Name = @"ThredManagerZonesTraitementPhysicalChangementZones";
-				this.m_thredTraitementZonesChange.Start();
-			}
-			else
-			{
-				lock (this.m_lockZonesFileSystemWatcher)
-				{
-					// le thread est déjà lancé, on retarde le traitement de 3 secondes
-					if (this.m_dateTimeLastPhysicalChangementZones.Subtract(DateTime.Now).TotalMilliseconds < 3000)
+					lock (this.m_lockZonesFileSystemWatcher)
 					{
-						// reporter le traitement au bout de 3 secondes
+						// différer le traitement de 3 secondes
 						this.m_dateTimeLastPhysicalChangementZones = DateTime.Now.AddMilliseconds(3000);
+					}
+
+					// lancer le traitement
+					this.m_thredTraitementZonesChange = new Thread(new ThreadStart(this.ThreadTraitementPhysicalChangementZones));
+					this.m_thredTraitementZonesChange.Name = @"ThredManagerZonesTraitementPhysicalChangementZones";
+					this.m_thredTraitementZonesChange.Start();
+				}
+				else
+				{
+					lock (this.m_lockZonesFileSystemWatcher)
+					{
+						// le thread est déjà lancé, on retarde le traitement de 3 secondes
+						if (this.m_dateTimeLastPhysicalChangementZones.Subtract(DateTime.Now).TotalMilliseconds < 3000)
+						{
+							// reporter le traitement au bout de 3 secondes
+							this.m_dateTimeLastPhysicalChangementZones = DateTime.Now.AddMilliseconds(3000);
+						}
 					}
 				}
 			}
@@ -167,10 +170,12 @@ namespace LapMonitor.ModelMetier.DataManager
 		private void ThreadTraitementPhysicalChangementZones()
 		{
 			TimeSpan deltaTime;
+			DateTime handledDeadline;
 			lock (this.m_lockZonesFileSystemWatcher)
 			{
 				// Test temps à attendre avant traitement
 				deltaTime = this.m_dateTimeLastPhysicalChangementZones.Subtract(DateTime.Now);
+				handledDeadline = this.m_dateTimeLastPhysicalChangementZones;
 			}
 
 			// Polls every 100 ms so Dispose can stop the wait quickly through m_terminating; the
@@ -184,6 +189,7 @@ namespace LapMonitor.ModelMetier.DataManager
 				{
 					// Test temps à attendre avant traitement
 					deltaTime = this.m_dateTimeLastPhysicalChangementZones.Subtract(DateTime.Now);
+					handledDeadline = this.m_dateTimeLastPhysicalChangementZones;
 				}
 			}
 
@@ -194,8 +200,19 @@ namespace LapMonitor.ModelMetier.DataManager
 				this.UpdateZones();
 			}
 
-			// Fin thred de traitement des zones
-			this.m_thredTraitementZonesChange = null;
+			lock (this.m_lockZonesFileSystemWatcher)
+			{
+				// Fin thred de traitement des zones
+				this.m_thredTraitementZonesChange = null;
+
+				// un changement est arrivé pendant le traitement : relancer
+				if (!this.m_terminating && this.m_dateTimeLastPhysicalChangementZones != handledDeadline)
+				{
+					this.m_thredTraitementZonesChange = new Thread(new ThreadStart(this.ThreadTraitementPhysicalChangementZones));
+					this.m_thredTraitementZonesChange.Name = @"ThredManagerZonesTraitementPhysicalChangementZones";
+					this.m_thredTraitementZonesChange.Start();
+				}
+			}
 		}
 
 		/// <summary>
