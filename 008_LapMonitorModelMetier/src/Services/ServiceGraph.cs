@@ -224,7 +224,7 @@ namespace LapMonitor.ModelMetier.Services
                             // time-of-day axis expressed as a fraction of a day, where 1 is 24
                             // hours.
                             TimeSpan offsetTime = Mdl.SrvSession.GetSecondarySessionOffsetTime(kvp.Key);
-                            if (offsetTime != TimeSpan.Zero)
+                            if (offsetTime != TimeSpan.Zero && data != null)
                             {
                                 // Assigning through the existing key does not change the key set,
                                 // so indexing by ElementAt stays valid during the loop. Each step
@@ -632,7 +632,8 @@ namespace LapMonitor.ModelMetier.Services
         }
 
         /// <summary>
-        /// Time of day wraps at midnight. A value lower than the one before it gets 1 day added.
+        /// Time of day wraps at midnight. From the first value lower than the one before it, values
+        /// get 1 day added.
         /// Only a single wrap is handled, and the comparison uses the original value, not the
         /// adjusted one. Example: 0.98 followed by 0.02 gives 1.02.
         /// </summary>
@@ -643,12 +644,14 @@ namespace LapMonitor.ModelMetier.Services
                 return;
             }
             double prevValue = 0;
+            double dayOffset = 0;
             foreach (KeyValuePair<int, double> item in axisData.ToArray())
             {
                 if (item.Value < prevValue)
                 {
-                    axisData[item.Key] = item.Value + 1;
+                    dayOffset = 1;
                 }
+                axisData[item.Key] = item.Value + dayOffset;
                 prevValue = item.Value;
             }
         }
