@@ -40,6 +40,7 @@ namespace LapMonitor.ModelMetier.Services
         private bool reloadSecondarySession;
         private bool reloadLayout;
         private bool reloadingAllFiles;
+        private readonly object reloadLock = new object();
         private bool writeTimes;
         private bool alignFirstLaps;
         private bool enableMainUniqueColor;
@@ -949,6 +950,8 @@ namespace LapMonitor.ModelMetier.Services
                 case LapSelectionDisplayMode.ChannelAlarm:
 
                     var selectedAlarm = Mdl.SrvAlarm.SelectedAlarm;
+                    if (selectedAlarm == null)
+                        return;
                     Mdl.MngMainSession.SetChannelTag(lapNumber, selectedAlarm.ChannelName, tag, true);
                     break;
             }
@@ -1884,35 +1887,38 @@ namespace LapMonitor.ModelMetier.Services
                 {
                     Thread.Sleep(20);
                 }
-                int timeRnd = rnd.Next(3000, 4500);
-                // The timer is re-armed before the flags are set. A timer that fires at once still
-                // sees the flags, because the due time is at least 3 seconds.
-                fileModifiedTimer.Change(timeRnd, Timeout.Infinite);
-                if (reloadProject)
+                lock (reloadLock)
                 {
-                    this.reloadProject = true;
-                }
-                if (reloadMainSession)
-                {
-                    this.reloadMainSession = true;
-                }
-                if (reloadAlarm)
-                {
-                    this.reloadAlarm = true;
-                }
-                if (reloadFilters)
-                {
-                    this.reloadFilters = true;
-                }
-                if (reloadSecondarySession)
-                {
-                    this.reloadSecondarySession = true;
-                    if (!fileToReload.Contains(secondaryFile))
-                        fileToReload.Add(secondaryFile);
-                }
-                if (reloadLayout)
-                {
-                    this.reloadLayout = true;
+                    int timeRnd = rnd.Next(3000, 4500);
+                    // The timer is re-armed before the flags are set. A timer that fires at once still
+                    // sees the flags, because the due time is at least 3 seconds.
+                    fileModifiedTimer.Change(timeRnd, Timeout.Infinite);
+                    if (reloadProject)
+                    {
+                        this.reloadProject = true;
+                    }
+                    if (reloadMainSession)
+                    {
+                        this.reloadMainSession = true;
+                    }
+                    if (reloadAlarm)
+                    {
+                        this.reloadAlarm = true;
+                    }
+                    if (reloadFilters)
+                    {
+                        this.reloadFilters = true;
+                    }
+                    if (reloadSecondarySession)
+                    {
+                        this.reloadSecondarySession = true;
+                        if (!fileToReload.Contains(secondaryFile))
+                            fileToReload.Add(secondaryFile);
+                    }
+                    if (reloadLayout)
+                    {
+                        this.reloadLayout = true;
+                    }
                 }
             }
         }
@@ -1923,8 +1929,10 @@ namespace LapMonitor.ModelMetier.Services
         /// </summary>
         private void ReolAllFilesMethod(object obj)
         {
+            bool lockTaken = false;
             try
             {
+                Monitor.Enter(reloadLock, ref lockTaken);
                 this.reloadingAllFiles = true;
                 var finalReloadProject = false;
                 if (this.reloadProject)
@@ -2008,6 +2016,8 @@ namespace LapMonitor.ModelMetier.Services
             finally
             {
                 this.reloadingAllFiles = false;
+                if (lockTaken)
+                    Monitor.Exit(reloadLock);
             }
         }
         #endregion
@@ -2665,10 +2675,9 @@ namespace LapMonitor.ModelMetier.Services
             var allExcludeLadps = Mdl.MngLapFilters.ExcludeAllLaps ?? string.Empty;
             if (filter != null && !string.IsNullOrEmpty(filter.ExcludeLaps))
             {
-                // The channel's list is appended directly to the global one with no separator. If
-                // the global list does not end with ';' or ',', its last entry merges with the
-                // channel's first.
-                allExcludeLadps += filter.ExcludeLaps;
+                // The channel's list is appended to the global one after a ';' separator, so the
+                // last global entry and the channel's first entry stay apart.
+                allExcludeLadps += ";" + filter.ExcludeLaps;
             }
             string[] excludeLapsSplit = allExcludeLadps.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
 
