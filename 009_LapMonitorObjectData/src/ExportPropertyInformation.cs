@@ -131,6 +131,7 @@ namespace LapMonitor.ObjectData;
             catch (Exception)
             {
                 // Ne pas gérer l'erreur
+                throw;
             }
             finally
             {
