@@ -319,6 +319,10 @@ namespace LapMonitor.ObjectData
         // Clone each value
         reportData._items.Add(entry.Key, (ReportDataItem)entry.Value.Clone());
       }
+      foreach (KeyValuePair<int, string> entry in _rawItems)
+      {
+        reportData._rawItems.Add(entry.Key, entry.Value);
+      }
       foreach (KeyValuePair<string, int> entry in _channelIndexs)
       {
         reportData._channelIndexs.Add(entry.Key, entry.Value);
