@@ -162,7 +162,12 @@ namespace LapMonitor.ObjectData
         }
         else if (iCount == indexChannelComment)
         {
-          sb.Append(Comment).Append(';');
+          string comment = Comment ?? string.Empty;
+          if (comment.IndexOfAny(new[] { ';', '"', '\r', '\n' }) >= 0)
+          {
+            comment = "\"" + comment.Replace("\"", "\"\"") + "\"";
+          }
+          sb.Append(comment).Append(';');
         }
         else
         {

@@ -72,12 +72,13 @@ namespace LapMonitor.Tests.ModelMetier
     }
 
     /// <summary>
-    /// The main session exports to CSV: the channel names, their units, then one line per lap.
+    /// The main session exports to CSV: the channel names, their units, then one line per lap. A
+    /// lap comment holding the separator is quoted, so its line keeps the columns.
     /// </summary>
     [Fact]
     public void SessionExportsToCsv()
     {
-      ModelHost.CreateProject( out string report, ThreeLaps );
+      ModelHost.CreateProject( out string report, (1, 1, "\"wet; slicks\"", 101.5), (1, 2, "", 120), (2, 1, "Run", 99) );
       string csv = Path.Combine( Path.GetDirectoryName( report ), "export.csv" );
 
       Assert.True( Mdl.SrvExportCsv.ExportData( csv ).IsSuccess );
@@ -88,6 +89,7 @@ namespace LapMonitor.Tests.ModelMetier
       Assert.Contains( "120", lines[3] );
       // The lap, run and lap-in-run columns hold the report's numbers.
       Assert.StartsWith( "3;2;1;", lines[4] );
+      Assert.Contains( ";\"wet; slicks\";101.5;", lines[2] );
     }
 
     /// <summary>
