@@ -33,9 +33,9 @@ namespace LapMonitor.ObjectData
             }
             
             // Blocks until the drop-down closes; the selected item's text then becomes the new
-            // value, or an empty string if nothing was picked.
+            // value, or the existing value is kept if nothing was picked.
             _wfes.DropDownControl(_control);
-            return _control.Text;
+            return _control.SelectedIndex < 0 ? value : _control.Text;
         }
 
         private void ItemSelected(object sender, System.EventArgs e)

@@ -1,5 +1,7 @@
 using System.ComponentModel;
+using System.Drawing.Design;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using DevExpress.XtraVerticalGrid;
 using LapMonitor.ObjectData;
 using LapMonitor.Presenters;
@@ -48,6 +50,27 @@ namespace LapMonitor.Tests.Views
       {
         ViewHost.Close( ViewEntryNames.AlarmProperties );
       }
+    }
+
+    /// <summary>
+    /// The zone name's drop-down, closed without a pick, keeps the alarm's zone.
+    /// </summary>
+    [Fact]
+    public void ZoneDropDownClosedWithoutAPickKeepsTheZone()
+    {
+      var editor = (UITypeEditor)TypeDescriptor.GetProperties( typeof( Alarm ) )["ZoneName"].GetEditor( typeof( UITypeEditor ) );
+      Assert.Equal( "Z1", editor.EditValue( null, new ClosedDropDown(), "Z1" ) );
+    }
+
+    /// <summary>
+    /// The grid's drop-down service, where the user closes the drop-down at once.
+    /// </summary>
+    private sealed class ClosedDropDown : IServiceProvider, IWindowsFormsEditorService
+    {
+      public object GetService( Type serviceType ) => this;
+      public void CloseDropDown() { }
+      public void DropDownControl( Control control ) { }
+      public DialogResult ShowDialog( System.Windows.Forms.Form dialog ) => DialogResult.Cancel;
     }
 
     /// <summary>
