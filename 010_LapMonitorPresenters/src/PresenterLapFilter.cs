@@ -41,10 +41,9 @@ namespace LapMonitor.Presenters
             // Column indexes 0 to 9 match the positions read and written in Refresh, SaveAllData,
             // View_ExcludeAll and the comparer.
             m_DataTable.Columns.Add("_LV_CH_NAME", typeof(string));
-            // In Refresh and SaveAllData, column 1 holds the In flags and column 2 the Out flags,
-            // whatever the header keys say.
-            m_DataTable.Columns.Add("_M_OUTRANGE", typeof(bool));
+            // In Refresh and SaveAllData, column 1 holds the In flags and column 2 the Out flags.
             m_DataTable.Columns.Add("_M_INRANGE", typeof(bool));
+            m_DataTable.Columns.Add("_M_OUTRANGE", typeof(bool));
             m_DataTable.Columns.Add("_T_TESTUSED", typeof(bool));
             m_DataTable.Columns.Add("_T_TIMEUSED", typeof(bool));
             m_DataTable.Columns.Add("_T_VALUEUSED", typeof(bool));
@@ -197,9 +196,11 @@ namespace LapMonitor.Presenters
                 filter.ExcludeTest = (bool)m_DataTable.Rows[i][3];
                 filter.ExcludeTime = (bool)m_DataTable.Rows[i][4];
                 filter.ExcludeValue = (bool)m_DataTable.Rows[i][5];
-                // Unboxing throws if a min or max cell is DBNull.
-                filter.MinValue = (double)m_DataTable.Rows[i][6];
-                filter.Maxvalue = (double)m_DataTable.Rows[i][7];
+                // A min or max cell that is DBNull keeps the filter's previous value.
+                if (m_DataTable.Rows[i][6] != DBNull.Value)
+                    filter.MinValue = (double)m_DataTable.Rows[i][6];
+                if (m_DataTable.Rows[i][7] != DBNull.Value)
+                    filter.Maxvalue = (double)m_DataTable.Rows[i][7];
                 filter.ExcludeLaps = m_DataTable.Rows[i][8] == DBNull.Value ? null : (string)m_DataTable.Rows[i][8];
                 filter.Opposite = (bool)m_DataTable.Rows[i][9];
             }
