@@ -146,12 +146,13 @@ namespace LapMonitor.Presenters
             // so navigation works.
             if (_alarms is not null)
             {
-                var selected = _alarms.FirstOrDefault(p => p.Item1.Alarm.Id == idAlarm);
+                var errorLaps = _alarms.Where(p => p.Item1.Alarm.Id == idAlarm && p.Item1.LapsError is not null)
+                                       .SelectMany(p => p.Item1.LapsError).Distinct().ToList();
                 // With no error laps, the highest lap in the main session is recorded instead;
                 // e.g. laps 3, 7 and 5 record lap 7.
-                if (selected is not null && !selected.Item1.LapsError.IsNullOrEmpty())
+                if (errorLaps.Count > 0)
                 {
-                    alarm.PopupAlarmVisualiezedLaps.AddRange(selected.Item1.LapsError);
+                    alarm.PopupAlarmVisualiezedLaps.AddRange(errorLaps);
                     // Each path saves the alarm and then announces it so other views refresh.
                     SrvAlarm.SetAlarmValue(alarm, false, false);
                     SendMvpMsg(MvpMessages.RefreshAlarm, alarm);
