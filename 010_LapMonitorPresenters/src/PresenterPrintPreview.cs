@@ -310,6 +310,7 @@ namespace LapMonitor.Presenters
                         _minXValue = 0;
                         _minYValue = 0;
                         _y2MinValue = 0;
+                        _graphNumIndex++;
                     }
 
                     // If no alarm produced draw data the graph gets no scale, tags or title, and
@@ -516,7 +517,7 @@ namespace LapMonitor.Presenters
                     presets.Presets.Remove(e.PresetName);
                     // The preset object is moved to the new name without copying; if the old name
                     // is absent a null value is stored under the new one.
-                    presets.Presets.Add(e.NewPresetName, pres);
+                    presets.Presets[e.NewPresetName] = pres;
                     SrvProject.MngPrintPresets.SetValue(presets);
                     break;
                 case ReportPresetOperationAskedEventArgs.ReportPresetOperation.Delete:
