@@ -31,6 +31,7 @@ namespace LapMonitor.Presenters
         private List<ProjectInfo> projectInfos;
 
         private bool lockAsync;
+        private readonly object lockAsyncSync = new object();
         private string presetCurrentName;
         private ProjectBrowser presetCurrent;
         #endregion
@@ -462,13 +463,21 @@ namespace LapMonitor.Presenters
         private void AsyncStart()
         {
             // Wait the other code to finish or going further
+            var acquired = false;
             do
             {
                 Thread.Sleep(100);
+                lock (this.lockAsyncSync)
+                {
+                    if (!this.lockAsync)
+                    {
+                        this.lockAsync = true;
+                        acquired = true;
+                    }
+                }
             }
-            while (this.lockAsync);
+            while (!acquired);
 
-            this.lockAsync = true;
             try
             {
                 this.SaveProjectData();
@@ -476,7 +485,10 @@ namespace LapMonitor.Presenters
             }
             finally
             {
-                this.lockAsync = false;
+                lock (this.lockAsyncSync)
+                {
+                    this.lockAsync = false;
+                }
             }
         }
 
