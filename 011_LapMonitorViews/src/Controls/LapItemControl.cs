@@ -245,20 +245,27 @@ namespace LapMonitor.Views.Controls
 
             // The tile is split into three equal bands: lap number, tag, lap time.
             RectangleF r = new RectangleF(offs, offs, Width, Height / 3f);
-			gfx.DrawString(LapNumber.ToString(), f, new SolidBrush(fc), r, drawFormat);
+			Brush fb = new SolidBrush(fc);
+			gfx.DrawString(LapNumber.ToString(), f, fb, r, drawFormat);
 			RectangleF r2 = new RectangleF(offs, offs + Height/3, Width, Height / 3f);
 			// Without a tag the in-session number is shown; either way only the first three
 			// characters fit, e.g. "Wet tyres" shows as "Wet".
 			string comment = string.IsNullOrEmpty(LapComment) ? LapInRunNumber.ToString() : LapComment;
 			string subcomment = !string.IsNullOrEmpty(comment) ? comment.Substring(0, (comment.Length > 2) ? 3 : comment.Length) : string.Empty;
-			gfx.DrawString(subcomment, f, new SolidBrush(fc), r2, drawFormat);
+			gfx.DrawString(subcomment, f, fb, r2, drawFormat);
 
-			f = new Font(f.Name, LapTime.Hours > 1 ? f.Size - 2: f.Size - 1, f.Style, f.Unit);
+			Font f2 = new Font(f.Name, LapTime.Hours > 1 ? f.Size - 2: f.Size - 1, f.Style, f.Unit);
+			f.Dispose();
+			f = f2;
 			RectangleF r3 = new RectangleF(offs, offs + 2 * Height / 3, Width, Height / 3f);
 			// Up to 1h59 the time reads minutes'seconds.tenths, e.g. 1:23.456 as 1'23.4; from 2h
 			// on it reads hours and minutes, e.g. 2h05m, with a smaller font.
 			string time = LapTime.Hours > 1 ? LapTime.Hours.ToString("#0") + "h" + LapTime.Minutes.ToString("00") + "m" : LapTime.Minutes.ToString("#0") + "'" + LapTime.Seconds.ToString("00") + "." + (LapTime.Milliseconds / 100).ToString("0");
-			gfx.DrawString(time, f, new SolidBrush(fc), r3, drawFormat);
+			gfx.DrawString(time, f, fb, r3, drawFormat);
+			fb.Dispose();
+			brush.Dispose();
+			f.Dispose();
+			drawFormat.Dispose();
 
 			if (_value != null && _value.Filtered)
             {
