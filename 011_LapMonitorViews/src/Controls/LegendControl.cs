@@ -41,6 +41,7 @@ public class LegendControl : DevExpress.XtraEditors.XtraUserControl
     private LapSelectionDisplayMode _lapSelectionMode = LapSelectionDisplayMode.None;
     private Guid _selectedAlarmID = Guid.Empty;
     private LegendItemControl _currentLegendItem;
+    private System.Windows.Forms.Control _resizeParent;
 
     private System.ComponentModel.IContainer components;
     private DevExpress.XtraEditors.SimpleButton button1;
@@ -1026,11 +1027,16 @@ public class LegendControl : DevExpress.XtraEditors.XtraUserControl
     }
 
     /// <summary>
-    /// Every parent change subscribes to the new parent's Resize, and the old parent is not
-    /// unsubscribed; ReleaseMemory only detaches the current parent.
+    /// Every parent change unsubscribes from the old parent's Resize and subscribes to the new
+    /// parent's Resize; ReleaseMemory only detaches the current parent.
     /// </summary>
     private void MovablePanelParentChanged(object sender, EventArgs e)
     {
+        if (_resizeParent != null)
+        {
+            _resizeParent.Resize -= ParentResize;
+        }
+        _resizeParent = Parent;
         if (Parent != null)
         {
             Parent.Resize += new EventHandler(ParentResize);
@@ -2387,7 +2393,7 @@ public class LegendControl : DevExpress.XtraEditors.XtraUserControl
         this.tbHScaleTimeMin.Location = new System.Drawing.Point(3, 107);
         this.tbHScaleTimeMin.Name = "tbHScaleTimeMin";
         this.tbHScaleTimeMin.Properties.Mask.BeepOnError = true;
-        this.tbHScaleTimeMin.Properties.Mask.EditMask = "hh:mm";
+        this.tbHScaleTimeMin.Properties.Mask.EditMask = "HH:mm";
         this.tbHScaleTimeMin.Properties.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.DateTime;
         this.tbHScaleTimeMin.Size = new System.Drawing.Size(60, 20);
         this.tbHScaleTimeMin.TabIndex = 5;
@@ -2398,7 +2404,7 @@ public class LegendControl : DevExpress.XtraEditors.XtraUserControl
         this.tbHScaleTimeMax.Enabled = false;
         this.tbHScaleTimeMax.Location = new System.Drawing.Point(69, 107);
         this.tbHScaleTimeMax.Name = "tbHScaleTimeMax";
-        this.tbHScaleTimeMax.Properties.Mask.EditMask = "hh:mm";
+        this.tbHScaleTimeMax.Properties.Mask.EditMask = "HH:mm";
         this.tbHScaleTimeMax.Properties.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.DateTime;
         this.tbHScaleTimeMax.Size = new System.Drawing.Size(60, 20);
         this.tbHScaleTimeMax.TabIndex = 6;
