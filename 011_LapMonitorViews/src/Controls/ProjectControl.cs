@@ -362,8 +362,8 @@ namespace LapMonitor.Views.Controls
         }
 
         /// <summary>
-        /// Each session whose name matches the nth item moves down from its current Y by n times
-        /// its own height. With 20 px controls, the third item (n=2) moves 40 px.
+        /// Each session whose name matches the nth item is placed at a Y of n times its own
+        /// height. With 20 px controls, the third item (n=2) sits at 40 px.
         /// </summary>
         private void RedefineLocation()
         {
@@ -378,7 +378,7 @@ namespace LapMonitor.Views.Controls
 
                         if (item.SessionName == sessionCtrl.Value.SessionName)
                         {
-                            sessionCtrl.Location = new Point(sessionCtrl.Location.X, sessionCtrl.Location.Y + (c.Height * counter));
+                            sessionCtrl.Location = new Point(sessionCtrl.Location.X, c.Height * counter);
                         }
                     }
                 }
@@ -406,6 +406,7 @@ namespace LapMonitor.Views.Controls
                 session.OnColor = OnColor;
                 session.OffColor = OffColor;
                 session.ScrollAlwaysAtEnd = ScrollAlwaysAtEnd;
+                session.AllowEditTag = AllowEditTag;
 
                 Controls.Add(session);
 
