@@ -332,10 +332,12 @@ internal class RunControl : UserControl
         for (int i = 0; i < Value.LapItems.Count; i++)
         {
             var lapItem = Value.LapItems[i];
-            // Keys are global lap indices, so list position i maps to key i + _firstLapIndex.
-            if (_lapItemControls.ContainsKey(i + _firstLapIndex))
+            // Each lap's tile is found by its lap number, since list positions shift when laps go.
+            int lapNumber = lapItem.LapNumber;
+            LapItemControl lapCtrl = _lapItemControls.Values.FirstOrDefault(c => c.LapNumber == lapNumber);
+            if (lapCtrl != null)
             {
-                _lapItemControls[i + _firstLapIndex].SetValue(ref lapItem);
+                lapCtrl.SetValue(ref lapItem);
             }
         }
     }
