@@ -120,7 +120,7 @@ namespace LapMonitor.Views
 				// Time-of-day scale values hold only the time fraction. Adding the whole-day part
 				// of the data bounds moves them onto the data's date. Values of 1 or less are
 				// treated as carrying no date.
-				if (minScaleX > 1)
+				if (minScaleX > 1 && minScaleX != Double.MaxValue)
 				{
 					scale_xMin += Math.Floor(minScaleX);
 				}
