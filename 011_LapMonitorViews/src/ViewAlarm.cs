@@ -46,13 +46,13 @@ public partial class ViewAlarm : ViewAlarmDesigner, IViewAlarm, IDialogService
         set
         {
             // The map is stored inverted, display name to id, so the layout combo can look up an
-            // id by its text. Dictionary.Add throws if two layouts share a display name.
+            // id by its text. If two layouts share a display name, the last one is kept.
             MethodInvoker method = () =>
             {
                 _listLayoutDisplayName.Clear();
                 foreach (var pair in value)
                 {
-                    _listLayoutDisplayName.Add(pair.Value, pair.Key);
+                    _listLayoutDisplayName[pair.Value] = pair.Key;
                 }
             };
             InvokeMethode(method);
