@@ -2399,6 +2399,7 @@ namespace LapMonitor.Views
                 this.RemoveCurve(alarmId, this._zoneWarnTopCurves);
                 this.RemoveCurve(alarmId, this._zoneAlertBottomCurves);
                 this.RemoveCurve(alarmId, this._zoneAlertTopCurves);
+                this.RemoveCurve(alarmId, this._trendlineCurves);
 
                 // Secondary session
                 foreach (Dictionary<Guid, CurveItem> curveList in this._secondarySessionCurveList.Values)
