@@ -262,15 +262,15 @@ namespace LapMonitor.Views
             // Run
             var runIndex = -1;
             // With ignoreRuns, all laps of the session share one run item. The lookup asks for run
-            // 1, and when it is absent a run is added and index 0 is used, so the laps land in the
-            // first run of the list.
+            // 1, and when it is absent run 1 is added and used, so later laps land in that same
+            // run.
             if (ignoreRuns)
             {
                 runIndex = session.RunItems.GetRunIndex(1);
                 if (runIndex == -1)
                 {
-                    session.RunItems.Add(new RunItem { RunNumber = runNumber, IsActive = true });
-                    runIndex = 0;
+                    session.RunItems.Add(new RunItem { RunNumber = 1, IsActive = true });
+                    runIndex = session.RunItems.Count - 1;
                 }
             }
             else
