@@ -1223,7 +1223,7 @@ namespace LapMonitor.Views
                 // The target row is kept by reference, because removing the dragged rows changes
                 // its index.
                 DataGridViewRow? hoveredRow = this.dataGridView.Rows[rowIndex];
-                if (e.Data?.GetData(typeof(DataGridViewSelectedRowCollection)) is DataGridViewSelectedRowCollection rows)
+                if (e.Data?.GetData(typeof(DataGridViewSelectedRowCollection)) is DataGridViewSelectedRowCollection rows && !rows.Contains(hoveredRow))
                 {
                     _isUpdating = true;
                     try
@@ -1237,8 +1237,8 @@ namespace LapMonitor.Views
                             this.dataGridView.Rows.Remove(row);
                         }
 
-                        // If the hovered row was itself dragged, IndexOf returns -1 and the rows
-                        // are left removed from the grid, but the save is still requested.
+                        // The hovered row is not among the dragged rows, so IndexOf finds it
+                        // after the removals.
                         rowIndex = this.dataGridView.Rows.IndexOf(hoveredRow);
                         if (rowIndex >= 0)
                         {
