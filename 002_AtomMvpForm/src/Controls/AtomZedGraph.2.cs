@@ -207,10 +207,9 @@ public class AtomZedGraph : ZedGraphControl
 
 	public void AddPoint(ZedGraph.CurveItem curve, double x, double y, Color color)
 	{
-		// Curves are found by label text, so when two curves share a label the lookup may pick
-		// another one than the one passed in.
+		// The point goes to the curve passed in, even when another curve shares its label.
 		if (GraphPane.CurveList.Contains(curve))
-			GraphPane.CurveList[curve.Label.Text].AddPoint(x, y);
+			curve.AddPoint(x, y);
 		else
 		{
 			double[] xData = { x };
