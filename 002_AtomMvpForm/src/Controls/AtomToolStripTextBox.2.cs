@@ -67,7 +67,7 @@ public class AtomToolStripTextBox : ToolStripTextBox
 			{
 				// This removes from the provider only and leaves the event unhandled, so the box
 				// applies its own backspace as well.
-				_mp.RemoveAt(index, index + SelectionLength);
+				_mp.RemoveAt(SelectionLength > 0 ? index : index - 1, index + SelectionLength - 1);
 				return;
 			}
 
