@@ -1346,6 +1346,7 @@ namespace Atom.Mvp.Form
                 Name = ae.ik(484195398),
                 Priority = ThreadPriority.Normal
             };
+            t.SetApartmentState(ApartmentState.STA);
             t.Start(parentWindow);
         }
 
@@ -1356,6 +1357,7 @@ namespace Atom.Mvp.Form
                 Name = ae.ik(484195363),
                 Priority = ThreadPriority.Normal
             };
+            t.SetApartmentState(ApartmentState.STA);
             t.Start(parentWindow);
             t.Join();
         }
