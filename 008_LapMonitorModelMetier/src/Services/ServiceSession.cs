@@ -925,9 +925,11 @@ namespace LapMonitor.ModelMetier.Services
                         break;
                     case LapSelectionDisplayMode.ChannelAlarm:
 
+                        // The selected alarm is read again after the dialog closes; with none
+                        // selected by then, nothing is set.
                         var selectedAlarm = Mdl.SrvAlarm.SelectedAlarm;
-                        // The selected alarm is read again after the dialog closes. It could be
-                        // null by then, and that would throw here.
+                        if (selectedAlarm == null)
+                            return;
                         Mdl.MngMainSession.SetChannelTag(lapNumber, selectedAlarm.ChannelName, tag, false);
                         break;
                 }
