@@ -335,7 +335,7 @@ namespace Atom.IO.OfficeFiles
 
         // Convert descendants to a list for safer indexing
         var sheetList = this._document.WorkbookPart.Workbook.Descendants<Sheet>().ToList();
-        if( ( long )activeTabIndex >= sheetList.Count )
+        if( activeTabIndex >= sheetList.Count )
           return null;
 
         // Get the sheet at the active tab index
@@ -889,7 +889,7 @@ namespace Atom.IO.OfficeFiles
       if( this._colorTab.IsNullOrEmpty() || colorIndex < 0 )
         return 0;
 
-      if( ( long )colorIndex >= this._colorTab.Count )
+      if( colorIndex >= this._colorTab.Count )
         colorIndex %= ( uint )this._colorTab.Count;
 
       return colorIndex + 1 + 2; // One is additional start for color and 2 is returned for date => Index 2.

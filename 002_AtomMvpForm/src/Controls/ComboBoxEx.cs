@@ -39,7 +39,7 @@ namespace Atom.Mvp.Form.Controls
                     value3 = (System.EventHandler<ComboBoxEx.IsItemDisabledEventArgs>)System.Delegate.Combine(value2, value);
                     obj = System.Threading.Interlocked.CompareExchange<System.EventHandler<ComboBoxEx.IsItemDisabledEventArgs>>(ref this.isItemDisabled, value3, value2);
                 }
-                while ((object)obj != (object)value2);
+                while (obj != (object)value2);
             }
             remove
             {
@@ -52,7 +52,7 @@ namespace Atom.Mvp.Form.Controls
                     value3 = (System.EventHandler<ComboBoxEx.IsItemDisabledEventArgs>)System.Delegate.Remove(value2, value);
                     obj = System.Threading.Interlocked.CompareExchange<System.EventHandler<ComboBoxEx.IsItemDisabledEventArgs>>(ref this.isItemDisabled, value3, value2);
                 }
-                while ((object)obj != (object)value2);
+                while (obj != (object)value2);
             }
         }
 

@@ -584,9 +584,9 @@ namespace Atom.Mvp.Form.Controls
 
         public static Color ChangeColorBrightness(Color color, float correctionFactor)
         {
-            float red = (float) color.R;
-            float green = (float) color.G;
-            float blue = (float) color.B;
+            float red = color.R;
+            float green = color.G;
+            float blue = color.B;
 
             // A negative factor darkens toward black, for example -0.2 scales 200 to 160. A
             // positive factor lightens toward white, for example 0.5 turns 100 into 177.

@@ -186,11 +186,11 @@ public class DesignablePanel : Panel
             var currentSize = this.Size;
             int newWidth = this.Width + mouseMove.X;
             if (followGrid)
-                newWidth = (int)Math.Round((this.Width + (double)mouseMove.X) / (double)this.GridSize, MidpointRounding.ToEven) * this.GridSize;
+                newWidth = (int)Math.Round((this.Width + (double)mouseMove.X) / this.GridSize, MidpointRounding.ToEven) * this.GridSize;
 
             int newHeight = this.Height + mouseMove.Y;
             if (followGrid)
-                newHeight = (int)Math.Round((this.Height + (double)mouseMove.Y) / (double)this.GridSize, MidpointRounding.ToEven) * this.GridSize;
+                newHeight = (int)Math.Round((this.Height + (double)mouseMove.Y) / this.GridSize, MidpointRounding.ToEven) * this.GridSize;
 
             var panelSize = new Size(newWidth, newHeight);
 

@@ -57,8 +57,8 @@ namespace Atom.Mvp.Form.Controls
                 // stores 100.
                 if (value != _value)
                 {
-                    _value = (float)Math.Min(this.MaxValue, value);
-                    _value = (float)Math.Max(this.MinValue, _value);
+                    _value = Math.Min(this.MaxValue, value);
+                    _value = Math.Max(this.MinValue, _value);
                     Invalidate();
                 }
             }
@@ -191,7 +191,7 @@ namespace Atom.Mvp.Form.Controls
             {
                 // Vertical: the end cap is a strip _barWidth tall at the bottom, rounded on its
                 // lower corners only.
-                fgPath = GdiHelper.RoundRect(new RectangleF(BarsRect.X + 1, BarsRect.Y + BarsRect.Height - (int)(1) - _barWidth, BarsRect.Width - 2, _barWidth), 0, 0, _barHeight, _barHeight);
+                fgPath = GdiHelper.RoundRect(new RectangleF(BarsRect.X + 1, BarsRect.Y + BarsRect.Height - 1 - _barWidth, BarsRect.Width - 2, _barWidth), 0, 0, _barHeight, _barHeight);
                 gfx.FillPath(new SolidBrush(this.BarForeColor), fgPath);
             }
             else
@@ -218,17 +218,17 @@ namespace Atom.Mvp.Form.Controls
                 if (value > 0)
                 {
                     // The fill grows upward from just above the bottom end cap.
-                    Rectangle borderRect = new Rectangle(BarsRect.X + 2, BarsRect.Y + BarsRect.Height - 1 - value - (int)(_barWidth), BarsRect.Width - 4, value);
+                    Rectangle borderRect = new Rectangle(BarsRect.X + 2, BarsRect.Y + BarsRect.Height - 1 - value - _barWidth, BarsRect.Width - 4, value);
                     gfx.FillRectangle(new SolidBrush(BarForeColor), borderRect);
 
                     leftWidth = _halfBarSize;
-                    rect = new Rectangle(BarsRect.X + 2, BarsRect.Y + BarsRect.Height - 1 - value - (int)(_barWidth), leftWidth - 2, value);
+                    rect = new Rectangle(BarsRect.X + 2, BarsRect.Y + BarsRect.Height - 1 - value - _barWidth, leftWidth - 2, value);
                     // A light gradient on the left half and a dark one on the right half give the
                     // fill a rounded look.
                     brush = new LinearGradientBrush(rect, Color.FromArgb(96, Color.White), Color.Transparent, LinearGradientMode.Horizontal);
                     gfx.FillRectangle(brush, rect);
 
-                    rect = new Rectangle(BarsRect.X + BarsRect.Width - _halfBarSize, BarsRect.Y + BarsRect.Height - 1 - value - (int)(_barWidth), leftWidth - 2, value);
+                    rect = new Rectangle(BarsRect.X + BarsRect.Width - _halfBarSize, BarsRect.Y + BarsRect.Height - 1 - value - _barWidth, leftWidth - 2, value);
 
                     LinearGradientBrush shadowLeft = new LinearGradientBrush(rect, Color.Transparent, Color.FromArgb(96, Color.Black), LinearGradientMode.Horizontal);
                     gfx.FillRectangle(shadowLeft, rect);
@@ -239,16 +239,16 @@ namespace Atom.Mvp.Form.Controls
                 value = (int)((Value - this.MinValue) * 1.0f / (this.MaxValue - this.MinValue) * (BarsRect.Width - (2 * _barWidth)));
                 if (value > 0)
                 {
-                    Rectangle borderRect = new Rectangle(BarsRect.X + (int)(_barWidth), BarsRect.Y + 2, value, BarsRect.Height - 4);
+                    Rectangle borderRect = new Rectangle(BarsRect.X + _barWidth, BarsRect.Y + 2, value, BarsRect.Height - 4);
                     gfx.FillRectangle(new SolidBrush(this.BarForeColor), borderRect);
 
                     leftWidth = _halfBarSize;
-                    rect = new Rectangle(BarsRect.X + (int)(_barWidth), BarsRect.Y + 2, value, leftWidth - 2);
+                    rect = new Rectangle(BarsRect.X + _barWidth, BarsRect.Y + 2, value, leftWidth - 2);
                     brush = new LinearGradientBrush(rect, Color.FromArgb(96, Color.White), Color.Transparent, LinearGradientMode.Vertical);
 
                     gfx.FillRectangle(brush, rect);
 
-                    rect = new Rectangle(BarsRect.X + (int)(_barWidth), BarsRect.Y + BarsRect.Height - _halfBarSize, value, leftWidth - 2);
+                    rect = new Rectangle(BarsRect.X + _barWidth, BarsRect.Y + BarsRect.Height - _halfBarSize, value, leftWidth - 2);
 
                     LinearGradientBrush shadowLeft = new LinearGradientBrush(rect, Color.Transparent, Color.FromArgb(96, Color.Black), LinearGradientMode.Vertical);
 
@@ -256,14 +256,14 @@ namespace Atom.Mvp.Form.Controls
 
                     // The horizontal fill also gets the same top shine and bottom shade as the
                     // background bar.
-                    rect = new Rectangle(BarsRect.X + (int)(_barWidth), BarsRect.Y + 2, value, _barWidth - 2);
+                    rect = new Rectangle(BarsRect.X + _barWidth, BarsRect.Y + 2, value, _barWidth - 2);
 
                     fgPath = GdiHelper.RoundRect(rect, 0, 0, 0, 0);
                     brush = new LinearGradientBrush(rect, Color.FromArgb(200, Color.White), Color.FromArgb(32, Color.White), LinearGradientMode.Vertical);
 
                     gfx.FillPath(brush, fgPath);
 
-                    rect = new Rectangle(BarsRect.X + (int)(_barWidth), BarsRect.Y + BarsRect.Height - (int)(_barWidth), value, _barWidth - 2);
+                    rect = new Rectangle(BarsRect.X + _barWidth, BarsRect.Y + BarsRect.Height - _barWidth, value, _barWidth - 2);
 
                     GraphicsPath bottomGraphicPath = GdiHelper.RoundRect(rect, 0, 0, 0, 0);
                     // The brush rectangle is shifted up one pixel relative to the path, keeping
@@ -338,7 +338,7 @@ namespace Atom.Mvp.Form.Controls
             // The bottom strip's Y is worked out from the bar height and top offset;
             // rearrangeRects always sets the top offset to 0, so the strip sits _barWidth above
             // the bottom.
-            Rectangle bottom = new Rectangle(BarsRect.X, BarsRect.Height - (2 * BarsRect.Y) - (int)(_barWidth), BarsRect.Width, (int)(_barWidth));
+            Rectangle bottom = new Rectangle(BarsRect.X, BarsRect.Height - (2 * BarsRect.Y) - _barWidth, BarsRect.Width, _barWidth);
             GraphicsPath bottomPath = GdiHelper.RoundRect(bottom, 0, 0, _barHeight, _barHeight);
 
             bottom.Y = bottom.Y - 1;
@@ -353,14 +353,14 @@ namespace Atom.Mvp.Form.Controls
                 Pen pen = new Pen(this.ScaleColor);
                 // Tick span is the scale height minus an inset of _barWidth at each end, matching
                 // the fill's travel.
-                int height = (int)(this.ScaleRect.Height - (2 * _barWidth));
+                int height = this.ScaleRect.Height - (2 * _barWidth);
                 // Long ticks at the top, bottom and middle; short ticks at the quarter marks,
                 // about 6 px in from the scale's right edge.
-                gfx.DrawLine(pen, new Point((int)(ScaleRect.Width - 6 - 3), (int)(_barWidth)), new Point((int)(ScaleRect.Width - 6 + 3), (int)(_barWidth)));
-                gfx.DrawLine(pen, new Point((int)(ScaleRect.Width - 6 - 3), height + (int)(_barWidth)), new Point((int)(ScaleRect.Width - 6 + 3), height + (int)(_barWidth)));
-                gfx.DrawLine(pen, new Point((int)(ScaleRect.Width - 6 - 3), (int)(height * 0.5) + (int)(_barWidth)), new Point((int)(ScaleRect.Width - 6 + 3), (int)(height * 0.5) + (int)(_barWidth)));
-                gfx.DrawLine(pen, new Point((int)(ScaleRect.Width - 6), (int)(height * 0.25) + (int)(_barWidth)), new Point((int)(ScaleRect.Width - 6 + 3), (int)(height * 0.25) + (int)(_barWidth)));
-                gfx.DrawLine(pen, new Point((int)(ScaleRect.Width - 6), (int)(height * 0.75) + (int)(_barWidth)), new Point((int)(ScaleRect.Width - 6 + 3), (int)(height * 0.75) + (int)(_barWidth)));
+                gfx.DrawLine(pen, new Point(ScaleRect.Width - 6 - 3, _barWidth), new Point(ScaleRect.Width - 6 + 3, _barWidth));
+                gfx.DrawLine(pen, new Point(ScaleRect.Width - 6 - 3, height + _barWidth), new Point(ScaleRect.Width - 6 + 3, height + _barWidth));
+                gfx.DrawLine(pen, new Point(ScaleRect.Width - 6 - 3, (int)(height * 0.5) + _barWidth), new Point(ScaleRect.Width - 6 + 3, (int)(height * 0.5) + _barWidth));
+                gfx.DrawLine(pen, new Point(ScaleRect.Width - 6, (int)(height * 0.25) + _barWidth), new Point(ScaleRect.Width - 6 + 3, (int)(height * 0.25) + _barWidth));
+                gfx.DrawLine(pen, new Point(ScaleRect.Width - 6, (int)(height * 0.75) + _barWidth), new Point(ScaleRect.Width - 6 + 3, (int)(height * 0.75) + _barWidth));
             }
         }
 
@@ -374,13 +374,13 @@ namespace Atom.Mvp.Form.Controls
 
                 // Labels are centred vertically on their ticks by moving up half the font height;
                 // the top shows MaxValue and the bottom MinValue.
-                gfx.DrawString(this.MaxValue.ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0) + (int)(_barWidth) - (Font.Height / 2f));
-                gfx.DrawString(this.MinValue.ToString(), new Font(Font, FontStyle.Regular), brush, 0, height + (int)(_barWidth) - (Font.Height / 2f));
-                gfx.DrawString((this.MinValue + (interval * 0.5f)).ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0.5f) + (int)(_barWidth) - (Font.Height / 2f));
+                gfx.DrawString(this.MaxValue.ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0) + _barWidth - (Font.Height / 2f));
+                gfx.DrawString(this.MinValue.ToString(), new Font(Font, FontStyle.Regular), brush, 0, height + _barWidth - (Font.Height / 2f));
+                gfx.DrawString((this.MinValue + (interval * 0.5f)).ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0.5f) + _barWidth - (Font.Height / 2f));
                 // The quarter value is placed at the three-quarter height because values rise from
                 // bottom to top.
-                gfx.DrawString((this.MinValue + (interval * 0.25f)).ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0.75f) + (int)(_barWidth) - (Font.Height / 2f));
-                gfx.DrawString((this.MinValue + (interval * 0.75f)).ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0.25f) + (int)(_barWidth) - (Font.Height / 2f));
+                gfx.DrawString((this.MinValue + (interval * 0.25f)).ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0.75f) + _barWidth - (Font.Height / 2f));
+                gfx.DrawString((this.MinValue + (interval * 0.75f)).ToString(), new Font(Font, FontStyle.Regular), brush, 0, (height * 0.25f) + _barWidth - (Font.Height / 2f));
             }
         }
 

@@ -198,7 +198,7 @@ namespace Atom.Mvp.Form.Controls
                 }
             }
 
-            int nHeight = (int)(m_pRichEditControl.Height + nToolbarHeight);
+            int nHeight = m_pRichEditControl.Height + nToolbarHeight;
             
             // The minimum height applies only while editing. Read-only views shrink to their
             // content.

@@ -193,7 +193,7 @@ namespace Atom.Mvp.Form.Helpers
                 var topNode = _treeList.GetNodeByVisibleIndex(_treeList.TopVisibleNodeIndex);
                 object tid = null;
                 if (_extIDGetNode != null)
-                    tid = topNode != null ? (object)_extIDGetNode(topNode) : null;
+                    tid = topNode != null ? _extIDGetNode(topNode) : null;
                 else
                     tid = topNode != null ? topNode.GetValue(_treeList.KeyFieldName) : null;
 

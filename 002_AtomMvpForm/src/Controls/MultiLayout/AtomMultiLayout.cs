@@ -53,8 +53,8 @@ namespace Atom.Mvp.Form.Controls.MultiLayout
             GuiScopeId = "__GuiScopeId#" + Guid.NewGuid();
             InitializeComponent();
             Update_Color();
-            ((BarItem) m_miPopup).Visibility    = BarItemVisibility.Never;
-            ((BarItem) m_btnPopupMenu).Visibility = BarItemVisibility.Never;
+            m_miPopup.Visibility    = BarItemVisibility.Never;
+            m_btnPopupMenu.Visibility = BarItemVisibility.Never;
             m_lblControlIsLostOrUnexpected.Visible = false;
 
             this.m_accentPen = new Pen(new SolidBrush(Atom.Mvp.Form.Themes.ThemeHelper.ApplicationAccentColor), ControlHelper.GetDpiCorrected(this, 1));

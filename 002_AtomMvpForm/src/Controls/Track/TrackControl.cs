@@ -592,7 +592,7 @@ namespace Atom.Mvp.Form.Controls.Track
 					// The source points are cloned so that the Y flip and the rotation never
 					// change TrackOrdinates. Y is flipped to match screen coordinates, where Y
 					// grows downward.
-					this.orientedTrack = (TrackPointList)TrackOrdinates.Clone();
+					this.orientedTrack = TrackOrdinates.Clone();
 					this.orientedTrack.ReverseY();
 					this.orientedTrack = this.RotateTrack(orientedTrack, this.UserAngle);
 

@@ -289,11 +289,11 @@ namespace Atom.Mvp.Form.Controls.UserRightControl {
         DXMenuItem resetAllRights = new DXMenuItem("Kolondaki tüm yetkileri kaldır", ResetAllRights);
         resetAllRights.Tag = e.HitInfo.Column;
         resetAllRights.BeginGroup = true;
-        (e.Menu as DXSubMenuItem).Items.Add(resetAllRights);
+        e.Menu.Items.Add(resetAllRights);
 
         DXMenuItem setAllRights = new DXMenuItem("Kolondaki tüm yetkileri ver", SetAllRights);
         setAllRights.Tag = e.HitInfo.Column;
-        (e.Menu as DXSubMenuItem).Items.Add(setAllRights);
+        e.Menu.Items.Add(setAllRights);
       }
     }
 

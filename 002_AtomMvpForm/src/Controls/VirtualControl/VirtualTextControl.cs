@@ -218,7 +218,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
           if (this.text != editContent)
           {
             this.text = this.GetEditContent();
-            this.htmlTemplate = (HtmlTemplate) null;
+            this.htmlTemplate = null;
           }
         }
         return this.text;
@@ -304,7 +304,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       get => this.buttonImage;
       set
       {
-        if (object.ReferenceEquals((object) this.buttonImage, (object) value))
+        if (object.ReferenceEquals(this.buttonImage, value))
           return;
         this.buttonImage = value;
         this.Invalidate();
@@ -336,7 +336,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
         if (this.spellChecker == null || !this.IsEditing)
           return;
         RichEditControl ctl = this.GetEditControl();
-        ctl.SpellChecker = (ISpellChecker) this.spellChecker;
+        ctl.SpellChecker = this.spellChecker;
         this.spellChecker.SetShowSpellCheckMenu(ctl, true);
       }
     }
@@ -479,7 +479,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
     public void CancelEdit()
     {
       this.DestroyEditControl();
-      this.EditCancelled?.Invoke((object) this, EventArgs.Empty);
+      this.EditCancelled?.Invoke(this, EventArgs.Empty);
       this.OnLostFocus(EventArgs.Empty);
     }
 
@@ -556,8 +556,8 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       // nothing except the button.
       if (content.IsNullOrEmpty())
       {
-        this.htmlTemplate = (HtmlTemplate) null;
-        this.htmlContext = (DxHtmlPainterContext) null;
+        this.htmlTemplate = null;
+        this.htmlContext = null;
       }
       else if (content.Contains("<html>") || content.Contains("<HTML>"))
       {
@@ -682,7 +682,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
           this.richEditEx.NewLineEntered += new EventHandler(this.OnEditNewLineEntered);
           this.richEditEx.LostFocus += new EventHandler(this.OnEditLostFocus);
           this.richEditEx.OpenLink += new EventHandler<string>(this.OnEditOpenLink);
-          this.Controls.Add((Control) this.richEditEx);
+          this.Controls.Add(this.richEditEx);
         }
         else
         {
@@ -705,7 +705,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
           this.richEditBase.OpenLink += new EventHandler<string>(this.OnEditOpenLink);
           if (this.SetEditFont)
             this.richEditEx.Font = this.Font;
-          this.Controls.Add((Control) this.richEditBase);
+          this.Controls.Add(this.richEditBase);
         }
         // Content is loaded after the editor is added, and before colors and the spell checker are
         // applied, so they act on the loaded document.
@@ -715,7 +715,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
         if (this.spellChecker != null && !this.ReadOnly)
         {
           RichEditControl ctl = this.GetEditControl();
-          ctl.SpellChecker = (ISpellChecker) this.spellChecker;
+          ctl.SpellChecker = this.spellChecker;
           this.spellChecker.SetShowSpellCheckMenu(ctl, true);
         }
       }
@@ -731,7 +731,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       if (!(this.text != editContent))
         return;
       this.text = editContent;
-      this.htmlTemplate = (HtmlTemplate) null;
+      this.htmlTemplate = null;
       this.Invalidate();
     }
 
@@ -742,9 +742,9 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       if (this.richEditEx != null)
       {
         RichEditControlEx ctl = this.richEditEx;
-        this.richEditEx = (RichEditControlEx) null;
-        ctl.RichTextBox.SpellChecker = (ISpellChecker) null;
-        this.spellChecker?.SetShowSpellCheckMenu((Control) ctl, false);
+        this.richEditEx = null;
+        ctl.RichTextBox.SpellChecker = null;
+        this.spellChecker?.SetShowSpellCheckMenu(ctl, false);
         ctl.ContentChanged -= new EventHandler(this.OnEditContentChanged);
         ctl.CancelEdit -= new EventHandler(this.OnEditCancel);
         ctl.RichTextBox.MouseDown -= new MouseEventHandler(this.OnEditMouseDown);
@@ -756,9 +756,9 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       if (this.richEditBase != null)
       {
         RichEditControlExBase ctl = this.richEditBase;
-        this.richEditBase = (RichEditControlExBase) null;
-        ctl.SpellChecker = (ISpellChecker) null;
-        this.spellChecker?.SetShowSpellCheckMenu((Control) ctl, false);
+        this.richEditBase = null;
+        ctl.SpellChecker = null;
+        this.spellChecker?.SetShowSpellCheckMenu(ctl, false);
         ctl.ContentChanged -= new EventHandler(this.OnEditContentChanged);
         ctl.MouseDown -= new MouseEventHandler(this.OnEditMouseDown);
         ctl.LostFocus -= new EventHandler(this.OnEditLostFocus);
@@ -777,8 +777,8 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       // The bitmap is drawn at 96-DPI size, so the width and height are divided by the DPI
       // correction, and the results are multiplied back when stored in preferredSize. Two pixels
       // are taken off for a border, the same as the paint handler does.
-      int width = (int) Math.Round((double) (this.Width - (this.BorderStyle == BorderStyle.None ? 0 : 2)) / (double) dpiCorrection);
-      int height = (int) Math.Round((double) this.Height / (double) dpiCorrection);
+      int width = (int) Math.Round((this.Width - (this.BorderStyle == BorderStyle.None ? 0 : 2)) / (double) dpiCorrection);
+      int height = (int) Math.Round(this.Height / (double) dpiCorrection);
       // With AutoSize the content is rendered into a fixed 1000-pixel-tall canvas. Without it, the
       // canvas is the control height plus 100 extra pixels, which is enough to tell whether
       // anything spills past the bottom.
@@ -786,7 +786,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       Bitmap thumbnailImage;
       using (Bitmap bitmap = new Bitmap(width, bitmapHeight))
       {
-        using (Graphics graphics = Graphics.FromImage((Image) bitmap))
+        using (Graphics graphics = Graphics.FromImage(bitmap))
         {
           graphics.SetClip(new Region(new Rectangle(0, 0, bitmap.Width, bitmap.Height)), CombineMode.Replace);
           graphics.Clear(this.BackColor);
@@ -832,12 +832,12 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
         // overflow row sets a provisional height.
         this.preferredSize = this.minAutoSize;
         if (this.isTextOverflow)
-          this.preferredSize.Height = (int) Math.Round((double) ((overflowRow + 1) * 10) * (double) dpiCorrection);
+          this.preferredSize.Height = (int) Math.Round((overflowRow + 1) * 10 * (double) dpiCorrection);
         // With AutoSize, overflow means something different: it is set again below, and is true
         // only when the content reaches the bottom of the 1000-pixel canvas.
         this.isTextOverflow = false;
         int minRow = Math.Max(this.minAutoSize.Height / 10, overflowRow + 1);
-        this.preferredSize.Height = (int) Math.Round((double) (minRow * 10) * (double) dpiCorrection);
+        this.preferredSize.Height = (int) Math.Round(minRow * 10 * (double) dpiCorrection);
         // The scan runs from the bottom up and stops at the last row with any content. That row
         // gives the preferred height. For example, last content row 24 gives (24 + 1) * 10 = 250
         // pixels at 100% DPI.
@@ -845,7 +845,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
         {
           if (this.RowHasContent(thumbnailImage, index, backColor))
           {
-            this.preferredSize.Height = (int) Math.Round((double) ((index + 1) * 10) * (double) dpiCorrection);
+            this.preferredSize.Height = (int) Math.Round((index + 1) * 10 * (double) dpiCorrection);
             break;
           }
         }
@@ -904,7 +904,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       RichEditControl richEditControl = this.GetEditControl();
       // VScroll is read by reflection through a non-public RichEditControl property. The call
       // fails if that property is absent.
-      return typeof (RichEditControl).GetProperty("VScroll", BindingFlags.Instance | BindingFlags.NonPublic).GetValue((object) richEditControl, (object[]) null) as DevExpress.XtraEditors.VScrollBar;
+      return typeof (RichEditControl).GetProperty("VScroll", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(richEditControl, null) as DevExpress.XtraEditors.VScrollBar;
     }
 
     private void OnEditContentChanged(object sender, EventArgs e)
@@ -912,14 +912,14 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       if (this.ReadOnly || this.isLoadingContent)
         return;
       this.isModified = true;
-      this.ContentChanged?.Invoke((object) this, EventArgs.Empty);
+      this.ContentChanged?.Invoke(this, EventArgs.Empty);
     }
 
     private void OnEditCancel(object sender, EventArgs e) => this.CancelEdit();
 
     private void OnEditMouseDown(object sender, MouseEventArgs e) => this.OnMouseDown(e);
 
-    private void OnEditNewLineEntered(object sender, EventArgs e) => this.NewLineEntered?.Invoke((object) this, EventArgs.Empty);
+    private void OnEditNewLineEntered(object sender, EventArgs e) => this.NewLineEntered?.Invoke(this, EventArgs.Empty);
 
     /// <summary>
     /// Losing focus closes a read-only editor at once. An editable editor stays open until
@@ -934,7 +934,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
 
     private void OnEditOpenLink(object sender, string e)
     {
-      this.LinkClick?.Invoke((object) this, new EventArgsOneParameter<string>(e));
+      this.LinkClick?.Invoke(this, new EventArgsOneParameter<string>(e));
     }
 
     private void VirtualTextControl_PaintEx(object sender, DevExpress.Utils.XtraPaintEventArgs e)
@@ -1029,7 +1029,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
         return;
       if (this.IsMouseOverButton())
       {
-        this.ButtonClicked?.Invoke((object) this, EventArgs.Empty);
+        this.ButtonClicked?.Invoke(this, EventArgs.Empty);
       }
       else
       {
@@ -1040,7 +1040,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
           DxHtmlHitInfo dxHtmlHitInfo = this.htmlContext.CalcHitInfo(this.PointToClient(Control.MousePosition), null);
           if (dxHtmlHitInfo != null && dxHtmlHitInfo.InLink)
           {
-            this.LinkClick?.Invoke((object) this, new EventArgsOneParameter<string>(dxHtmlHitInfo.Href));
+            this.LinkClick?.Invoke(this, new EventArgsOneParameter<string>(dxHtmlHitInfo.Href));
             return;
           }
         }
@@ -1058,7 +1058,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
       {
         if (this.htmlContext == null)
         {
-          this.Cursor = (Cursor) null;
+          this.Cursor = null;
         }
         else
         {
@@ -1066,7 +1066,7 @@ namespace Atom.Mvp.Form.Controls.VirtualControl
           if (dxHtmlHitInfo != null && dxHtmlHitInfo.InLink)
             this.Cursor = Cursors.Hand;
           else
-            this.Cursor = (Cursor) null;
+            this.Cursor = null;
         }
       }
     }

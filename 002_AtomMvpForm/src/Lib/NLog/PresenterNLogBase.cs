@@ -115,7 +115,7 @@ namespace Atom.Mvp.Form.Lib.NLog
                 var msg = nlogCoreMessage[2];
 
 
-                IViewNLog view = View as IViewNLog;
+                IViewNLog view = View;
                 if (view == null)
                     return;
                 view.AddNewMessage(time, level, msg);

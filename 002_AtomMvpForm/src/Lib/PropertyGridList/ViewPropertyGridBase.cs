@@ -811,12 +811,12 @@ namespace Atom.Mvp.Form.Lib.PropertyGridList
                 button.ItemClick += this.bbtnShowSelectItemMenu_ItemClick;
             }
 
-            _otherButtons.Add((BarItem)button);
+            _otherButtons.Add(button);
 
 
             // The pending separator flag is used by this button only and then reset.
             // AddMainMenuSeparator therefore places one separator before the next added button.
-            LinkPersistInfo lp = new LinkPersistInfo((BarItem)button, _hasMainMenuSeparator);
+            LinkPersistInfo lp = new LinkPersistInfo(button, _hasMainMenuSeparator);
             _hasMainMenuSeparator = false;
 
             // A negative index appends the button. Any other index is passed to Insert, so it must
