@@ -274,7 +274,7 @@ namespace LapMonitor.ModelMetier
                 private void OpenLasProjectOrCreateNew()
                 {
                         //Open last project file
-                        var projectFileName = (mngConfig.GetValue() as AppConfig).CurrentProject;
+                        var projectFileName = mngConfig.GetValue().CurrentProject;
 
                         if (!string.IsNullOrEmpty(projectFileName))
                         {

@@ -667,7 +667,7 @@ public class LapMonitorProject : ICloneable
                 // The minutes are what remains after removing the whole hours: 0.2708 * 1440 - 360
                 // = 30. The "00" format then rounds this fractional value rather than truncating
                 // it.
-                double arg = num * 24.0 * 60.0 - (double)(num2 * 60);
+                double arg = num * 24.0 * 60.0 - num2 * 60;
                 return $"{num2:00}:{arg:00}";
             }
             return base.ConvertTo(context, culture, value, destinationType);

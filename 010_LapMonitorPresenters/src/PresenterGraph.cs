@@ -85,7 +85,7 @@ namespace LapMonitor.Presenters
             if (persistenceData != null)
             {
                 base.Param = null;
-                ((IView)base.View).LoadOptions(persistenceData);
+                base.View.LoadOptions(persistenceData);
             }
 
             lock (_lockDrawing)
@@ -135,7 +135,7 @@ namespace LapMonitor.Presenters
                     // already in the dictionary to GetDrawData, so the first alarm drawn receives
                     // null and later alarms receive an earlier result.
                     _graphDrawData.Clear();
-                    var project = ((IDataManager<LapMonitorProject>)SrvProject.ProjectMng).GetValue();
+                    var project = SrvProject.ProjectMng.GetValue();
                     foreach (var alarmId in _alarmResults.Keys)
                     {
                         AddAlarmGraph(alarmId, false, timeChannelName, config, project.GlobalHScaleEnable,

@@ -185,7 +185,7 @@ namespace LapMonitor.Presenters
                     case "InitializeLayout":
                         if (alarmService.IsAlarmComputedOnce)
                         {
-                            ((IViewWinMain) View).FlashForm();
+                            View.FlashForm();
                         }
                         break;
 
@@ -227,7 +227,7 @@ namespace LapMonitor.Presenters
                         // text, but only a non-empty one flashes the window.
                         if (!string.IsNullOrEmpty(errorMessage))
                         {
-                            ((IViewWinMain) View).FlashForm();
+                            View.FlashForm();
                         }
                         break;
 

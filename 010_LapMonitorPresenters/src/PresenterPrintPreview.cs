@@ -705,12 +705,12 @@ namespace LapMonitor.Presenters
 
             // An alpha of 24 out of 255 makes the zones about 9% opaque so the points behind them
             // stay visible.
-            var colorWarning = Color.FromArgb(24, (int)SrvConfig.Config.WarningColor.R,
-                                            (int)SrvConfig.Config.WarningColor.G,
-                                            (int)SrvConfig.Config.WarningColor.B);
-            var colorAlert = Color.FromArgb(24, (int)SrvConfig.Config.AlertColor.R, 
-                                            (int)SrvConfig.Config.AlertColor.G,
-                                            (int)SrvConfig.Config.AlertColor.B);
+            var colorWarning = Color.FromArgb(24, SrvConfig.Config.WarningColor.R,
+                                            SrvConfig.Config.WarningColor.G,
+                                            SrvConfig.Config.WarningColor.B);
+            var colorAlert = Color.FromArgb(24, SrvConfig.Config.AlertColor.R,
+                                            SrvConfig.Config.AlertColor.G,
+                                            SrvConfig.Config.AlertColor.B);
 
             AddGraphPoint(graphItem.GraphName, "15", string.Empty, graphData.XZoneValues,
                 graphData.ZoneWarnBottomValues, colorWarning, true, false, false, true,

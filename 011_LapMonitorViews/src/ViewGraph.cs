@@ -894,7 +894,7 @@ namespace LapMonitor.Views
                     this.SetCurveProperties(curveSecond, color, pointType, symbolSize, false, DashStyle.Solid, lineSize, isLineVisible, !alarmIsMasked && !secondaryCurveIsMasked, alarmInfo.IsY2Axis);
                     // The tag holds true for XY graphs and the session index otherwise. It is
                     // passed unchanged to GetPointToolTip.
-                    curveSecond.Tag = isGraphXy ? true : (object)index;
+                    curveSecond.Tag = isGraphXy ? true : index;
                     if (!string.IsNullOrEmpty(name))
                     {
                         this.legendControl.AddSecondary(index, name, color);

@@ -252,7 +252,7 @@ namespace LapMonitor.ModelMetier.DataManager
                                 Logger.Warn("Alarm with name '" + newName + "' not found !");
                         }
                         WriteAsynchrone();
-                        SendMvpMsg("AlarmItemChanged", (object)itemId);
+                        SendMvpMsg("AlarmItemChanged", itemId);
                 }
                 /// <summary>
                 /// Saves and notifies only when the link actually changes. An unknown alarmId does
@@ -274,7 +274,7 @@ namespace LapMonitor.ModelMetier.DataManager
                         if (layoutIsChanged)
                         {
                                 WriteAsynchrone();
-                                SendMvpMsg("AlarmLayoutChanged", (object)alarmId);
+                                SendMvpMsg("AlarmLayoutChanged", alarmId);
                         }
                 }
                 /// <summary>

@@ -950,7 +950,7 @@ namespace LapMonitor.ModelMetier.Services
                         IEnumerable<Alarm>? sub = alarm.Items ?? [];
                         foreach (Alarm subAlarm in sub)
                         {
-                            SetAlarmState((object)subAlarm.Id);
+                            SetAlarmState(subAlarm.Id);
                         }
                     }
                     else

@@ -2694,12 +2694,12 @@ namespace LapMonitor.ModelMetier.Services
                     {
                         // Compares the lap number, not the value, with the global horizontal scale
                         // bounds.
-                        if ((double)intKey < globalHScaleMin)
+                        if (intKey < globalHScaleMin)
                             continue;
                     }
                     if (globalHScaleMax != null)
                     {
-                        if ((double)intKey > globalHScaleMax)
+                        if (intKey > globalHScaleMax)
                             continue;
                     }
                 }
