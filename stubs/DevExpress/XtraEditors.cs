@@ -859,7 +859,7 @@ namespace DevExpress.XtraEditors
             {
                 int index = ice.Index;
                 CheckState state = ice.NewValue;
-                BeginInvoke((Action)(() => ItemCheck?.Invoke(this, new Controls.ItemCheckEventArgs(index, state))));
+                BeginInvoke(() => ItemCheck?.Invoke(this, new Controls.ItemCheckEventArgs(index, state)));
             }
         }
 

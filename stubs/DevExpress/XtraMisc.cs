@@ -154,7 +154,7 @@ namespace DevExpress.XtraSplashScreen
             {
                 try
                 {
-                    m_form.Invoke((Action)(() => action(m_form)));
+                    m_form.Invoke(() => action(m_form));
                 }
                 catch (ObjectDisposedException)
                 {

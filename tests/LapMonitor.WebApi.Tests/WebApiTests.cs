@@ -76,7 +76,7 @@ namespace LapMonitor.WebApi.Tests
       foreach( var lap in new[] { 2, 1 } )
       {
         var item = new ReportDataItem { AbsoluteLap = lap, Time = TimeSpan.FromSeconds( 90 + lap ) };
-        item.Values.AddRange( new[] { (double)lap, 200.0 + lap } );
+        item.Values.AddRange( new[] { lap, 200.0 + lap } );
         item.ValuesUsed.AddRange( new[] { true, true } );
         session.ChannelsData.Items.Add( lap, item );
       }
