@@ -173,7 +173,7 @@ namespace Atom.Mvp.Form.Controls
             {
                 // Left clicks and double clicks are dropped so the list cannot be opened with the
                 // mouse while read-only.
-                if (m.Msg == 0x201 || // WM_LBUTTONDOWN
+                if (m.Msg == WndCommands.WM_LBUTTONDOWN ||
                     m.Msg == 0x203)   // WM_LBUTTONDBLCLK
                 {
                     return;
