@@ -59,7 +59,7 @@ namespace Atom.Mvp.Form
             Func<T, TK> keyNameProperty)
         {
             // Generate scope ID
-            this.guiScopeId = ae.ik(484210052) + Guid.NewGuid();
+            this.guiScopeId = StringTable.Get(484210052) + Guid.NewGuid();
 
             // Assign control properties
             this.sourceForm = sourceForm;

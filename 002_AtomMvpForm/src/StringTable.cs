@@ -22,38 +22,21 @@ namespace Atom.Mvp.Form
             return ResourceManager.GetString(id.ToString(CultureInfo.InvariantCulture), CultureInfo.CurrentUICulture) ?? string.Empty;
         }
     }
-}
 
-/// <summary>
-/// String accessor of the library's hidden strings (ViewWin, FilterListControl): reads the same
-/// numbered StringTable.
-/// </summary>
-internal static class ae
-{
-    internal static string ik(int id) => Atom.Mvp.Form.StringTable.Get(id);
-}
+    /// <summary>
+    /// The WCF connection view's icons (password, user, port, server), hidden in the code: each
+    /// gives a blank 16x16 image.
+    /// </summary>
+    internal static class ConnectionIcons
+    {
+        internal static System.Drawing.Image Password() => Blank();
 
-/// <summary>
-/// String accessor of the WCF connection view's hidden strings: reads the same numbered
-/// StringTable.
-/// </summary>
-internal static class l
-{
-    internal static string gh(int id) => Atom.Mvp.Form.StringTable.Get(id);
-}
+        internal static System.Drawing.Image User() => Blank();
 
-/// <summary>
-/// Image accessor of the WCF connection view's hidden icons: each gives a blank 16x16 image.
-/// </summary>
-internal static class f
-{
-    internal static System.Drawing.Image er() => Blank();
+        internal static System.Drawing.Image Port() => Blank();
 
-    internal static System.Drawing.Image ex() => Blank();
+        internal static System.Drawing.Image Server() => Blank();
 
-    internal static System.Drawing.Image bqf() => Blank();
-
-    internal static System.Drawing.Image ev() => Blank();
-
-    private static System.Drawing.Image Blank() => new System.Drawing.Bitmap(16, 16);
+        private static System.Drawing.Image Blank() => new System.Drawing.Bitmap(16, 16);
+    }
 }

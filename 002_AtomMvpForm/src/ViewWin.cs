@@ -75,7 +75,7 @@ namespace Atom.Mvp.Form
         /// </summary>
         public ViewWin()
         {
-            _viewGuiScopeId = ae.ik(484210052) + Guid.NewGuid();
+            _viewGuiScopeId = StringTable.Get(484210052) + Guid.NewGuid();
             _logger = LogManager.GetCurrentClassLogger();
             // The dock handler must exist before InitializeComponent and the lines below, because
             // they use DockHandler.
@@ -537,7 +537,7 @@ namespace Atom.Mvp.Form
                     {
                         parent = form;
                     }
-                    ConfirmBox box = new ConfirmBox(title, message, msgIcon, true, ae.ik(484212108));
+                    ConfirmBox box = new ConfirmBox(title, message, msgIcon, true, StringTable.Get(484212108));
                     box.ShowDialog(parent);
                     if (box.IsDoNotShowAgainChecked)
                     {
@@ -692,7 +692,7 @@ namespace Atom.Mvp.Form
                 // rather than before it.
                 if (buttonNames == null || buttonNames.Length != 3)
                 {
-                    throw new ArgumentException(ae.ik(484195448));
+                    throw new ArgumentException(StringTable.Get(484195448));
                 }
                 var box = new ConfirmBox(title, message, buttonNames, (MessageBoxIcon)icon, key != null);
                 var dialogResult = box.ShowDialog(this);
@@ -840,7 +840,7 @@ namespace Atom.Mvp.Form
                 var defWidth = (int)(300 * this.DpiScaleFactor);
                 var maxw = (int)(1400 * this.DpiScaleFactor);
                 var maxh = (int)(1200 * this.DpiScaleFactor);
-                using (InputRichTextBox box = new InputRichTextBox(title, ae.ik(484201578), true, ae.ik(484201578))
+                using (InputRichTextBox box = new InputRichTextBox(title, StringTable.Get(484201578), true, StringTable.Get(484201578))
                 {
                     InputText = msg,
                     Height = h,
@@ -863,7 +863,7 @@ namespace Atom.Mvp.Form
                 var w = (int)(defaultWidth * this.DpiScaleFactor);
                 var h = (int)(defaultHeight * this.DpiScaleFactor);
                 var defWidth = (int)(200 * this.DpiScaleFactor);
-                using (InputRichTextBox box = new InputRichTextBox(title, buttonText, true, ae.ik(484201578))
+                using (InputRichTextBox box = new InputRichTextBox(title, buttonText, true, StringTable.Get(484201578))
                 {
                     InputText = logs,
                     Height = h,
@@ -1259,36 +1259,36 @@ namespace Atom.Mvp.Form
             // cmStrip
             // 
             _cmStrip.Items.AddRange(new ToolStripItem[] { _cmnuItemRenameTabTitle, _cmnuItemCopy, _cmnuItemPaste });
-            _cmStrip.Name = ae.ik(484196313);
+            _cmStrip.Name = StringTable.Get(484196313);
             _cmStrip.Size = new System.Drawing.Size(114, 70);
             _cmStrip.Opening += cmStrip_Opening;
             //  
             // cmnuItemRenameTabTitle
             //  
-            _cmnuItemRenameTabTitle.Name = ae.ik(484196289);
+            _cmnuItemRenameTabTitle.Name = StringTable.Get(484196289);
             _cmnuItemRenameTabTitle.Size = new System.Drawing.Size(113, 22);
-            _cmnuItemRenameTabTitle.Tag = ae.ik(484196256);
-            _cmnuItemRenameTabTitle.Text = ae.ik(484207027);
+            _cmnuItemRenameTabTitle.Tag = StringTable.Get(484196256);
+            _cmnuItemRenameTabTitle.Text = StringTable.Get(484207027);
             // 
             // cmnuItemCopy
             // 
-            _cmnuItemCopy.Name = ae.ik(484196253);
+            _cmnuItemCopy.Name = StringTable.Get(484196253);
             _cmnuItemCopy.Size = new System.Drawing.Size(113, 22);
-            _cmnuItemCopy.Tag = ae.ik(484204593);
-            _cmnuItemCopy.Text = ae.ik(484204832);
+            _cmnuItemCopy.Tag = StringTable.Get(484204593);
+            _cmnuItemCopy.Text = StringTable.Get(484204832);
             //  
             // cmnuItemPaste
             //  
-            _cmnuItemPaste.Name = ae.ik(484196218);
+            _cmnuItemPaste.Name = StringTable.Get(484196218);
             _cmnuItemPaste.Size = new System.Drawing.Size(113, 22);
-            _cmnuItemPaste.Tag = ae.ik(484206167);
-            _cmnuItemPaste.Text = ae.ik(484204827);
+            _cmnuItemPaste.Tag = StringTable.Get(484206167);
+            _cmnuItemPaste.Text = StringTable.Get(484204827);
             // 
             // ViewWin
             // 
             this.ClientSize = new System.Drawing.Size(292, 273);
-            this.Font = new System.Drawing.Font(ae.ik(484205250), 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.Name = ae.ik(484189032);
+            this.Font = new System.Drawing.Font(StringTable.Get(484205250), 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.Name = StringTable.Get(484189032);
             this.ShowInTaskbar = false;
             _cmStrip.ResumeLayout(false);
             this.Deactivate += WinFormView_Leave;
@@ -1343,7 +1343,7 @@ namespace Atom.Mvp.Form
             }
             Thread t = new Thread(new ParameterizedThreadStart(StartLoopModeless))
             {
-                Name = ae.ik(484195398),
+                Name = StringTable.Get(484195398),
                 Priority = ThreadPriority.Normal
             };
             t.SetApartmentState(ApartmentState.STA);
@@ -1354,7 +1354,7 @@ namespace Atom.Mvp.Form
         {
             Thread t = new Thread(new ParameterizedThreadStart(StartLoopModeless))
             {
-                Name = ae.ik(484195363),
+                Name = StringTable.Get(484195363),
                 Priority = ThreadPriority.Normal
             };
             t.SetApartmentState(ApartmentState.STA);

@@ -262,7 +262,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             if (status)
             {
                 this.memoEditMessage.ForeColor = System.Drawing.Color.Green;
-                this.memoEditMessage.Text = l.gh(932648485);
+                this.memoEditMessage.Text = StringTable.Get(932648485);
             }
             else
             {
@@ -332,13 +332,13 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             if (string.IsNullOrEmpty(this.spinEditPort.Text))
             {
                 this.memoEditMessage.ForeColor = System.Drawing.Color.Red;
-                this.memoEditMessage.Text = l.gh(932648522);
+                this.memoEditMessage.Text = StringTable.Get(932648522);
 
             }
             else
             {
                 this.memoEditMessage.ForeColor = System.Drawing.Color.Black;
-                this.memoEditMessage.Text = l.gh(932648554);
+                this.memoEditMessage.Text = StringTable.Get(932648554);
                 this.simpleButtonConnect.Enabled = false;
                 this.simpleButtonCancel.Enabled = false;
 
@@ -460,7 +460,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // One particular connection mode, compared without regard to case, shows the proxy
             // button. The mode box then narrows to one column to leave room; every other mode
             // hides the button and widens the box to two columns.
-            if (string.Equals(this.comboBoxEdit_ConnectionMode.Text, l.gh(932648591), StringComparison.InvariantCultureIgnoreCase))
+            if (string.Equals(this.comboBoxEdit_ConnectionMode.Text, StringTable.Get(932648591), StringComparison.InvariantCultureIgnoreCase))
             {
                 this.layoutControlItemConnectionMode.OptionsTableLayoutItem.ColumnSpan = 1;
                 this.layoutControlItemButtonProxy.Visibility = LayoutVisibility.Always;
@@ -585,14 +585,14 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.comboBoxEditAccountType.Location = new System.Drawing.Point(38, 102);
             this.comboBoxEditAccountType.Margin = new System.Windows.Forms.Padding(3, 3, 6, 3);
-            this.comboBoxEditAccountType.Name = l.gh(932648579);
-            this.comboBoxEditAccountType.Properties.Appearance.Font = new System.Drawing.Font(l.gh(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.comboBoxEditAccountType.Name = StringTable.Get(932648579);
+            this.comboBoxEditAccountType.Properties.Appearance.Font = new System.Drawing.Font(StringTable.Get(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.comboBoxEditAccountType.Properties.Appearance.Options.UseFont = true;
             this.comboBoxEditAccountType.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.comboBoxEditAccountType.Properties.Items.AddRange(new object[] {
-            l.gh(932648618),
-            l.gh(932648652)});
+            StringTable.Get(932648618),
+            StringTable.Get(932648652)});
             this.comboBoxEditAccountType.Size = new System.Drawing.Size(272, 20);
             this.comboBoxEditAccountType.StyleController = this.layoutControl;
             this.comboBoxEditAccountType.TabIndex = 16;
@@ -619,7 +619,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.layoutControl.Controls.Add(this.comboBoxEdit_ConnectionMode);
             this.layoutControl.Dock = System.Windows.Forms.DockStyle.Fill;
             this.layoutControl.Location = new System.Drawing.Point(300, 0);
-            this.layoutControl.Name = l.gh(932648820);
+            this.layoutControl.Name = StringTable.Get(932648820);
             this.layoutControl.OptionsCustomizationForm.DesignTimeCustomizationFormPositionAndSize = new System.Drawing.Rectangle(540, 64, 650, 400);
             this.layoutControl.OptionsView.UseDefaultDragAndDropRendering = false;
             this.layoutControl.OptionsView.UseParentAutoScaleFactor = true;
@@ -630,12 +630,12 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // simpleButton_Proxy
             // 
             this.simpleButton_Proxy.Location = new System.Drawing.Point(238, 60);
-            this.simpleButton_Proxy.Name = l.gh(932648689);
+            this.simpleButton_Proxy.Name = StringTable.Get(932648689);
             this.simpleButton_Proxy.Size = new System.Drawing.Size(72, 20);
             this.simpleButton_Proxy.StyleController = this.layoutControl;
             this.simpleButton_Proxy.TabIndex = 19;
-            this.simpleButton_Proxy.Text = l.gh(932649242);
-            this.simpleButton_Proxy.ToolTip = l.gh(932649229);
+            this.simpleButton_Proxy.Text = StringTable.Get(932649242);
+            this.simpleButton_Proxy.ToolTip = StringTable.Get(932649229);
             this.simpleButton_Proxy.Click += new System.EventHandler(this.OnSimpleButton_Proxy_Click);
             // 
             // simpleButtonConnect
@@ -643,11 +643,11 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.simpleButtonConnect.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.simpleButtonConnect.Location = new System.Drawing.Point(79, 344);
             this.simpleButtonConnect.Margin = new System.Windows.Forms.Padding(4);
-            this.simpleButtonConnect.Name = l.gh(932649266);
+            this.simpleButtonConnect.Name = StringTable.Get(932649266);
             this.simpleButtonConnect.Size = new System.Drawing.Size(74, 22);
             this.simpleButtonConnect.StyleController = this.layoutControl;
             this.simpleButtonConnect.TabIndex = 7;
-            this.simpleButtonConnect.Text = l.gh(932649250);
+            this.simpleButtonConnect.Text = StringTable.Get(932649250);
             this.simpleButtonConnect.Click += new System.EventHandler(this.OnSimpleButtonConnect_Click);
             // 
             // simpleButtonOffline
@@ -655,20 +655,20 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.simpleButtonOffline.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.simpleButtonOffline.Location = new System.Drawing.Point(159, 344);
             this.simpleButtonOffline.Margin = new System.Windows.Forms.Padding(4);
-            this.simpleButtonOffline.Name = l.gh(932649300);
+            this.simpleButtonOffline.Name = StringTable.Get(932649300);
             this.simpleButtonOffline.Size = new System.Drawing.Size(74, 22);
             this.simpleButtonOffline.StyleController = this.layoutControl;
             this.simpleButtonOffline.TabIndex = 9;
-            this.simpleButtonOffline.Text = l.gh(932649284);
+            this.simpleButtonOffline.Text = StringTable.Get(932649284);
             this.simpleButtonOffline.Click += new System.EventHandler(this.OnSimpleButtonOffline_Click);
             // 
             // memoEditMessage
             // 
             this.memoEditMessage.Location = new System.Drawing.Point(38, 212);
             this.memoEditMessage.Margin = new System.Windows.Forms.Padding(3, 3, 6, 3);
-            this.memoEditMessage.Name = l.gh(932649334);
+            this.memoEditMessage.Name = StringTable.Get(932649334);
             this.memoEditMessage.Properties.Appearance.BackColor = System.Drawing.SystemColors.Control;
-            this.memoEditMessage.Properties.Appearance.Font = new System.Drawing.Font(l.gh(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.memoEditMessage.Properties.Appearance.Font = new System.Drawing.Font(StringTable.Get(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.memoEditMessage.Properties.Appearance.Options.UseBackColor = true;
             this.memoEditMessage.Properties.Appearance.Options.UseFont = true;
             this.memoEditMessage.Properties.ReadOnly = true;
@@ -681,29 +681,29 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.simpleButtonCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.simpleButtonCancel.Location = new System.Drawing.Point(239, 344);
             this.simpleButtonCancel.Margin = new System.Windows.Forms.Padding(4, 4, 6, 6);
-            this.simpleButtonCancel.Name = l.gh(932649375);
+            this.simpleButtonCancel.Name = StringTable.Get(932649375);
             this.simpleButtonCancel.Size = new System.Drawing.Size(71, 22);
             this.simpleButtonCancel.StyleController = this.layoutControl;
             this.simpleButtonCancel.TabIndex = 8;
-            this.simpleButtonCancel.Text = l.gh(932658349);
+            this.simpleButtonCancel.Text = StringTable.Get(932658349);
             this.simpleButtonCancel.Click += new System.EventHandler(this.OnSimpleButtonCancel_Click);
             // 
             // labelControlPasswordIcon
             // 
-            this.labelControlPasswordIcon.Appearance.Image = f.er();
+            this.labelControlPasswordIcon.Appearance.Image = ConnectionIcons.Password();
             this.labelControlPasswordIcon.Appearance.Options.UseImage = true;
             this.labelControlPasswordIcon.Location = new System.Drawing.Point(2, 170);
-            this.labelControlPasswordIcon.Name = l.gh(932649358);
+            this.labelControlPasswordIcon.Name = StringTable.Get(932649358);
             this.labelControlPasswordIcon.Size = new System.Drawing.Size(32, 32);
             this.labelControlPasswordIcon.StyleController = this.layoutControl;
             this.labelControlPasswordIcon.TabIndex = 18;
             // 
             // labelControlUserIcon
             // 
-            this.labelControlUserIcon.Appearance.Image = f.ex();
+            this.labelControlUserIcon.Appearance.Image = ConnectionIcons.User();
             this.labelControlUserIcon.Appearance.Options.UseImage = true;
             this.labelControlUserIcon.Location = new System.Drawing.Point(2, 128);
-            this.labelControlUserIcon.Name = l.gh(932649404);
+            this.labelControlUserIcon.Name = StringTable.Get(932649404);
             this.labelControlUserIcon.Size = new System.Drawing.Size(32, 32);
             this.labelControlUserIcon.StyleController = this.layoutControl;
             this.labelControlUserIcon.TabIndex = 17;
@@ -712,8 +712,8 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.textEditPassword.Location = new System.Drawing.Point(38, 186);
             this.textEditPassword.Margin = new System.Windows.Forms.Padding(3, 3, 6, 3);
-            this.textEditPassword.Name = l.gh(932649391);
-            this.textEditPassword.Properties.Appearance.Font = new System.Drawing.Font(l.gh(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.textEditPassword.Name = StringTable.Get(932649391);
+            this.textEditPassword.Properties.Appearance.Font = new System.Drawing.Font(StringTable.Get(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.textEditPassword.Properties.Appearance.Options.UseFont = true;
             this.textEditPassword.Properties.PasswordChar = '*';
             this.textEditPassword.Size = new System.Drawing.Size(272, 20);
@@ -725,33 +725,33 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.comboBoxEdit_UserName.Location = new System.Drawing.Point(38, 144);
             this.comboBoxEdit_UserName.Margin = new System.Windows.Forms.Padding(3, 3, 6, 3);
-            this.comboBoxEdit_UserName.Name = l.gh(932649437);
-            this.comboBoxEdit_UserName.Properties.Appearance.Font = new System.Drawing.Font(l.gh(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.comboBoxEdit_UserName.Name = StringTable.Get(932649437);
+            this.comboBoxEdit_UserName.Properties.Appearance.Font = new System.Drawing.Font(StringTable.Get(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.comboBoxEdit_UserName.Properties.Appearance.Options.UseFont = true;
             this.comboBoxEdit_UserName.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.comboBoxEdit_UserName.Size = new System.Drawing.Size(272, 20);
             this.comboBoxEdit_UserName.StyleController = this.layoutControl;
             this.comboBoxEdit_UserName.TabIndex = 4;
-            this.comboBoxEdit_UserName.ToolTip = l.gh(932649422);
+            this.comboBoxEdit_UserName.ToolTip = StringTable.Get(932649422);
             this.comboBoxEdit_UserName.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnComboBoxEditUserName_KeyDown);
             // 
             // labelControlPortIcon
             // 
-            this.labelControlPortIcon.Appearance.Image = f.bqf();
+            this.labelControlPortIcon.Appearance.Image = ConnectionIcons.Port();
             this.labelControlPortIcon.Appearance.Options.UseImage = true;
             this.labelControlPortIcon.Location = new System.Drawing.Point(2, 44);
-            this.labelControlPortIcon.Name = l.gh(932648990);
+            this.labelControlPortIcon.Name = StringTable.Get(932648990);
             this.labelControlPortIcon.Size = new System.Drawing.Size(32, 32);
             this.labelControlPortIcon.StyleController = this.layoutControl;
             this.labelControlPortIcon.TabIndex = 12;
             // 
             // labelControlServerIcon
             // 
-            this.labelControlServerIcon.Appearance.Image = f.ev();
+            this.labelControlServerIcon.Appearance.Image = ConnectionIcons.Server();
             this.labelControlServerIcon.Appearance.Options.UseImage = true;
             this.labelControlServerIcon.Location = new System.Drawing.Point(2, 2);
-            this.labelControlServerIcon.Name = l.gh(932648976);
+            this.labelControlServerIcon.Name = StringTable.Get(932648976);
             this.labelControlServerIcon.Size = new System.Drawing.Size(32, 32);
             this.labelControlServerIcon.StyleController = this.layoutControl;
             this.labelControlServerIcon.TabIndex = 11;
@@ -765,13 +765,13 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             0});
             this.spinEditPort.Location = new System.Drawing.Point(38, 60);
             this.spinEditPort.Margin = new System.Windows.Forms.Padding(3, 3, 6, 3);
-            this.spinEditPort.Name = l.gh(932648960);
-            this.spinEditPort.Properties.Appearance.Font = new System.Drawing.Font(l.gh(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.spinEditPort.Name = StringTable.Get(932648960);
+            this.spinEditPort.Properties.Appearance.Font = new System.Drawing.Font(StringTable.Get(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.spinEditPort.Properties.Appearance.Options.UseFont = true;
             this.spinEditPort.Properties.Appearance.Options.UseTextOptions = true;
             this.spinEditPort.Properties.Appearance.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Near;
             this.spinEditPort.Properties.IsFloatValue = false;
-            this.spinEditPort.Properties.Mask.EditMask = l.gh(932657688);
+            this.spinEditPort.Properties.Mask.EditMask = StringTable.Get(932657688);
             this.spinEditPort.Properties.MaxValue = new decimal(new int[] {
             65435,
             0,
@@ -786,23 +786,23 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.comboBoxEditServerAdress.Location = new System.Drawing.Point(38, 18);
             this.comboBoxEditServerAdress.Margin = new System.Windows.Forms.Padding(3, 3, 6, 3);
-            this.comboBoxEditServerAdress.Name = l.gh(932649007);
-            this.comboBoxEditServerAdress.Properties.Appearance.Font = new System.Drawing.Font(l.gh(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.comboBoxEditServerAdress.Name = StringTable.Get(932649007);
+            this.comboBoxEditServerAdress.Properties.Appearance.Font = new System.Drawing.Font(StringTable.Get(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.comboBoxEditServerAdress.Properties.Appearance.Options.UseFont = true;
             this.comboBoxEditServerAdress.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.comboBoxEditServerAdress.Size = new System.Drawing.Size(272, 20);
             this.comboBoxEditServerAdress.StyleController = this.layoutControl;
             this.comboBoxEditServerAdress.TabIndex = 2;
-            this.comboBoxEditServerAdress.ToolTip = l.gh(932649422);
+            this.comboBoxEditServerAdress.ToolTip = StringTable.Get(932649422);
             this.comboBoxEditServerAdress.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnComboBoxEditServerAdress_KeyDown);
             // 
             // comboBoxEdit_ConnectionMode
             // 
             this.comboBoxEdit_ConnectionMode.Location = new System.Drawing.Point(158, 60);
             this.comboBoxEdit_ConnectionMode.Margin = new System.Windows.Forms.Padding(3, 3, 6, 3);
-            this.comboBoxEdit_ConnectionMode.Name = l.gh(932649048);
-            this.comboBoxEdit_ConnectionMode.Properties.Appearance.Font = new System.Drawing.Font(l.gh(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.comboBoxEdit_ConnectionMode.Name = StringTable.Get(932649048);
+            this.comboBoxEdit_ConnectionMode.Properties.Appearance.Font = new System.Drawing.Font(StringTable.Get(932656022), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.comboBoxEdit_ConnectionMode.Properties.Appearance.Options.UseFont = true;
             this.comboBoxEdit_ConnectionMode.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
@@ -811,7 +811,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.comboBoxEdit_ConnectionMode.Size = new System.Drawing.Size(72, 20);
             this.comboBoxEdit_ConnectionMode.StyleController = this.layoutControl;
             this.comboBoxEdit_ConnectionMode.TabIndex = 2;
-            this.comboBoxEdit_ConnectionMode.ToolTip = l.gh(932649028);
+            this.comboBoxEdit_ConnectionMode.ToolTip = StringTable.Get(932649028);
             this.comboBoxEdit_ConnectionMode.EditValueChanged += new System.EventHandler(this.OnComboBoxEdit_ConnectionMode_EditValueChanged);
             // 
             // layoutControlGroupRoot
@@ -835,7 +835,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.layoutControlItemConnectionMode,
             this.layoutControlItemButtonProxy});
             this.layoutControlGroupRoot.LayoutMode = DevExpress.XtraLayout.Utils.LayoutMode.Table;
-            this.layoutControlGroupRoot.Name = l.gh(932651014);
+            this.layoutControlGroupRoot.Name = StringTable.Get(932651014);
             columnDefinition1.SizeType = System.Windows.Forms.SizeType.Absolute;
             columnDefinition1.Width = 36D;
             columnDefinition2.SizeType = System.Windows.Forms.SizeType.Percent;
@@ -882,12 +882,12 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemServerAdress.Control = this.comboBoxEditServerAdress;
             this.layoutControlItemServerAdress.Location = new System.Drawing.Point(36, 0);
-            this.layoutControlItemServerAdress.Name = l.gh(932649061);
+            this.layoutControlItemServerAdress.Name = StringTable.Get(932649061);
             this.layoutControlItemServerAdress.OptionsTableLayoutItem.ColumnIndex = 1;
             this.layoutControlItemServerAdress.OptionsTableLayoutItem.ColumnSpan = 4;
             this.layoutControlItemServerAdress.Padding = new DevExpress.XtraLayout.Utils.Padding(2, 6, 2, 2);
             this.layoutControlItemServerAdress.Size = new System.Drawing.Size(280, 42);
-            this.layoutControlItemServerAdress.Text = l.gh(932649107);
+            this.layoutControlItemServerAdress.Text = StringTable.Get(932649107);
             this.layoutControlItemServerAdress.TextLocation = DevExpress.Utils.Locations.Top;
             this.layoutControlItemServerAdress.TextSize = new System.Drawing.Size(70, 13);
             // 
@@ -895,7 +895,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemServerIcon.Control = this.labelControlServerIcon;
             this.layoutControlItemServerIcon.Location = new System.Drawing.Point(0, 0);
-            this.layoutControlItemServerIcon.Name = l.gh(932649092);
+            this.layoutControlItemServerIcon.Name = StringTable.Get(932649092);
             this.layoutControlItemServerIcon.Size = new System.Drawing.Size(36, 42);
             this.layoutControlItemServerIcon.TextSize = new System.Drawing.Size(0, 0);
             this.layoutControlItemServerIcon.TextVisible = false;
@@ -904,7 +904,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemPortIcon.Control = this.labelControlPortIcon;
             this.layoutControlItemPortIcon.Location = new System.Drawing.Point(0, 42);
-            this.layoutControlItemPortIcon.Name = l.gh(932649139);
+            this.layoutControlItemPortIcon.Name = StringTable.Get(932649139);
             this.layoutControlItemPortIcon.OptionsTableLayoutItem.RowIndex = 1;
             this.layoutControlItemPortIcon.Size = new System.Drawing.Size(36, 42);
             this.layoutControlItemPortIcon.TextSize = new System.Drawing.Size(0, 0);
@@ -915,14 +915,14 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.layoutControlItemPort.Control = this.spinEditPort;
             this.layoutControlItemPort.Location = new System.Drawing.Point(36, 42);
             this.layoutControlItemPort.MinSize = new System.Drawing.Size(78, 40);
-            this.layoutControlItemPort.Name = l.gh(932649120);
+            this.layoutControlItemPort.Name = StringTable.Get(932649120);
             this.layoutControlItemPort.OptionsTableLayoutItem.ColumnIndex = 1;
             this.layoutControlItemPort.OptionsTableLayoutItem.ColumnSpan = 2;
             this.layoutControlItemPort.OptionsTableLayoutItem.RowIndex = 1;
             this.layoutControlItemPort.Padding = new DevExpress.XtraLayout.Utils.Padding(2, 6, 2, 2);
             this.layoutControlItemPort.Size = new System.Drawing.Size(120, 42);
             this.layoutControlItemPort.SizeConstraintsType = DevExpress.XtraLayout.SizeConstraintsType.Custom;
-            this.layoutControlItemPort.Text = l.gh(932649162);
+            this.layoutControlItemPort.Text = StringTable.Get(932649162);
             this.layoutControlItemPort.TextLocation = DevExpress.Utils.Locations.Top;
             this.layoutControlItemPort.TextSize = new System.Drawing.Size(70, 13);
             // 
@@ -930,13 +930,13 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemAccountType.Control = this.comboBoxEditAccountType;
             this.layoutControlItemAccountType.Location = new System.Drawing.Point(36, 84);
-            this.layoutControlItemAccountType.Name = l.gh(932649153);
+            this.layoutControlItemAccountType.Name = StringTable.Get(932649153);
             this.layoutControlItemAccountType.OptionsTableLayoutItem.ColumnIndex = 1;
             this.layoutControlItemAccountType.OptionsTableLayoutItem.ColumnSpan = 4;
             this.layoutControlItemAccountType.OptionsTableLayoutItem.RowIndex = 2;
             this.layoutControlItemAccountType.Padding = new DevExpress.XtraLayout.Utils.Padding(2, 6, 2, 2);
             this.layoutControlItemAccountType.Size = new System.Drawing.Size(280, 42);
-            this.layoutControlItemAccountType.Text = l.gh(932649191);
+            this.layoutControlItemAccountType.Text = StringTable.Get(932649191);
             this.layoutControlItemAccountType.TextLocation = DevExpress.Utils.Locations.Top;
             this.layoutControlItemAccountType.TextSize = new System.Drawing.Size(70, 13);
             // 
@@ -944,7 +944,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemUserIcon.Control = this.labelControlUserIcon;
             this.layoutControlItemUserIcon.Location = new System.Drawing.Point(0, 126);
-            this.layoutControlItemUserIcon.Name = l.gh(932649744);
+            this.layoutControlItemUserIcon.Name = StringTable.Get(932649744);
             this.layoutControlItemUserIcon.OptionsTableLayoutItem.RowIndex = 3;
             this.layoutControlItemUserIcon.Size = new System.Drawing.Size(36, 42);
             this.layoutControlItemUserIcon.TextSize = new System.Drawing.Size(0, 0);
@@ -954,13 +954,13 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemUserName.Control = this.comboBoxEdit_UserName;
             this.layoutControlItemUserName.Location = new System.Drawing.Point(36, 126);
-            this.layoutControlItemUserName.Name = l.gh(932649729);
+            this.layoutControlItemUserName.Name = StringTable.Get(932649729);
             this.layoutControlItemUserName.OptionsTableLayoutItem.ColumnIndex = 1;
             this.layoutControlItemUserName.OptionsTableLayoutItem.ColumnSpan = 4;
             this.layoutControlItemUserName.OptionsTableLayoutItem.RowIndex = 3;
             this.layoutControlItemUserName.Padding = new DevExpress.XtraLayout.Utils.Padding(2, 6, 2, 2);
             this.layoutControlItemUserName.Size = new System.Drawing.Size(280, 42);
-            this.layoutControlItemUserName.Text = l.gh(932649777);
+            this.layoutControlItemUserName.Text = StringTable.Get(932649777);
             this.layoutControlItemUserName.TextLocation = DevExpress.Utils.Locations.Top;
             this.layoutControlItemUserName.TextSize = new System.Drawing.Size(70, 13);
             // 
@@ -968,7 +968,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemPasswordIcon.Control = this.labelControlPasswordIcon;
             this.layoutControlItemPasswordIcon.Location = new System.Drawing.Point(0, 168);
-            this.layoutControlItemPasswordIcon.Name = l.gh(932649765);
+            this.layoutControlItemPasswordIcon.Name = StringTable.Get(932649765);
             this.layoutControlItemPasswordIcon.OptionsTableLayoutItem.RowIndex = 4;
             this.layoutControlItemPasswordIcon.Size = new System.Drawing.Size(36, 42);
             this.layoutControlItemPasswordIcon.TextSize = new System.Drawing.Size(0, 0);
@@ -978,13 +978,13 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemPassword.Control = this.textEditPassword;
             this.layoutControlItemPassword.Location = new System.Drawing.Point(36, 168);
-            this.layoutControlItemPassword.Name = l.gh(932649806);
+            this.layoutControlItemPassword.Name = StringTable.Get(932649806);
             this.layoutControlItemPassword.OptionsTableLayoutItem.ColumnIndex = 1;
             this.layoutControlItemPassword.OptionsTableLayoutItem.ColumnSpan = 4;
             this.layoutControlItemPassword.OptionsTableLayoutItem.RowIndex = 4;
             this.layoutControlItemPassword.Padding = new DevExpress.XtraLayout.Utils.Padding(2, 6, 2, 2);
             this.layoutControlItemPassword.Size = new System.Drawing.Size(280, 42);
-            this.layoutControlItemPassword.Text = l.gh(932649850);
+            this.layoutControlItemPassword.Text = StringTable.Get(932649850);
             this.layoutControlItemPassword.TextLocation = DevExpress.Utils.Locations.Top;
             this.layoutControlItemPassword.TextSize = new System.Drawing.Size(70, 13);
             // 
@@ -992,7 +992,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemMessage.Control = this.memoEditMessage;
             this.layoutControlItemMessage.Location = new System.Drawing.Point(36, 210);
-            this.layoutControlItemMessage.Name = l.gh(932649837);
+            this.layoutControlItemMessage.Name = StringTable.Get(932649837);
             this.layoutControlItemMessage.OptionsTableLayoutItem.ColumnIndex = 1;
             this.layoutControlItemMessage.OptionsTableLayoutItem.ColumnSpan = 4;
             this.layoutControlItemMessage.OptionsTableLayoutItem.RowIndex = 5;
@@ -1005,7 +1005,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemCancel.Control = this.simpleButtonCancel;
             this.layoutControlItemCancel.Location = new System.Drawing.Point(236, 341);
-            this.layoutControlItemCancel.Name = l.gh(932649882);
+            this.layoutControlItemCancel.Name = StringTable.Get(932649882);
             this.layoutControlItemCancel.OptionsTableLayoutItem.ColumnIndex = 4;
             this.layoutControlItemCancel.OptionsTableLayoutItem.RowIndex = 6;
             this.layoutControlItemCancel.Padding = new DevExpress.XtraLayout.Utils.Padding(3, 6, 3, 6);
@@ -1017,7 +1017,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemOffline.Control = this.simpleButtonOffline;
             this.layoutControlItemOffline.Location = new System.Drawing.Point(156, 341);
-            this.layoutControlItemOffline.Name = l.gh(932649865);
+            this.layoutControlItemOffline.Name = StringTable.Get(932649865);
             this.layoutControlItemOffline.OptionsTableLayoutItem.ColumnIndex = 3;
             this.layoutControlItemOffline.OptionsTableLayoutItem.RowIndex = 6;
             this.layoutControlItemOffline.Padding = new DevExpress.XtraLayout.Utils.Padding(3, 3, 3, 6);
@@ -1029,7 +1029,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.layoutControlItemConnect.Control = this.simpleButtonConnect;
             this.layoutControlItemConnect.Location = new System.Drawing.Point(76, 341);
-            this.layoutControlItemConnect.Name = l.gh(932649909);
+            this.layoutControlItemConnect.Name = StringTable.Get(932649909);
             this.layoutControlItemConnect.OptionsTableLayoutItem.ColumnIndex = 2;
             this.layoutControlItemConnect.OptionsTableLayoutItem.RowIndex = 6;
             this.layoutControlItemConnect.Padding = new DevExpress.XtraLayout.Utils.Padding(3, 3, 3, 6);
@@ -1042,14 +1042,14 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.layoutControlItemConnectionMode.BestFitWeight = 50;
             this.layoutControlItemConnectionMode.Control = this.comboBoxEdit_ConnectionMode;
             this.layoutControlItemConnectionMode.ControlAlignment = System.Drawing.ContentAlignment.TopLeft;
-            this.layoutControlItemConnectionMode.CustomizationFormText = l.gh(932649889);
+            this.layoutControlItemConnectionMode.CustomizationFormText = StringTable.Get(932649889);
             this.layoutControlItemConnectionMode.Location = new System.Drawing.Point(156, 42);
-            this.layoutControlItemConnectionMode.Name = l.gh(932649935);
+            this.layoutControlItemConnectionMode.Name = StringTable.Get(932649935);
             this.layoutControlItemConnectionMode.OptionsTableLayoutItem.ColumnIndex = 3;
             this.layoutControlItemConnectionMode.OptionsTableLayoutItem.RowIndex = 1;
             this.layoutControlItemConnectionMode.Padding = new DevExpress.XtraLayout.Utils.Padding(2, 6, 2, 2);
             this.layoutControlItemConnectionMode.Size = new System.Drawing.Size(80, 42);
-            this.layoutControlItemConnectionMode.Text = l.gh(932649974);
+            this.layoutControlItemConnectionMode.Text = StringTable.Get(932649974);
             this.layoutControlItemConnectionMode.TextLocation = DevExpress.Utils.Locations.Top;
             this.layoutControlItemConnectionMode.TextSize = new System.Drawing.Size(70, 13);
             // 
@@ -1058,7 +1058,7 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.layoutControlItemButtonProxy.ContentVertAlignment = DevExpress.Utils.VertAlignment.Bottom;
             this.layoutControlItemButtonProxy.Control = this.simpleButton_Proxy;
             this.layoutControlItemButtonProxy.Location = new System.Drawing.Point(236, 42);
-            this.layoutControlItemButtonProxy.Name = l.gh(932649957);
+            this.layoutControlItemButtonProxy.Name = StringTable.Get(932649957);
             this.layoutControlItemButtonProxy.OptionsTableLayoutItem.ColumnIndex = 4;
             this.layoutControlItemButtonProxy.OptionsTableLayoutItem.RowIndex = 1;
             this.layoutControlItemButtonProxy.Padding = new DevExpress.XtraLayout.Utils.Padding(2, 6, 18, 4);
@@ -1070,19 +1070,19 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             // 
             this.panelLeft.Dock = System.Windows.Forms.DockStyle.Left;
             this.panelLeft.Location = new System.Drawing.Point(0, 0);
-            this.panelLeft.Name = l.gh(932643849);
+            this.panelLeft.Name = StringTable.Get(932643849);
             this.panelLeft.OptionsView.UseDefaultDragAndDropRendering = false;
             this.panelLeft.OptionsView.UseParentAutoScaleFactor = true;
             this.panelLeft.Root = this.groupLeft;
             this.panelLeft.Size = new System.Drawing.Size(300, 373);
             this.panelLeft.TabIndex = 15;
-            this.panelLeft.Text = l.gh(932651459);
+            this.panelLeft.Text = StringTable.Get(932651459);
             // 
             // groupLeft
             // 
             this.groupLeft.EnableIndentsWithoutBorders = DevExpress.Utils.DefaultBoolean.True;
             this.groupLeft.GroupBordersVisible = false;
-            this.groupLeft.Name = l.gh(932642858);
+            this.groupLeft.Name = StringTable.Get(932642858);
             this.groupLeft.Size = new System.Drawing.Size(300, 373);
             this.groupLeft.TextVisible = false;
             // 
@@ -1099,11 +1099,11 @@ namespace Atom.Mvp.Form.Lib.WcfForm
             this.Margin = new System.Windows.Forms.Padding(4);
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = l.gh(932649492);
+            this.Name = StringTable.Get(932649492);
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.TabText = l.gh(932649532);
-            this.Text = l.gh(932649532);
+            this.TabText = StringTable.Get(932649532);
+            this.Text = StringTable.Get(932649532);
             ((System.ComponentModel.ISupportInitialize)(this.comboBoxEditAccountType.Properties)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.layoutControl)).EndInit();
             this.layoutControl.ResumeLayout(false);
