@@ -48,8 +48,9 @@ namespace LapMonitor.ObjectData
 			ScaleMode                            = 0x0800,
 			LapReportDataUpdateAnomalyDetection  = 0x1000,
 			HighligthSecondarySession            = 0x2000,
-			// The names the presenters (010) use: the groups above under their names, and the
-			// graph options that no setter of this version raises (only All carries them).
+			// The names the presenters (LapMonitor.Presenters) use: the groups above under their
+			// names, and the graph options that no setter of this version raises (only All carries
+			// them).
 			_ALL                                 = All,
 			Nothing                              = Other,
 			none                                 = Other,
