@@ -138,11 +138,8 @@ namespace LapMonitor.ModelMetier.DataManager
 				// pas de thread de mis à jour en cours
 				if (this.m_thredTraitementZonesChange == null)
 				{
-					lock (this.m_lockZonesFileSystemWatcher)
-					{
-						// différer le traitement de 3 secondes
-						this.m_dateTimeLastPhysicalChangementZones = DateTime.Now.AddMilliseconds(3000);
-					}
+					// différer le traitement de 3 secondes
+					this.m_dateTimeLastPhysicalChangementZones = DateTime.Now.AddMilliseconds(3000);
 
 					// lancer le traitement
 					this.m_thredTraitementZonesChange = new Thread(new ThreadStart(this.ThreadTraitementPhysicalChangementZones));
@@ -151,14 +148,11 @@ namespace LapMonitor.ModelMetier.DataManager
 				}
 				else
 				{
-					lock (this.m_lockZonesFileSystemWatcher)
+					// le thread est déjà lancé, on retarde le traitement de 3 secondes
+					if (this.m_dateTimeLastPhysicalChangementZones.Subtract(DateTime.Now).TotalMilliseconds < 3000)
 					{
-						// le thread est déjà lancé, on retarde le traitement de 3 secondes
-						if (this.m_dateTimeLastPhysicalChangementZones.Subtract(DateTime.Now).TotalMilliseconds < 3000)
-						{
-							// reporter le traitement au bout de 3 secondes
-							this.m_dateTimeLastPhysicalChangementZones = DateTime.Now.AddMilliseconds(3000);
-						}
+						// reporter le traitement au bout de 3 secondes
+						this.m_dateTimeLastPhysicalChangementZones = DateTime.Now.AddMilliseconds(3000);
 					}
 				}
 			}
