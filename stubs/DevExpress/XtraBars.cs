@@ -1287,7 +1287,7 @@ namespace DevExpress.XtraBars
             Strip = new ContextMenuStrip();
             ItemLinks = new BarItemLinkCollection(Strip, true);
             LinksPersistInfo = new LinksInfo(ItemLinks);
-            Strip.Opening += (s, e) => BeforePopup?.Invoke(this, e);
+            Strip.Opening += OnStripOpening;
             // As in DevExpress, CloseUp comes after the clicked item's ItemClick (the strip closes first).
             Strip.Closed += (s, e) => Strip.BeginInvoke(new Action(() => CloseUp?.Invoke(this, EventArgs.Empty)));
         }
@@ -1327,6 +1327,21 @@ namespace DevExpress.XtraBars
         public void ShowPopup(Point screenPoint)
         {
             Strip.Show(screenPoint);
+        }
+
+        private void OnStripOpening(object sender, CancelEventArgs e)
+        {
+            BeforePopup?.Invoke(this, e);
+            // Mono places the strip before Opening, so links added by BeforePopup may take it past
+            // the screen's bottom: it then opens above its item or point, as in DevExpress.
+            Strip.PerformLayout();
+            Rectangle area = Screen.FromPoint(Strip.Location).WorkingArea;
+            if (Strip.Bottom > area.Bottom)
+            {
+                ToolStripItem owner = Strip.OwnerItem;
+                int top = owner?.Owner != null ? owner.Owner.PointToScreen(owner.Bounds.Location).Y : Strip.Top;
+                Strip.Top = Math.Max(area.Top, top - Strip.Height);
+            }
         }
 
         public void HidePopup()
