@@ -154,11 +154,10 @@ namespace LapMonitor.ObjectData
       for (int iCount = 0; iCount < _values.Count; iCount++)
       {
         // The time and comment columns replace the numeric value at their index; pass -1 to skip
-        // either. With 3:30.6 the time cell is "03:30.6", and minutes over 59 are dropped by the
-        // format.
+        // either. With 3:30.6 the time cell is "03:30.6", and with 1:05:04.3 it is "65:04.3".
         if (iCount == indexChannelTime)
         {
-          sb.Append(Time.ToString(@"mm\:ss\.f", System.Globalization.CultureInfo.InvariantCulture)).Append(';');
+          sb.Append(((int)Time.TotalMinutes).ToString("00", System.Globalization.CultureInfo.InvariantCulture)).Append(Time.ToString(@"\:ss\.f", System.Globalization.CultureInfo.InvariantCulture)).Append(';');
         }
         else if (iCount == indexChannelComment)
         {

@@ -691,7 +691,7 @@ namespace LapMonitor.Presenters
                 if ((channelsName.Count == 1) && _graphDrawData.ContainsKey(alarmId) && (_graphDrawData[alarmId].SortedLaps != null) && _graphDrawData[alarmId].SortedLaps.ContainsKey(alarmId))
                 {
                     // when only one alarm graph is displayed, we apply the real lap numbering to the annotations
-                    sortedLaps = _graphDrawData[alarmId].SortedLaps[alarmId].GroupBy(entry => entry.Value).Select(g => g.First()).ToDictionary(entry => entry.Key, entry => (double)entry.Key);
+                    sortedLaps = _graphDrawData[alarmId].SortedLaps[alarmId].GroupBy(entry => entry.Value).Select(g => g.First()).ToDictionary(entry => entry.Value, entry => (double)entry.Key);
                 }
                 else
                 {
@@ -792,7 +792,7 @@ namespace LapMonitor.Presenters
                 if ((graphDrawData != null) && (graphDrawData.DataFilteredX != null))
                 {
                     // ToDictionary throws if the processed and unprocessed sets share a lap key.
-                    dico = graphDrawData.DataFilteredX.Concat(graphDrawData.DataNotProcessedX).ToDictionary(entry => entry.Key, entry => entry.Value);
+                    dico = graphDrawData.DataFilteredX.Concat(graphDrawData.DataNotProcessedX ?? new Dictionary<int, double>()).ToDictionary(entry => entry.Key, entry => entry.Value);
                 }
             }
             return dico;

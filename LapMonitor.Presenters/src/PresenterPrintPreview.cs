@@ -407,13 +407,12 @@ namespace LapMonitor.Presenters
                                     if (tagAlarmChannelNames.Count == 1 && graphData.SortedLaps !=null &&
                                         graphData.SortedLaps.ContainsKey(alarmKey.Key))
                                     {
-                                        // Grouping by lap position and keeping the first timestamp
-                                        // leaves one entry per x position, so two timestamps on
-                                        // the same lap do not both map to it.
+                                        // Grouping by lap and keeping its first x position leaves
+                                        // one x position per lap, where the lap's tag is drawn.
                                         tagXValues = graphData.SortedLaps[alarmKey.Key]
                                                            .GroupBy(s => s.Value)
                                                            .Select(x => x.First())
-                                                           .ToDictionary(s => s.Key, s => (double)s.Value);
+                                                           .ToDictionary(s => s.Value, s => (double)s.Key);
                                     }
                                     else
                                     {
@@ -1223,7 +1222,7 @@ namespace LapMonitor.Presenters
             {
                 // Filtered and not-processed keys are merged into one dictionary; ToDictionary
                 // throws if a key appears in both.
-                tagXValues = graphData.DataFilteredX.Concat(graphData.DataNotProcessedX)
+                tagXValues = graphData.DataFilteredX.Concat(graphData.DataNotProcessedX ?? new Dictionary<int, double>())
                                    .ToDictionary(s => s.Key, s => s.Value);
             }
 

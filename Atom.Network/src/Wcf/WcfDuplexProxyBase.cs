@@ -212,8 +212,8 @@ namespace Atom.Network.Wcf
 
                 communicationObject.Close();
                 _channel = null;
-                IsClosingChannel = false;
             }
+            IsClosingChannel = false;
         }
 
         #region IDisposable Implementation

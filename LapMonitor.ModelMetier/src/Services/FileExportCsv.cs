@@ -77,8 +77,7 @@ namespace LapMonitor.ModelMetier.Services
 						foreach (KeyValuePair<string, int> channelIndex in this.m_data.ChannelsData.ChannelIndexs)
 						{
 							// Indexes beyond the channel count are ignored. A slot that no index
-							// fills stays null, and chan.Contains would then throw, silently
-							// ending the export after the old file was deleted.
+							// fills stays null and is written as an empty column.
 							if (channelIndex.Value < channelTable.Length)
 							{
 								channelTable[channelIndex.Value] = channelIndex.Key;
@@ -96,7 +95,7 @@ namespace LapMonitor.ModelMetier.Services
 						foreach (string chan in channelTable)
 						{
 							// Recherche présence d'une unitée
-							if (chan.Contains(@"|"))
+							if ((chan != null) && chan.Contains(@"|"))
 							{
 								// Recherche de la dernière occurence d'un séparateur
 								int separatorIndex = chan.LastIndexOf(@"|");

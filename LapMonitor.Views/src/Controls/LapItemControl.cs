@@ -258,9 +258,10 @@ namespace LapMonitor.Views.Controls
 			f.Dispose();
 			f = f2;
 			RectangleF r3 = new RectangleF(offs, offs + 2 * Height / 3, Width, Height / 3f);
-			// Up to 1h59 the time reads minutes'seconds.tenths, e.g. 1:23.456 as 1'23.4; from 2h
-			// on it reads hours and minutes, e.g. 2h05m, with a smaller font.
-			string time = LapTime.Hours > 1 ? LapTime.Hours.ToString("#0") + "h" + LapTime.Minutes.ToString("00") + "m" : LapTime.Minutes.ToString("#0") + "'" + LapTime.Seconds.ToString("00") + "." + (LapTime.Milliseconds / 100).ToString("0");
+			// Up to 1h59 the time reads minutes'seconds.tenths, e.g. 1:23.456 as 1'23.4 and
+			// 1:05:04.3 as 65'04.3; from 2h on it reads hours and minutes, e.g. 2h05m, with a
+			// smaller font.
+			string time = LapTime.Hours > 1 ? LapTime.Hours.ToString("#0") + "h" + LapTime.Minutes.ToString("00") + "m" : ((int)LapTime.TotalMinutes).ToString("#0") + "'" + LapTime.Seconds.ToString("00") + "." + (LapTime.Milliseconds / 100).ToString("0");
 			gfx.DrawString(time, f, fb, r3, drawFormat);
 			fb.Dispose();
 			brush.Dispose();

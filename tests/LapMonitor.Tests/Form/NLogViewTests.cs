@@ -13,7 +13,8 @@ namespace LapMonitor.Tests.Form
   {
     /// <summary>
     /// The log view lists the lines the listening service queued before it opened, and the
-    /// lines logged while it is open, through PresenterNLog as the program pairs them.
+    /// lines logged while it is open, through PresenterNLog as the program pairs them. The VS2015
+    /// dark theme gives the log its dark background.
     /// </summary>
     [Fact]
     public void LogViewShowsQueuedAndLiveLines()
@@ -46,6 +47,9 @@ namespace LapMonitor.Tests.Form
         Assert.Equal( 2, lines.Count );
         Assert.Contains( "[10:00:00]\tInfo\t" + queued, lines[0] );
         Assert.Contains( "[10:00:01]\tError\t" + live, lines[1] );
+
+        view.SetTheme( ThemeStyle.VS2015Dark );
+        Assert.Equal( Atom.Mvp.Form.Themes.ColorVS2015Dark.DarkDark, list.BackColor );
       }
       finally
       {

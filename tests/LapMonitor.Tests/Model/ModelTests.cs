@@ -73,7 +73,8 @@ namespace LapMonitor.Tests.ModelMetier
 
     /// <summary>
     /// The main session exports to CSV: the channel names, their units, then one line per lap. A
-    /// lap comment holding the separator is quoted, so its line keeps the columns.
+    /// lap comment holding the separator is quoted, so its line keeps the columns; a lap of over an
+    /// hour keeps its hour, counted in its minutes.
     /// </summary>
     [Fact]
     public void SessionExportsToCsv()
@@ -90,6 +91,14 @@ namespace LapMonitor.Tests.ModelMetier
       // The lap, run and lap-in-run columns hold the report's numbers.
       Assert.StartsWith( "3;2;1;", lines[4] );
       Assert.Contains( ";\"wet; slicks\";101.5;", lines[2] );
+
+      string dir = ModelHost.NewDir();
+      File.WriteAllText( Path.Combine( dir, "report.csv" ), "Lap;Run;LapInRun;LapTime;Comment;Speed\n1;1;1;1:05:04.300;;100\n" );
+      Mdl.SrvProjectData.CreateProject( dir, "P", Path.Combine( dir, "report.csv" ), null, LapMonitor.StaticData.TelemetryFileFormat.Gps );
+      csv = Path.Combine( dir, "export.csv" );
+      Assert.True( Mdl.SrvExportCsv.ExportData( csv ).IsSuccess );
+      lines = ModelHost.WaitFor( () => File.Exists( csv ) ? File.ReadAllLines( csv ) : null, x => x?.Length == 3 );
+      Assert.StartsWith( "1;1;1;65:04.3;", lines[2] );
     }
 
     /// <summary>

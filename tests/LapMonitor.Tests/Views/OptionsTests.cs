@@ -55,6 +55,23 @@ namespace LapMonitor.Tests.Views
       }
     }
 
+    /// <summary>
+    /// A properties view holding several objects shows or hides the categories on each of its tabs.
+    /// </summary>
+    [Fact]
+    public void CategoryDisplayChangesOnEveryTab()
+    {
+      using( var view = new ViewProperties() )
+      {
+        view.PropertiesValues["A"] = new AppConfig();
+        view.PropertiesValues["B"] = new AppConfig();
+        view.UpdateView();
+        view.EnableCategory( false );
+        foreach( var name in new[] { "A", "B" } )
+          Assert.False( view.GetPropertyGridByTabName( name ).OptionsView.ShowRootCategories, name );
+      }
+    }
+
     private static AppConfig Read( string file )
     {
       try

@@ -533,12 +533,11 @@ namespace Atom.Mvp.Form.Controls.Track
 				}
 
 				// Moyenner les Yi
-				double minY1 = double.MaxValue;
-				double maxY1 = double.MinValue;
+				double minY1 = profilSpeed[0].Yi;
+				double maxY1 = profilSpeed[0].Yi;
 
 				// Each Yi is averaged with the already smoothed previous entry, which gives a
-				// running filter. Entry 0 is left unsmoothed and is also left out of the min and
-				// max.
+				// running filter. Entry 0 is left unsmoothed, but counts in the min and max.
 				for (int index = 1; index < profilSpeed.Count; index++)
 				{
 					profilSpeed[index].Yi = ((profilSpeed[index].Yi * 0.5) + (profilSpeed[index - 1].Yi * 0.5));
@@ -553,8 +552,8 @@ namespace Atom.Mvp.Form.Controls.Track
 					}
 				}
 
-				//Centrase le profil
-				double diff = maxY1 - minY1;
+				//Centrase le profil (a flat profile, with no spread, stays at 0)
+				double diff = (maxY1 > minY1) ? (maxY1 - minY1) : 1;
 				for (int index = 0; index < profilSpeed.Count; index++)
 				{
 					profilSpeed[index].Yi = (profilSpeed[index].Yi - minY1) / diff;
@@ -577,6 +576,7 @@ namespace Atom.Mvp.Form.Controls.Track
 				this.invalid = false;
 				// The new bitmap replaces the old one each time, sized to the control at the
 				// moment of the rebuild.
+				this.cachedTrack?.Dispose();
 				this.cachedTrack = new Bitmap(Width, Height);
 				Graphics buffered = Graphics.FromImage(cachedTrack);
 				buffered.InterpolationMode = InterpolationMode.Bicubic;
@@ -649,6 +649,7 @@ namespace Atom.Mvp.Form.Controls.Track
 				this.DrawTrackBackgroundParts(buffered);
 				this.DrawMyersProfil(buffered);
 				this.DrawPoiPoints(buffered);
+				buffered.Dispose();
 			}
 		}
 
@@ -1134,9 +1135,9 @@ namespace Atom.Mvp.Form.Controls.Track
 
 				if (car.Position != null)
 				{
-					// The raw position goes through the same Y flip and rotation as the track. The
-					// Y flip is written back into car.Position, so it is repeated on every paint.
-					position = car.Position;
+					// The raw position goes through the same Y flip and rotation as the track, on a
+					// copy, so car.Position is left as it is.
+					position = new TrackPoint(car.Position.X, car.Position.Y);
 					position.Y = -position.Y;
 
 					double teta = (this.UserAngle * Math.PI) / 180.0f;

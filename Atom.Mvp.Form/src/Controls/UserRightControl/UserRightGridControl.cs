@@ -58,12 +58,8 @@ namespace Atom.Mvp.Form.Controls.UserRightControl {
       }
     }
 
-    /// <summary>
-    /// The getter returns the inverse of the view's ReadOnly flag, so reading this right after
-    /// setting it does not give back the assigned value.
-    /// </summary>
     public bool IsReadOnly {
-      get => !gridView.OptionsBehavior.ReadOnly;
+      get => gridView.OptionsBehavior.ReadOnly;
       set => gridView.OptionsBehavior.ReadOnly = value;
     }
 

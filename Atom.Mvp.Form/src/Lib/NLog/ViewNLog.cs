@@ -55,14 +55,12 @@ namespace Atom.Mvp.Form.Lib.NLog
         }
 
         /// <summary>
-        /// The two VS2015 themes are skipped here, so the base SetTheme does not run for them.
+        /// The base SetTheme runs for every theme; for the light and dark ones it calls the
+        /// overrides below, which also set the log's background.
         /// </summary>
         public override void SetTheme(ThemeStyle theme)
         {
-            if (theme != ThemeStyle.VS2015Light && theme != ThemeStyle.VS2015Dark)
-            {
-                base.SetTheme(theme);
-            }
+            base.SetTheme(theme);
         }
         #endregion
 

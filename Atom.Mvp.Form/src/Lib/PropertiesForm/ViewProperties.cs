@@ -250,7 +250,6 @@ namespace Atom.Mvp.Form.Lib.PropertiesForm
         {
             try
             {
-                // Stops after the first page that has controls, so only that tab's grids change.
                 foreach (XtraTabPage item in tabControl.TabPages)
                 {
                     if (item.Controls != null)
@@ -260,7 +259,6 @@ namespace Atom.Mvp.Form.Lib.PropertiesForm
                             if (control is PropertyGridControl grid)
                                 grid.OptionsView.ShowRootCategories = value;
                         }
-                        break;
                     }
                 }
             }
